@@ -1,0 +1,146 @@
+using System.Collections.Generic;
+using Emulation;
+using CalveVan.Audio;
+using CalveVan.BattleSystem;
+using CalveVan.Menus;
+
+namespace CalveVan.Scripting
+{
+	/// <summary>
+	/// Plays queued directions in order; each direction's Perform either calls Next itself to chain
+	/// on, or sets ResumeIn so CheckForResume calls Next later.
+	/// </summary>
+	public static class Script
+	{
+		static List<IDirection> script;
+		public static bool IsRunning;
+		public static int ResumeIn;
+
+		public static void Init()
+		{
+			script = new List<IDirection>(512);
+		}
+		public static void Play()
+		{
+			if (!IsRunning)
+			{
+				if (script.Count > 0)
+				{
+					IsRunning = true;
+					if (TorvoTro.OFE.AppState.Current == Game.AreaMap)
+					{
+						Game.AreaMap.BeginScene();
+					}
+					else if (TorvoTro.OFE.AppState.Current == Game.StatusMenu)
+					{
+						Game.StatusMenu.Readout.Open();
+					}
+					else if (TorvoTro.OFE.AppState.Current is Battle)
+					{
+						(TorvoTro.OFE.AppState.Current as Battle).Readout.Open();
+					}
+					// During pre-round scripts the battle is left to call Next itself, so the
+					// first direction is not started here.
+					if (!(TorvoTro.OFE.AppState.Current is Battle) || (TorvoTro.OFE.AppState.Current as Battle).State != Battle.Doing.PreRoundScripts)
+					{
+						Script.Next();
+					}
+				}
+			}
+		}
+		public static void End()
+		{
+			IsRunning = false;
+			if (TorvoTro.OFE.AppState.Current == Game.AreaMap)
+			{
+				Game.AreaMap.EndScene();
+			}
+			else if (TorvoTro.OFE.AppState.Current == Game.StatusMenu)
+			{
+				Game.StatusMenu.Readout.Clear();
+				Game.StatusMenu.Readout.Close();
+			}
+			else if (TorvoTro.OFE.AppState.Current is Battle)
+			{
+				// The battle only advances once its readout has finished scrolling; otherwise End
+				// just clears IsRunning.
+				if ((TorvoTro.OFE.AppState.Current as Battle).Readout.IsFinishedScrolling)
+				{
+					(TorvoTro.OFE.AppState.Current as Battle).Advance();
+				}
+			}
+		}
+		/// <summary>
+		/// End runs before the queue is cleared, so the current screen closes its scene even when
+		/// directions were still pending.
+		/// </summary>
+		public static void Flush()
+		{
+			Script.End();
+			script.Clear();
+		}
+		public static IDirection Last
+		{
+			 get
+			{
+				if (script.Count > 0)
+				{
+					return script[script.Count - 1];
+				}
+				return null;
+			}
+		}
+
+		/// <summary>
+		/// Directions are appended in argument order after anything already queued.
+		/// </summary>
+		public static void Add(params IDirection[] directions)
+		{
+			foreach (IDirection i in directions)
+			{
+				script.Add(i);
+			}
+		}
+		/// <summary>
+		/// Removing before Perform matters: Perform may call Next again, which must see the
+		/// following direction. An empty queue ends the script.
+		/// </summary>
+		public static void Next()
+		{
+			if (script.Count > 0)
+			{
+				var nextScript = script[0];
+				script.RemoveAt(0);
+				nextScript.Perform();
+			}
+			else
+			{
+				Script.End();
+			}
+		}
+		/// <summary>
+		/// ResumeIn counts frames down; Next fires when it reads 1, so a value of 3 resumes on the
+		/// first frame plus two more. Zero means idle.
+		/// </summary>
+		public static void CheckForResume()
+		{
+			if (ResumeIn == 1)
+			{
+				Script.Next();
+			}
+			if (ResumeIn > 0)
+			{
+				ResumeIn--;
+			}
+		}
+		public static bool IsWaitingForResume
+		{ get {
+				if (ResumeIn > 0)
+				{
+					return true;
+				}
+				return false;
+			}
+		}
+	}
+}
