@@ -1,7 +1,7 @@
 using VisionRiders.OFE;
 using VisionRiders.OFE.Graphics;
 
-namespace Emulation {
+namespace CalveVan.Emulation {
 	public struct Color8 {
 
 		public byte R;

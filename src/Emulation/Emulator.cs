@@ -4,7 +4,7 @@ using VisionRiders.OFE;
 using VisionRiders.OFE.Graphics;
 using VisionRiders.OFE.Graphics.OFE2D;
 
-namespace Emulation
+namespace CalveVan.Emulation
 {	
 	/// <summary>
 	/// A static class that emulates the display of a 16-bit game console.

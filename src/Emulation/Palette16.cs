@@ -1,4 +1,4 @@
-namespace Emulation {
+namespace CalveVan.Emulation {
 
 	/// <summary>
 	/// Holds sixteen colors; indexes outside 0 to 15 throw from the array.

@@ -1,6 +1,6 @@
-using TorvoTro.OFE.Graphics;
+using VisionRiders.OFE.Graphics;
 
-namespace Emulation {
+namespace CalveVan.Emulation {
 
 	public class SourceMap {
 

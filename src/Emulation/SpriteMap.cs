@@ -1,6 +1,6 @@
-using TorvoTro.OFE.Graphics;
+using VisionRiders.OFE.Graphics;
 
-namespace Emulation {
+namespace CalveVan.Emulation {
 
 	public class SpriteMap {
 
@@ -55,10 +55,10 @@ namespace Emulation {
 								TileFlip[x, y] = Flip.None;
 								break;
 							case 1:
-								TileFlip[x, y] = Flip.H;
+								TileFlip[x, y] = Flip.Horizontal;
 								break;
 							case 2:
-								TileFlip[x, y] = Flip.V;
+								TileFlip[x, y] = Flip.Vertical;
 								break;
 							case 3:
 								TileFlip[x, y] = Flip.Both;
