@@ -1,4 +1,4 @@
-using TorvoTro.OFE.Input;
+using VisionRiders.OFE.Input;
 
 namespace CalveVan {
 

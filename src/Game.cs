@@ -1,7 +1,7 @@
 using System;
-using Emulation;
-using TorvoTro.OFE;
-using TorvoTro.OFE.Graphics;
+using CalveVan.Emulation;
+using VisionRiders.OFE;
+using VisionRiders.OFE.Graphics;
 using CalveVan.Audio;
 using CalveVan.BattleSystem;
 using CalveVan.Characters;
@@ -363,8 +363,8 @@ namespace CalveVan {
 		}
 
 
-		public static string String(string name, params string[] parents) {
-			return Program.Strings.Get(name, parents);
+		public static string String(string name, params string[] header) {
+			return Program.Strings.Get(name, header);
 		}
 
 

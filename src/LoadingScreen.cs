@@ -1,7 +1,7 @@
-using TorvoTro.OFE;
-using TorvoTro.OFE.Data;
-using TorvoTro.OFE.Graphics;
-using TorvoTro.OFE.Graphics.OFE2D;
+using VisionRiders.OFE;
+using VisionRiders.OFE.Data;
+using VisionRiders.OFE.Graphics;
+using VisionRiders.OFE.Graphics.OFE2D;
 using CalveVan.Title;
 
 namespace CalveVan {
@@ -36,7 +36,7 @@ namespace CalveVan {
 				CellSize = new CoordInt(16, 17),
 			};
 
-			loadingIconSource.SpriteSheet.Smoothing = Texture.FilterMode.Point;
+			loadingIconSource.SpriteSheet.Smoothing = Texture.FilterMode.Nearest;
 
 		}
 

@@ -8,6 +8,16 @@ namespace CalveVan.Audio
 	/// </summary>
 	public static class Sound
 	{
+		// Named effects, by the numbers that the menus, towns and battles play.
+		public const int MenuMove = 0;
+		public const int MenuSelect = 1;
+		public const int MenuInvalid = 2;
+		public const int Cancel = 3;
+		public const int Encounter = 5;
+		public const int UrgentEncounter = 6;
+		public const int Receive = 24;
+		public const int Heal = 39;
+
 		public static bool IsEnabled;
 		public static int Volume;
 
@@ -105,6 +115,15 @@ namespace CalveVan.Audio
 		private static void load(int index, string file)
 		{
 			effect[index] = new SFX(Soundscape.Default, "Sound//" + file);
+		}
+
+
+		/// <summary>
+		/// Plays the select sound.
+		/// </summary>
+		public static void Play()
+		{
+			Play(MenuSelect);
 		}
 
 

@@ -1,5 +1,4 @@
 using System;
-using VisionRiders.OFE.Collections;
 using VisionRiders.OFE.Data;
 using VisionRiders.OFE.Graphics;
 using VisionRiders.OFE.Input;

@@ -1,10 +1,9 @@
-using TorvoTro.OFE;
-using TorvoTro.OFE.Data;
+using VisionRiders.OFE;
+using VisionRiders.OFE.Data;
 using CalveVan.Maps;
 using System;
 using System.Collections.Generic;
 using CalveVan.Scripting;
-using TorvoTro.OFE.Forms;
 using CalveVan.Emulation;
 using CalveVan.BattleSystem;
 using CalveVan.Items;

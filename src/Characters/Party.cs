@@ -5,12 +5,9 @@ using System.Linq;
 using VisionRiders.OFE;
 using VisionRiders.OFE.Data;
 using VisionRiders.OFE.Graphics;
-using VisionRiders.OFE.Configuration;
 
 using CalveVan.Items;
 using CalveVan.Emulation;
-using CalveVan.DataStructures;
-using CalveVan.Areas.Layers;
 
 
 namespace CalveVan.Characters
@@ -94,10 +91,10 @@ namespace CalveVan.Characters
         }
 
 
-        public static void WarpTo(int mapX, int mapY, int tileX, int tileY)
+        public static void WarpTo(int x, int y, int tX, int tY)
         {
-            Party.Map = new CoordInt(mapX, mapY);
-            Party.MapPosition = new CoordInt(tileX, tileY);
+            Party.Map = new CoordInt(x, y);
+            Party.MapPosition = new CoordInt(tX, tY);
 
             // centralize position data...
 

@@ -1,6 +1,5 @@
 using VisionRiders.OFE;
 using VisionRiders.OFE.Graphics;
-using VisionRiders.OFE.Configuration;
 using VisionRiders.OFE.Data;
 
 using CalveVan.BattleSystem;

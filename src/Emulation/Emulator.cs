@@ -375,7 +375,7 @@ namespace CalveVan.Emulation
 		/// </summary>
 		/// <param name="tileX">The background table X index of tile to set the map to.</param>
 		/// <param name="tileY">The background table Y index of tile to set the map to.</param>
-		public static void Clear(int tileX, int tileY)
+		public static void Clear(int tileX = 0, int tileY = 0)
 		{
 			for (int y = 0; y < tileMap.Rows; y++)
 			{
@@ -394,7 +394,7 @@ namespace CalveVan.Emulation
 		/// <param name="height">The height of the rectangle.</param>
 		/// <param name="tileX">The background table X index of tile to set the map to.</param>
 		/// <param name="tileY">The background table Y index of tile to set the map to.</param>
-		public static void Fill(int left, int top, int width, int height, int tileX, int tileY)
+		public static void Fill(int left, int top, int width, int height, int tileX = 0, int tileY = 0)
 		{
 			Fill(left, top, width, height, tileX, tileY, Flip.None);
 		}
@@ -562,7 +562,7 @@ namespace CalveVan.Emulation
 		/// <param name="y">The map Y index of the left side and upper side.</param>
 		/// <param name="map">The SpriteMap to display.</param>
 		/// <param name="flip">Where to apply flipping to the block.</param>
-		public static void SetMap(int x, int y, SpriteMap map, Flip flip)
+		public static void SetMap(int x, int y, SpriteMap map, Flip flip = Flip.None)
 		{
 			SetMap(x, y, map, flip, false);
 		}

@@ -1,4 +1,4 @@
-using TorvoTro.OFE.Data;
+using VisionRiders.OFE.Data;
 using CalveVan.Emulation;
 using CalveVan.Scripting;
 

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using TorvoTro.OFE.Data;
+using VisionRiders.OFE.Data;
 using CalveVan.Scripting;
 
 namespace CalveVan.Extras
@@ -180,18 +180,18 @@ namespace CalveVan.Extras
                 {
                     case Settings.DataLocation.DocumentsFolder:
                         {
-                            return System.IO.Path.Combine(TorvoTro.OFE.Core.UserFolder, SaveData.UserFolderName, "Achievements.data");
+                            return System.IO.Path.Combine(VisionRiders.OFE.Core.UserFolder, SaveData.UserFolderName, "Achievements.data");
                         }
                     case Settings.DataLocation.InstallDirectory:
                         {
-                            return System.IO.Path.Combine(TorvoTro.OFE.Core.Directory, "Save Data", "Achievements.data");
+                            return System.IO.Path.Combine(VisionRiders.OFE.Core.Directory, "Save Data", "Achievements.data");
                         }
                     case Settings.DataLocation.Cloud:
                         {
-                            return System.IO.Path.Combine(TorvoTro.OFE.Core.Directory, "Cloud", "Achievements.data");
+                            return System.IO.Path.Combine(VisionRiders.OFE.Core.Directory, "Cloud", "Achievements.data");
                         }
                 }
-                return System.IO.Path.Combine(TorvoTro.OFE.Core.UserFolder, SaveData.UserFolderName, "Achievements.data");
+                return System.IO.Path.Combine(VisionRiders.OFE.Core.UserFolder, SaveData.UserFolderName, "Achievements.data");
             }
         }
 
@@ -240,7 +240,7 @@ namespace CalveVan.Extras
 
             if (!System.IO.File.Exists(Achievements.filename))
             {
-                TorvoTro.OFE.Debug.LogFailure("Achievements progress file could not be found!");
+                VisionRiders.OFE.Debug.LogFailure("Achievements progress file could not be found!");
                 // With no file, every achievement returns to locked with zero progress.
                 foreach (Achievement achievement in Achievements.Collection)
                 {
@@ -279,7 +279,7 @@ namespace CalveVan.Extras
                         }
                         catch (System.IO.EndOfStreamException)
                         {
-                            TorvoTro.OFE.Debug.LogFailure("Achievement progress file was corrupted, or is missing data!");
+                            VisionRiders.OFE.Debug.LogFailure("Achievement progress file was corrupted, or is missing data!");
                             return;
                         }
                     }

@@ -1,7 +1,6 @@
 using System;
-using TorvoTro.OFE;
-using TorvoTro.OFE.Data;
-using TorvoTro.OFE.Forms;
+using VisionRiders.OFE;
+using VisionRiders.OFE.Data;
 using CalveVan.Menus;
 using CalveVan.Maps;
 using CalveVan.Characters;

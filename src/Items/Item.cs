@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using TorvoTro.OFE;
+using VisionRiders.OFE;
 using CalveVan.Audio;
 using CalveVan.BattleSystem;
 using CalveVan.Characters;

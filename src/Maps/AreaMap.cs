@@ -1,18 +1,13 @@
 using System;
-using VisionRiders.Games;
-using VisionRiders.Input;
 using VisionRiders.OFE;
 using VisionRiders.OFE.Audio;
-using VisionRiders.OFE.Files;
 using VisionRiders.OFE.Graphics;
 using CalveVan.Audio;
 using CalveVan.BattleSystem;
 using CalveVan.Characters;
 using CalveVan.Emulation;
 using CalveVan.Extras;
-using CalveVan.Gamelisting;
 using CalveVan.Items;
-using CalveVan.Magic;
 using CalveVan.Menus;
 using CalveVan.Scripting;
 

@@ -4,9 +4,7 @@ using VisionRiders.OFE.Graphics;
 using VisionRiders.OFE.Input;
 using VisionRiders.OFE;
 using CalveVan.Characters;
-using CalveVan.Monsters;
 using CalveVan.Items;
-using CalveVan.Battle;
 
 namespace CalveVan.Maps
 {

@@ -7,11 +7,9 @@ namespace CalveVan.Maps
     using CalveVan.Extras;
     using CalveVan.BattleSystem;
     using CalveVan.Items;
-    using CalveVan.Icons;
-    using CalveVan.Magic;
     using CalveVan.Scripting;
-    using TorvoTro.OFE;
-    using TorvoTro.OFE.Graphics;
+    using VisionRiders.OFE;
+    using VisionRiders.OFE.Graphics;
 
     /// <summary>
     /// A location in the overworld map.

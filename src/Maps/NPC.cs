@@ -1,6 +1,6 @@
 using System;
 using CalveVan.Emulation;
-using TorvoTro.OFE.Graphics;
+using VisionRiders.OFE.Graphics;
 
 namespace CalveVan.Maps
 {
@@ -399,20 +399,20 @@ namespace CalveVan.Maps
         /// <summary>
         /// The index must be 0–15 so it fits the table. A new NPC replaces any NPC already in that
         /// slot without disposing it, so that NPC's sprite stays until this one redraws or is
-        /// cleared. If maps is null, Update never draws this NPC.
+        /// cleared. If spriteSet is null, Update never draws this NPC.
         /// </summary>
-        public NPC(int index, int x, int y, Action script, SpriteMap[] maps, bool isAnimated = true)
+        public NPC(int npcID, int x, int y, Action script, SpriteMap[] spriteSet = null, bool isEnabled = true)
         {
-            this.Index = index;
+            this.Index = npcID;
             this.Position.X = x;
             this.Position.Y = y;
-            this.Map = maps;
+            this.Map = spriteSet;
             this.Script = script;
-            this.IsAnimated = isAnimated;
+            this.IsAnimated = isEnabled;
             this.IsCentered = false;
             // The constructor registers the NPC itself, so creating one is enough to make it drawn
             // and interactive.
-            all[index] = this;
+            all[npcID] = this;
         }
 
         /// <summary>
@@ -593,9 +593,9 @@ namespace CalveVan.Maps
             return false;
         }
 
-        public static void SetScript(int index, Action script)
+        public static void SetScript(int id, Action script)
         {
-            all[index].Script = script;
+            all[id].Script = script;
         }
     }
 }

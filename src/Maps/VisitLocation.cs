@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
-using TorvoTro.OFE;
-using TorvoTro.OFE.Graphics;
+using VisionRiders.OFE;
+using VisionRiders.OFE.Graphics;
 using CalveVan.Audio;
 using CalveVan.Characters;
 using CalveVan.Emulation;
@@ -98,8 +98,8 @@ namespace CalveVan.Maps
             if (Music.TrackPlaying != this.Location.Music)
                 Music.Play(this.Location.Music);
 
-            Sound.Stop(Length.LoopEnd);
-            Sound.Stop(Length.DoorBuzz);
+            Sound.Stop(Sound.Encounter);
+            Sound.Stop(Sound.UrgentEncounter);
 
             Emulator.ClearAllSprites();
         }
@@ -236,15 +236,15 @@ namespace CalveVan.Maps
                 case Action.AtClinic:
                     switch (thing)
                     {
-                        case "Revive": Sound.Play(Length.LearnSpell); this.useClinic(); break;
-                        case "Leave": Sound.Play(Length.Cancel); Readout.LogBreak(); Readout.Queue(Program.Strings.Get("ClinicLeave", "Visit")); this.makeRootMenu(); break;
+                        case "Revive": Sound.Play(Sound.Heal); this.useClinic(); break;
+                        case "Leave": Sound.Play(Sound.Cancel); Readout.LogBreak(); Readout.Queue(Program.Strings.Get("ClinicLeave", "Visit")); this.makeRootMenu(); break;
                     }
                     break;
                 case Action.AtTavern:
                     switch (thing)
                     {
                         case "Stay": this.stayAtTavern(); break;
-                        case "Leave": Sound.Play(Length.Cancel); Readout.LogBreak(); Readout.Queue(Program.Strings.Get("TavernLeave", "Visit")); this.makeRootMenu(); break;
+                        case "Leave": Sound.Play(Sound.Cancel); Readout.LogBreak(); Readout.Queue(Program.Strings.Get("TavernLeave", "Visit")); this.makeRootMenu(); break;
                     }
                     break;
                 case Action.Deciding:
@@ -306,7 +306,7 @@ namespace CalveVan.Maps
                             Game.StatusMenu.EquipFromShop(this);
                             break;
                         case "Leave":
-                            Sound.Play(Length.Cancel);
+                            Sound.Play(Sound.Cancel);
                             // A shop-only location has no root menu, so leaving the shop leaves
                             // the location.
                             if (this.Location.IsJustShop)
@@ -326,14 +326,14 @@ namespace CalveVan.Maps
                         case "Buy": this.buySelected(); break;
                         // Closing the Buy/Cancel popup returns to browsing the list. The state
                         // stays Buying.
-                        case "Cancel": Sound.Play(Length.Cancel); this.menu.Dispose(); this.Readout.Clear(); this.draw(); break;
+                        case "Cancel": Sound.Play(Sound.Cancel); this.menu.Dispose(); this.Readout.Clear(); this.draw(); break;
                     }
                     break;
                 case Action.Selling:
                     switch (thing)
                     {
                         case "Sell": this.sellSelected(); break;
-                        case "Cancel": Sound.Play(Length.Cancel); this.menu.Dispose(); this.Readout.Clear(); this.draw(); break;
+                        case "Cancel": Sound.Play(Sound.Cancel); this.menu.Dispose(); this.Readout.Clear(); this.draw(); break;
                     }
                     break;
                 case Action.WithChief:
@@ -356,7 +356,7 @@ namespace CalveVan.Maps
                             case "No":
                             case "Leave":
                                 {
-                                    Sound.Play(Length.Cancel);
+                                    Sound.Play(Sound.Cancel);
                                     this.OpenRootMenu();
                                 }
                                 break;
@@ -369,7 +369,7 @@ namespace CalveVan.Maps
                         case "Yes": Sound.Play(); this.rideFerry(); break;
                         case "No":
                         case "Leave":
-                            Sound.Play(Length.Cancel);
+                            Sound.Play(Sound.Cancel);
                             this.menu.Dispose();
                             this.OpenRootMenu();
                             break;
@@ -381,7 +381,7 @@ namespace CalveVan.Maps
                         case "Yes": Sound.Play(); this.liftOff(); break;
                         case "No":
                         case "Leave":
-                            Sound.Play(Length.Cancel);
+                            Sound.Play(Sound.Cancel);
                             this.menu.Dispose();
                             this.OpenRootMenu();
                             break;
@@ -484,7 +484,7 @@ namespace CalveVan.Maps
         {
             if (Party.Loot > 0 && this.Location.HasTradingPost)
             {
-                Sound.Play(Length.UseItem);
+                Sound.Play(Sound.Receive);
                 // With the Loupe, trade-ins pay 10% more, rounded down by integer division. 250
                 // loot pays 275, and 9 loot pays 9.
                 if (Party.Inventory.Contains(Item.Find("Loupe")))
@@ -641,16 +641,16 @@ namespace CalveVan.Maps
                     if (Controls.PressedUp)
                     {
                         this.selectedItem--;
-                        Sound.Play(Length.Cursor);
+                        Sound.Play(Sound.MenuMove);
                     }
                     else if (Controls.PressedDown)
                     {
                         this.selectedItem++;
-                        Sound.Play(Length.Cursor);
+                        Sound.Play(Sound.MenuMove);
                     }
                     else if (Controls.PressedLeft)
                     {
-                        Sound.Play(Length.Cursor);
+                        Sound.Play(Sound.MenuMove);
                         // Left moves up a page of 7. With 20 items: from 0 it goes to 19, from 3
                         // it goes to 0, and from 10 it goes to 3.
                         if (this.selectedItem == 0)
@@ -662,7 +662,7 @@ namespace CalveVan.Maps
                     }
                     else if (Controls.PressedRight)
                     {
-                        Sound.Play(Length.Cursor);
+                        Sound.Play(Sound.MenuMove);
                         // Right moves down a page of 7. With 20 items: from 19 it goes to 0, from
                         // 15 (greater than 13) it goes to 19, and from 5 it goes to 12.
                         if (this.selectedItem == this.itemCount - 1)
@@ -720,13 +720,13 @@ namespace CalveVan.Maps
                                     this.menu = new Menu(22, (this.selectedItem - this.topItem) * 2 + 6, callback, "Sell", "Cancel");
                                 }
                                 else
-                                    Sound.Play(Length.Dink);
+                                    Sound.Play(Sound.MenuInvalid);
                                 break;
                         }
                     }
                     else if (Controls.PressedCancel)
                     {
-                        Sound.Play(Length.Cancel);
+                        Sound.Play(Sound.Cancel);
                         this.GoShopping();
                     }
                 }
@@ -747,14 +747,14 @@ namespace CalveVan.Maps
             if (Party.Money < Mather.Floor(this.Location.Shop[this.selectedItem].Price * this.Location.ShopMarkup))
             {
                 // Not enough money only gives the refusal sound. The popup stays open.
-                Sound.Play(Length.Dink);
+                Sound.Play(Sound.MenuInvalid);
                 return;
             }
 
             // The bag holds 50 ordinary items. Special items don't count toward this limit.
             if (Party.Inventory.CountWithoutSpecials >= 50)
             {
-                Sound.Play(Length.Dink);
+                Sound.Play(Sound.MenuInvalid);
                 this.menu.Dispose();
                 new Line(Game.String("ShopFull", "Visit"));
                 Readout.Clear();
@@ -764,7 +764,7 @@ namespace CalveVan.Maps
             }
             else
             {
-                Sound.Play(Length.UseItem);
+                Sound.Play(Sound.Receive);
                 Party.Money -= Mather.Floor(this.Location.Shop[this.selectedItem].Price * this.Location.ShopMarkup);
                 Party.Inventory.AddNew(this.Location.Shop[this.selectedItem]);
                 // The popup is disposed and the list redrawn, so the new money total shows. The
@@ -778,7 +778,7 @@ namespace CalveVan.Maps
         }
         private void sellSelected()
         {
-            Sound.Play(Length.Sell);
+            Sound.Play(Sound.Receive);
             Party.GetMoney(Party.Inventory[this.selectedItem].SellingPrice);
             Party.Inventory.Contents.RemoveAt(this.selectedItem);
             this.menu.Dispose();
@@ -1161,14 +1161,14 @@ namespace CalveVan.Maps
         }
         private void cancelRaise()
         {
-            Sound.Play(Length.Cancel);
+            Sound.Play(Sound.Cancel);
             this.Readout.LogBreak();
             this.Readout.Queue(Program.Strings.Get("UniBack", "Visit"));
             this.enterUniversity();
         }
         private void confirmRaise(Character character)
         {
-            Sound.Play(Length.PassedTest);
+            Sound.Play(Sound.Receive);
             this.Readout.LogBreak();
             this.Readout.Queue(Program.Strings.Get("UniClass", "Visit").Replace("$NAME$", character.Name));
             switch (this.IsDoing)
@@ -1205,7 +1205,7 @@ namespace CalveVan.Maps
         }
         private void dropOut()
         {
-            Sound.Play(Length.Cancel);
+            Sound.Play(Sound.Cancel);
             this.Readout.LogBreak();
 
             // In this sector, with this switch set, leaving the university gives a different line.
@@ -1261,7 +1261,7 @@ namespace CalveVan.Maps
             }
             else if (Party.Inventory.Contains(Item.Find("WaterShoes")))
             {
-                Sound.Play(Length.Dink);
+                Sound.Play(Sound.MenuInvalid);
                 this.Readout.LogBreak();
                 this.Readout.Queue(Game.String("NoMoreFerry", "Visit").Replace("$HERO$", Character.Hero.Name));
                 this.makeRootMenu();
@@ -1296,7 +1296,7 @@ namespace CalveVan.Maps
             // pay.
             if (this.ferryCost > Party.Money)
             {
-                Sound.Play(Length.Dink);
+                Sound.Play(Sound.MenuInvalid);
                 this.Readout.LogBreak();
                 this.Readout.Queue(Game.String("FerryCantAfford", "Visit").Replace("$HERO$", Character.Hero.Name));
                 this.makeRootMenu();
@@ -1357,7 +1357,7 @@ namespace CalveVan.Maps
 
         public void leave()
         {
-            Sound.Play(Length.Cancel);
+            Sound.Play(Sound.Cancel);
             // Sprites are cleared so shop figures and cursor don't linger over the map.
             Emulator.ClearAllSprites();
             this.IsDoing = Action.Leaving;

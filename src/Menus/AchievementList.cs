@@ -10,7 +10,7 @@ namespace CalveVan.Menus
 	/// <summary>
 	/// Scrollable achievement list with seven visible rows and a cursor row between 0 and 6.
 	/// </summary>
-	class AchievementList : TorvoTro.OFE.AppState
+	class AchievementList : VisionRiders.OFE.AppState
 	{
 		int cursorPosition;
 		int scrollBegin;
@@ -42,7 +42,7 @@ namespace CalveVan.Menus
 			checkControls();
 			// Cancel may already have switched to another state, so the list is redrawn only while
 			// it is still current.
-			if (TorvoTro.OFE.AppState.Current == this)
+			if (VisionRiders.OFE.AppState.Current == this)
 			{
 				drawUpdate();
 			}
@@ -171,11 +171,11 @@ namespace CalveVan.Menus
 				{
 					if (!Achievements.Collection[j].isUnlocked)
 					{
-						Stats.DrawBar(22, 7 + i * 2, 7, Achievements.Collection[j].Progress, Achievements.Collection[j].Goal, TorvoTro.OFE.Graphics.Color.Green);
+						Stats.DrawBar(22, 7 + i * 2, 7, Achievements.Collection[j].Progress, Achievements.Collection[j].Goal, VisionRiders.OFE.Graphics.Color.Green);
 					}
 				}
 			}
-			Emulation.Emulator.SetSprite(0, Menu.Pointer, TorvoTro.OFE.Graphics.Flip.Normal);
+			Emulation.Emulator.SetSprite(0, Menu.Pointer, VisionRiders.OFE.Graphics.Flip.None);
 			// Rows are two tiles (16 pixels) apart starting at pixel 56, so row 3 sits at y 104;
 			// the bounce moves the pointer to the left.
 			Emulation.Emulator.MoveSprite(0, 16 - Menu.CursorBounce, cursorPosition * 16 + 56);
@@ -187,7 +187,7 @@ namespace CalveVan.Menus
 			}
 			else
 			{
-				Emulation.Emulator.Set(15, 20, 15, 3, TorvoTro.OFE.Graphics.Flip.Reverse);
+				Emulation.Emulator.Set(15, 20, 15, 3, VisionRiders.OFE.Graphics.Flip.Vertical);
 			}
 			if (scrollBegin > 0)
 			{

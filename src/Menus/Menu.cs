@@ -1,8 +1,8 @@
 using System;
-using Emulation;
+using CalveVan.Emulation;
 using CalveVan.Characters;
-using TorvoTro.OFE.Data;
-using TorvoTro.OFE.Graphics;
+using VisionRiders.OFE.Data;
+using VisionRiders.OFE.Graphics;
 
 namespace CalveVan.Menus
 {
@@ -53,7 +53,7 @@ namespace CalveVan.Menus
 				}
 				Emulator.Print(x, y + o * 2, printToScreen);
 			}
-			Emulator.SetSprite(0, Pointer, Flip.Normal);
+			Emulator.SetSprite(0, Pointer, Flip.None);
 			Position = new CoordInt(x, y);
 			Selected = 0;
 			Game.ResetAnimationTimer();
@@ -69,7 +69,7 @@ namespace CalveVan.Menus
 			{
 				// Wrap keeps the index inside the options, so the checks in Update below only
 				// matter if Wrap leaves a value out of that range.
-				selected = TorvoTro.OFE.Mather.Wrap(value, 0, Options.Length);
+				selected = VisionRiders.OFE.Mather.Wrap(value, 0, Options.Length);
 				alignCursor();
 			}
 		}

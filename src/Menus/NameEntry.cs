@@ -139,22 +139,22 @@ namespace CalveVan.Menus
         {
             if (Controls.PressedUp)
             {
-                Sound.Play(Sounds.MenuTick);
+                Sound.Play(Sound.MenuMove);
                 cursor.Y--;
             }
             else if (Controls.PressedDown)
             {
-                Sound.Play(Sounds.MenuTick);
+                Sound.Play(Sound.MenuMove);
                 cursor.Y++;
             }
             if (Controls.PressedLeft)
             {
-                Sound.Play(Sounds.MenuTick);
+                Sound.Play(Sound.MenuMove);
                 cursor.X--;
             }
             else if (Controls.PressedRight)
             {
-                Sound.Play(Sounds.MenuTick);
+                Sound.Play(Sound.MenuMove);
                 cursor.X++;
             }
 
@@ -181,7 +181,7 @@ namespace CalveVan.Menus
                 // Selecting a letter once the name is full falls through to the error sound.
                 if (name.Length < maxChars && cursor.Y < map.GetLength(1))
                 {
-                    Sound.Play(Sounds.ChoiceMade);
+                    Sound.Play(Sound.MenuSelect);
                     name += map[cursor.X, cursor.Y].ToString();
                 }
                 else if (cursor.Y == map.GetLength(1))
@@ -189,10 +189,10 @@ namespace CalveVan.Menus
                     // The grid includes a space, so a name made only of spaces is refused here
                     // just like an empty one.
                     if (string.IsNullOrWhiteSpace(name))
-                        Sound.Play(Sounds.Error);
+                        Sound.Play(Sound.MenuInvalid);
                     else
                     {
-                        Sound.Play(Sounds.ChoiceMade);
+                        Sound.Play(Sound.MenuSelect);
                         if (ToName == Character.Hero)
                         {
                             Character.Hero.Name = name;
@@ -225,19 +225,19 @@ namespace CalveVan.Menus
                     }
                 }
                 else
-                    Sound.Play(Sounds.Error);
+                    Sound.Play(Sound.MenuInvalid);
             }
             else if (Controls.PressedCancel)
             {
                 if (name.Length > 0)
                 {
-                    Sound.Play(Sounds.Cancel);
+                    Sound.Play(Sound.Cancel);
                     // Backspace removes only the last character. On an empty name it plays the
                     // error sound instead.
                     name = name.Remove(name.Length - 1);
                 }
                 else
-                    Sound.Play(Sounds.Error);
+                    Sound.Play(Sound.MenuInvalid);
             }
         }
     }

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 using VisionRiders.OFE;
 using VisionRiders.OFE.Data;
-using VisionRiders.OFE.Devices;
 using VisionRiders.OFE.Graphics;
 
 using CalveVan.Audio;
@@ -396,11 +395,11 @@ namespace CalveVan.Menus
 						{
 							Game.Settings.IsVsyncEnabled = Convert.ToBoolean(value);
 						});
-					Option.MakeSpacer();
+					// The resolution page takes the spacer's row, so the page fits its window.
+					Option.MakeCategory("Resolution");
 					Option.MakeCategory("Root");
 					break;
-				// Nothing in the menus built here opens "Resolution". It is reached only through a
-				// MakeMenu("Resolution") call.
+				// Opened from the graphics page.
 				case "Resolution":
 					this.backOutTo = "CatGraphics";
 					Option.MakeCategory("16-9");

@@ -2,7 +2,7 @@ using System;
 using VisionRiders.OFE;
 using VisionRiders.OFE.Data;
 using VisionRiders.OFE.Graphics;
-using Emulation;
+using CalveVan.Emulation;
 using CalveVan.Audio;
 using CalveVan.Characters;
 using CalveVan.Title;

@@ -1,6 +1,6 @@
 using System;
-using Emulation;
-using TorvoTro.OFE;
+using CalveVan.Emulation;
+using VisionRiders.OFE;
 using CalveVan.Maps;
 using CalveVan.BattleSystem;
 using CalveVan.Characters;
@@ -12,15 +12,9 @@ namespace CalveVan.Scripting
 	/// <summary>
 	/// Script tools for map areas
 	/// </summary>
-	public static class AreaScript
+	public static partial class AreaScript
 	{
 		#region Scripting Methods
-
-		/// <summary>
-		/// Section name used for string lookups in line; it is set inside each boss script before
-		/// its first line call, so it must be assigned before line runs.
-		/// </summary>
-		private static string parent;
 
 		/// <summary>
 		/// Says a line
@@ -653,7 +647,7 @@ namespace CalveVan.Scripting
 		/// <param name="indentBy">Minimum space a based on
 		/// indent. Only used when escaped.</param>
 		/// <returns>The broken lines</returns>
-		public static string[] BreakUpLine(string text, int width, int indentBy)
+		public static string[] BreakUpLine(string text, int width, int indentBy = 0)
 		{
 			// Whether the lines should be indented
 			bool indent = false;

@@ -1,7 +1,3 @@
-using OFE.Main;
-using System.Windows.Forms;
-using CalveVan.Domains;
-using OFE.PowerDrivers;
 
 namespace CalveVan.Scripting
 {

@@ -1363,7 +1363,7 @@ namespace CalveVan.Scripting
             Character.ClanMinas.Stats.SPD = 30;
             Character.ClanPlous.Stats.STR = 40;
             Character.ClanPlous.Stats.SPD = 10;
-            if (Game.Difficulty > Difficulty.WellBalanced)
+            if (Game.Difficulty > Difficulty.Moderate)
             {
                 Character.ClanMaltup.Stats.STR -= 5;
                 Character.ClanMinas.Stats.STR -= 5;

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Emulation;
+using CalveVan.Emulation;
 using CalveVan.Audio;
 using CalveVan.BattleSystem;
 using CalveVan.Menus;
@@ -27,21 +27,21 @@ namespace CalveVan.Scripting
 				if (script.Count > 0)
 				{
 					IsRunning = true;
-					if (TorvoTro.OFE.AppState.Current == Game.AreaMap)
+					if (VisionRiders.OFE.AppState.Current == Game.AreaMap)
 					{
 						Game.AreaMap.BeginScene();
 					}
-					else if (TorvoTro.OFE.AppState.Current == Game.StatusMenu)
+					else if (VisionRiders.OFE.AppState.Current == Game.StatusMenu)
 					{
 						Game.StatusMenu.Readout.Open();
 					}
-					else if (TorvoTro.OFE.AppState.Current is Battle)
+					else if (VisionRiders.OFE.AppState.Current is Battle)
 					{
-						(TorvoTro.OFE.AppState.Current as Battle).Readout.Open();
+						(VisionRiders.OFE.AppState.Current as Battle).Readout.Open();
 					}
 					// During pre-round scripts the battle is left to call Next itself, so the
 					// first direction is not started here.
-					if (!(TorvoTro.OFE.AppState.Current is Battle) || (TorvoTro.OFE.AppState.Current as Battle).State != Battle.Doing.PreRoundScripts)
+					if (!(VisionRiders.OFE.AppState.Current is Battle) || (VisionRiders.OFE.AppState.Current as Battle).State != Battle.Doing.PreRoundScripts)
 					{
 						Script.Next();
 					}
@@ -51,22 +51,22 @@ namespace CalveVan.Scripting
 		public static void End()
 		{
 			IsRunning = false;
-			if (TorvoTro.OFE.AppState.Current == Game.AreaMap)
+			if (VisionRiders.OFE.AppState.Current == Game.AreaMap)
 			{
 				Game.AreaMap.EndScene();
 			}
-			else if (TorvoTro.OFE.AppState.Current == Game.StatusMenu)
+			else if (VisionRiders.OFE.AppState.Current == Game.StatusMenu)
 			{
 				Game.StatusMenu.Readout.Clear();
 				Game.StatusMenu.Readout.Close();
 			}
-			else if (TorvoTro.OFE.AppState.Current is Battle)
+			else if (VisionRiders.OFE.AppState.Current is Battle)
 			{
 				// The battle only advances once its readout has finished scrolling; otherwise End
 				// just clears IsRunning.
-				if ((TorvoTro.OFE.AppState.Current as Battle).Readout.IsFinishedScrolling)
+				if ((VisionRiders.OFE.AppState.Current as Battle).Readout.IsFinishedScrolling)
 				{
-					(TorvoTro.OFE.AppState.Current as Battle).Advance();
+					(VisionRiders.OFE.AppState.Current as Battle).Advance();
 				}
 			}
 		}

@@ -15,12 +15,12 @@ namespace CalveVan.Scripting
 		public Action OnWin;
 		public Action OnLoss;
 
-		public ScriptedBattle(int battleMusic, bool canEscape, Action onWin, Action onLoss, params EnemyType[] enemies)
+		public ScriptedBattle(int level, bool isEscapable, Action victoryDo, Action defeatDo, params EnemyType[] enemies)
 		{
-			Music = battleMusic;
-			CanEscape = canEscape;
-			OnWin = onWin;
-			OnLoss = onLoss;
+			Music = level;
+			CanEscape = isEscapable;
+			OnWin = victoryDo;
+			OnLoss = defeatDo;
 			Enemies = enemies;
 			Script.Add(this);
 		}

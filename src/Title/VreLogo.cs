@@ -1,6 +1,6 @@
 using VisionRiders.OFE;
 using VisionRiders.OFE.Graphics;
-using Emulation;
+using CalveVan.Emulation;
 using CalveVan.Audio;
 
 namespace CalveVan.Title
@@ -52,6 +52,7 @@ namespace CalveVan.Title
         if (isDone && step <= 0)
         {
           (new TitleScreen()).Set();
+          return;
         }
 
         if (!isDone)

@@ -18,7 +18,7 @@ namespace VisionRiders.OFE {
 
 		public static string Directory { get; set; } = AppContext.BaseDirectory;
 
-		public static string UserFolder { get; set; } = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
+		public static string UserFolder { get; set; } = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments, Environment.SpecialFolderOption.DoNotVerify);
 
 		public static bool IsRunning { get; private set; }
 

@@ -19,6 +19,11 @@ namespace CalveVan.Tests {
 			started = true;
 		}
 
+		/// <summary>The game's start has set the emulator up.</summary>
+		public static void Started() {
+			started = true;
+		}
+
 		public static TileMap.Cell Cell(int x, int y) {
 			TileMap map = (TileMap)typeof(Emulator).GetField("tileMap", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 			return map.Layout[x, y];

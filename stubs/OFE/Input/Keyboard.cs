@@ -35,6 +35,9 @@ namespace VisionRiders.OFE.Input {
 				lines.Enqueue(line);
 		}
 
+		/// <summary>True while input lines or their updates wait.</summary>
+		public static bool Pending { get { return updates.Count > 0 || !lines.IsEmpty; } }
+
 		/// <summary>Feeds the lines of standard input in the background; at its end the program shuts down.</summary>
 		public static void ReadStandardInput() {
 			Thread reader = new Thread(() => {
