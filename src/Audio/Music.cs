@@ -218,9 +218,8 @@ namespace CalveVan.Audio
 
 					song = new Song(Path.Combine("Music", Music.track[track]));
 					song.PlayFrom(startFrom);
-					// Uses Volume/15 here, so 15 gives 1.0 but 0 gives silence, unlike the
-					// setter's (value + 1)/16 mapping.
-					song.Volume = Volume * (1f / 15f);
+					// The same (value + 1)/16 mapping as the Volume setter.
+					song.Volume = (Volume + 1) * 0.0625f;
 
 					// Loop points are matched by file name, in seconds; several names here are
 					// absent from the track list and are never reached.

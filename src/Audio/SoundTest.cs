@@ -106,9 +106,9 @@ namespace CalveVan.Audio
 				// Values are wrapped after input so stepping past either end comes round to the
 				// other.
 				selecting = Mather.Wrap(selecting, 0, 2);
-				// The bound passed for tracks is 33 while the bound for effects is 77 - 1.
+				// The bounds are the 33 tracks and the 77 effects.
 				songIndex = Mather.Wrap(songIndex, 0, 33);
-				soundIndex = Mather.Wrap(soundIndex, 0, 77 - 1);
+				soundIndex = Mather.Wrap(soundIndex, 0, 77);
 
 
 				Emulation.Emulator.Print(15, 13, songIndex.ToString().PadLeft(2));

@@ -428,9 +428,7 @@ namespace CalveVan.BattleSystem
 			make(36,EnemyType.Nisse, EnemyType.OozeX, EnemyType.Nisse);
 			make(36,EnemyType.DireRat, EnemyType.DireRat);
 			make(36,EnemyType.Enforcer);
-			// This formation is added to tier 35, not tier 36, so it becomes part of tier 35's
-			// list alongside the three entries above.
-			make(35,EnemyType.DragonKin, EnemyType.DragonKin, EnemyType.DragonKin);
+			make(36,EnemyType.DragonKin, EnemyType.DragonKin, EnemyType.DragonKin);
 
 
 			// [37] 360
@@ -921,10 +919,7 @@ namespace CalveVan.BattleSystem
 			make(93,EnemyType.Banshee);
 			make(93,EnemyType.Leafwheel, EnemyType.Banshee, EnemyType.Leafwheel);
 			make(93,EnemyType.Hob, EnemyType.Banshee, EnemyType.Hob);
-			// This formation is added to tier 92, so it sits in tier 92's list, not tier 93's. It
-			// also repeats the Weedweed, Leafwheel, Weedweed entry already in tier 92, so that
-			// line-up occupies two slots there.
-			make(92,EnemyType.Weedweed, EnemyType.Leafwheel, EnemyType.Weedweed);
+			make(93,EnemyType.Weedweed, EnemyType.Leafwheel, EnemyType.Weedweed);
 			// Five different weed kinds from across the table, which fills the five-enemy upper
 			// bound. Tier 93 is the highest tier filled here, so tiers 94 to 127 remain null.
 			make(93,EnemyType.Bushweed, EnemyType.Iceweed, EnemyType.Wingweed, EnemyType.Fireweed, EnemyType.Droneweed);

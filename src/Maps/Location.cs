@@ -1924,9 +1924,7 @@ namespace CalveVan.Maps
         public static void PlousEnter()
         {
             parent = "Plous";
-            // The parent is passed explicitly, which gives the same lookup as line("Welcome1")
-            // with parent already set to "Plous".
-            line("Welcome1", "Plous");
+            line("Welcome1");
             root();
         }
 

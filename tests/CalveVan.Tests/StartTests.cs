@@ -47,6 +47,12 @@ namespace CalveVan.Tests {
 			// Track 32, printed at column 15 of row 13.
 			Assert.Equal(new CoordInt(4, 0), Screen.Tile(15, 13));
 			Assert.Equal(new CoordInt(3, 0), Screen.Tile(16, 13));
+			// Effect 76, the last that Sound.Init loads, then round to 0.
+			Play.Keys("Down", "Left");
+			Assert.Equal(new CoordInt(8, 0), Screen.Tile(15, 17));
+			Assert.Equal(new CoordInt(7, 0), Screen.Tile(16, 17));
+			Play.Keys("Right");
+			Assert.Equal(new CoordInt(1, 0), Screen.Tile(16, 17));
 			Play.Keys("Backspace");
 			Assert.IsType<TitleScreen>(AppState.Current);
 		}
