@@ -10,6 +10,7 @@ namespace CalveVan.Items
         public int Index;
         public int Loot;
         public int Prize;
+        public bool IsOpened;
 
         /// <summary>
         /// Null means no chest is defined there.

@@ -1,5 +1,6 @@
 using System;
 using VisionRiders.OFE.Graphics;
+using CalveVan.BattleSystem;
 
 namespace CalveVan.Maps
 {
@@ -31,9 +32,13 @@ namespace CalveVan.Maps
                     World[x, y] = new Map();
         }
 
+        /// <summary>
+        /// A sector with a town, or whose enemy set holds no formations, has no random encounters.
+        /// </summary>
         public static bool IsSafe(int x, int y)
         {
-            return true;
+            int set = World[x, y].EnemyGroupSet;
+            return Location.Map[x, y] != null || set >= EnemyGroup.GroupSet.Length || EnemyGroup.GroupSet[set] == null;
         }
 
         public static void Save(string folder)
