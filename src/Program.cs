@@ -98,14 +98,22 @@ namespace CalveVan {
 
 
 		/// <summary>
+		/// The screen current at the end of the last update: the one that reads the next update's keys.
+		/// </summary>
+		static AppState updated;
+
+
+		/// <summary>
 		/// The program's own work in each update, after the current screen's.
 		/// </summary>
 		public static void Update() {
 
 			Game.Update();
 
-			// The map editor's keys are its own.
-			if (AppState.Current is Editor)
+			// The map editor's keys are its own, also in the update in which its Escape leaves it.
+			bool wasEditing = AppState.Current is Editor || updated is Editor;
+			updated = AppState.Current;
+			if (wasEditing)
 				return;
 
 			if (Keyboard.Pressed(HotKey.Exit))

@@ -2,6 +2,7 @@ using System;
 using VisionRiders.OFE;
 using VisionRiders.OFE.Audio;
 using VisionRiders.OFE.Graphics;
+using VisionRiders.OFE.Input;
 using CalveVan.Audio;
 using CalveVan.BattleSystem;
 using CalveVan.Characters;
@@ -547,6 +548,15 @@ namespace CalveVan.Maps
                             Sound.Play(1);
                             Game.StatusMenu.Set();
                         }
+                    }
+                    #endregion
+
+                    #region Map Editor
+
+                    if (Keyboard.Pressed(Key.E))
+                    {
+                        ClearEncounters();
+                        new Editor().Set();
                     }
                     #endregion
                 }

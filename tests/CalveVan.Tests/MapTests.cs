@@ -1,0 +1,113 @@
+using CalveVan.Characters;
+using CalveVan.Items;
+using CalveVan.Maps;
+using VisionRiders.OFE;
+using VisionRiders.OFE.Graphics;
+using Xunit;
+
+namespace CalveVan.Tests {
+
+	public class MapTests {
+
+		public MapTests() {
+			Play.Start();
+		}
+
+		/// <summary>
+		/// A blank sector with no encounters at (x, y), on which a slot begins with the party at a
+		/// tile, facing up, with the chests opened that the slot names.
+		/// </summary>
+		static Map begin(int x, int y, int tileX, int tileY, params int[] chestsOpened) {
+			Map.World[x, y] = new Map { EnemyGroupSet = 127 };
+			SaveGame slot = new SaveGame();
+			Game.Rewind(slot);
+			slot.Initial = false;
+			slot.Hero = Character.Hero;
+			slot.Girl = Character.Girl;
+			slot.Boy = Character.Ally;
+			slot.Rival = Character.Rival;
+			slot.Map = new CoordInt(x, y);
+			slot.Position = new CoordInt(tileX, tileY);
+			slot.Facing = 8;
+			slot.ChestsOpened.AddRange(chestsOpened);
+			Game.Begin(slot);
+			Play.Step(30);
+			return Map.World[x, y];
+		}
+
+		[Fact]
+		public void AWallBlocksAStepAndAFloorDoesNot() {
+			begin(1, 1, 7, 6).Layout[7, 5] = 1;
+			Play.Keys("hold Up 10");
+			Play.Step(20);
+			Assert.Equal(new CoordInt(7, 6), Party.MapPosition);
+			Play.Keys("hold Down 10");
+			Play.Step(20);
+			Assert.Equal(new CoordInt(7, 7), Party.MapPosition);
+		}
+
+		[Fact]
+		public void AChestGivesItsLootOnceOpensTheWaterAndStaysOpenAfterALoad() {
+			Chest chest = Chest.GetNew();
+			chest.Loot = 50;
+			chest.Prize = Item.Find("WaterShoes").Index;
+			Map map = begin(1, 1, 7, 6);
+			map.Layout[7, 5] = 66;
+			map.Treasure[7, 5] = chest.Index;
+			map.Layout[6, 6] = 2;
+			Play.Keys("hold Left 10");
+			Play.Step(20);
+			Assert.Equal(new CoordInt(7, 6), Party.MapPosition);
+
+			// Facing the chest again: the first Enter opens it, the next run its lines, the last opens it again.
+			Play.Keys("hold Up 2", "Enter", "Enter", "Enter", "Enter", "Enter", "Enter", "Enter", "Enter");
+			Assert.Equal(50, Party.Loot);
+			Assert.Equal(1, Party.Inventory.NumberOf(Item.Find("WaterShoes")));
+			Assert.True(Chest.HasBeenOpened(chest.Index));
+			Play.Keys("Enter", "Enter", "Enter", "wait 20", "hold Left 10");
+			Play.Step(20);
+			Assert.Equal(new CoordInt(6, 6), Party.MapPosition);
+
+			// The slot as it is saved, with the chest opened.
+			map = begin(1, 1, 7, 6, chest.Index);
+			map.Layout[7, 5] = 66;
+			map.Treasure[7, 5] = chest.Index;
+			Play.Keys("Enter", "Enter", "Enter");
+			Assert.Equal(0, Party.Loot);
+			Assert.True(chest.IsOpened);
+		}
+
+		[Fact]
+		public void WhatTheEditorSavesIsReadBackAtTheStart() {
+			begin(2, 2, 7, 6);
+			Play.Keys("E");
+			Assert.IsType<Editor>(AppState.Current);
+			// One right: a wall, a warp, and a chest with 10 money and item 1 beside it.
+			Play.Keys("Numpad6", "E", "Space", "LeftShift+W", "Numpad8", "LeftShift+T", "Plus", "RightBracket",
+				"LeftControl+S", "Escape");
+			Assert.Same(Game.AreaMap, AppState.Current);
+			Assert.Equal(new CoordInt(8, 5), Party.MapPosition);
+
+			Map.World[2, 2] = new Map();
+			Map.Load("Maps");
+			Map map = Map.World[2, 2];
+			Assert.Equal(1, map.Layout[8, 6]);
+			Assert.Equal(Map.Flag.Warp, map.TileFlag[8, 6]);
+			Assert.Equal(66, map.Layout[8, 5]);
+			Chest chest = Chest.Get(map.Treasure[8, 5]);
+			Assert.Equal(10, chest.Loot);
+			Assert.Equal(1, chest.Prize);
+		}
+
+		[Fact]
+		public void ALocationTileEntersItsTown() {
+			begin(9, 8, 7, 6).TileFlag[7, 5] = Map.Flag.Location;
+			Play.Keys("hold Up 10");
+			Play.Step(20);
+			VisitLocation visit = Assert.IsType<VisitLocation>(AppState.Current);
+			Assert.Same(Location.Map[9, 8], visit.Location);
+		}
+
+	}
+
+}
