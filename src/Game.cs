@@ -95,6 +95,8 @@ namespace CalveVan {
 
 			data.Progress = 0;
 
+			Progress = 0;
+
 
 			Party.Money = 0;
 

@@ -121,10 +121,9 @@ namespace CalveVan.Characters
 
         public static int GetMemberID(int slot)
         {
-            // An empty slot reports ID 0, so callers can't tell an empty slot from a member whose
-            // ID is 0.
+            // An empty slot reports -1, which Character.GetByID turns back into null.
             if (Party.Members[slot] == null)
-                return 0;
+                return -1;
             else
                 return Party.Members[slot].ID;
         }

@@ -195,10 +195,9 @@ namespace CalveVan.Menus
             if (slot.Hero != null)
                 Emulator.Print(x + 9, y + 1, Program.Strings.Get("Level", "SaveSelect") + " " + slot.Hero.Level);
             Stats.DrawBar(x + 16, y, 8, slot.Progress, 16, Color.Green);
-            // TimePlayed is in ticks. Hours comes from TimeSpan.Hours, which excludes whole days,
-            // so 25 hours of play shows as " 1:00:00".
+            // TimePlayed is in ticks; the hours count whole days too, so 25 hours shows as 25.
             TimeSpan t = TimeSpan.FromTicks(slot.TimePlayed);
-            Emulator.Print(x + 16, y + 1, t.Hours.ToString().PadLeft(2) + ":" + t.Minutes.ToString().PadLeft(2, '0') + ":" + t.Seconds.ToString().PadLeft(2, '0'));
+            Emulator.Print(x + 16, y + 1, ((int)t.TotalHours).ToString().PadLeft(2) + ":" + t.Minutes.ToString().PadLeft(2, '0') + ":" + t.Seconds.ToString().PadLeft(2, '0'));
         }
 
         void controls()

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Text.Json;
 using System.Text.Json.Serialization;
 using System.Text.Json.Serialization.Metadata;
@@ -123,6 +124,9 @@ namespace VisionRiders.OFE.Data {
 		static void keepSavedMembers(JsonTypeInfo info) {
 			if (info.Kind != JsonTypeInfoKind.Object)
 				return;
+			// Saved classes need no parameterless constructor: their members are filled in as read.
+			if (!info.Type.IsValueType && info.Type.GetConstructor(Type.EmptyTypes) == null)
+				info.CreateObject = () => RuntimeHelpers.GetUninitializedObject(info.Type);
 			for (int i = info.Properties.Count - 1; i >= 0; i--) {
 				JsonPropertyInfo property = info.Properties[i];
 				if ((property.AttributeProvider?.IsDefined(typeof(OFEdataIgnoreAttribute), true) ?? false) || !serializable(property.PropertyType))
