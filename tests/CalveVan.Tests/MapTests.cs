@@ -1,6 +1,7 @@
 using CalveVan.Characters;
 using CalveVan.Items;
 using CalveVan.Maps;
+using CalveVan.Scripting;
 using VisionRiders.OFE;
 using VisionRiders.OFE.Graphics;
 using Xunit;
@@ -30,6 +31,9 @@ namespace CalveVan.Tests {
 			slot.Position = new CoordInt(tileX, tileY);
 			slot.Facing = 8;
 			slot.ChestsOpened.AddRange(chestsOpened);
+			// A scene or notice that another test left would hold the map's keys.
+			Script.Flush();
+			Extras.Achievements.NotificationQueue.Clear();
 			Game.Begin(slot);
 			Play.Step(30);
 			return Map.World[x, y];
@@ -68,12 +72,19 @@ namespace CalveVan.Tests {
 			Play.Step(20);
 			Assert.Equal(new CoordInt(6, 6), Party.MapPosition);
 
-			// The slot as it is saved, with the chest opened.
-			map = begin(1, 1, 7, 6, chest.Index);
-			map.Layout[7, 5] = 66;
-			map.Treasure[7, 5] = chest.Index;
-			Play.Keys("Enter", "Enter", "Enter");
-			Assert.Equal(0, Party.Loot);
+			// Saved and loaded: it stays open and gives nothing more.
+			Game.SaveSlot.SaveToUser("Chests");
+			Game.SaveSlot.Save();
+			Chest.CloseAll();
+			SaveGame loaded = new SaveGame();
+			loaded.LoadFromUser("Chests");
+			Game.Begin(loaded);
+			Play.Step(30);
+			Play.Keys("hold Right 10");
+			Play.Step(20);
+			Play.Keys("hold Up 2", "Enter", "Enter", "Enter");
+			Assert.Equal(new CoordInt(7, 6), Party.MapPosition);
+			Assert.Equal(50, Party.Loot);
 			Assert.True(chest.IsOpened);
 		}
 
