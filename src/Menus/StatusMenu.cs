@@ -74,7 +74,7 @@ namespace CalveVan.Menus
       base.Update(seconds);
       
       if (Doing == Action.Root)
-        Emulator.Print(2, 8, Game.TotalPlaytime.Hours.ToString().PadLeft(2) + ":" + Game.TotalPlaytime.Minutes.ToString().PadLeft(2, '0') + ":" + Game.TotalPlaytime.Seconds.ToString().PadLeft(2, '0'));
+        Emulator.Print(2, 8, ((int)Game.TotalPlaytime.TotalHours).ToString().PadLeft(2) + ":" + Game.TotalPlaytime.Minutes.ToString().PadLeft(2, '0') + ":" + Game.TotalPlaytime.Seconds.ToString().PadLeft(2, '0'));
       else if (Doing == Action.Records)
         displayRecordsTime();
       
@@ -1165,9 +1165,9 @@ namespace CalveVan.Menus
       int y = 4;
       
       Emulator.Print(5,  y + 0, Game.String("TotalTime",   "StatusMenu"));
-        Emulator.Print(19, y + 1, Game.TotalPlaytime.Hours.ToString().PadLeft(2, '0') + ":" + Game.TotalPlaytime.Minutes.ToString().PadLeft(2, '0') + ":" + Game.TotalPlaytime.Seconds.ToString().PadLeft(2, '0'));
+        Emulator.Print(19, y + 1, ((int)Game.TotalPlaytime.TotalHours).ToString().PadLeft(2, '0') + ":" + Game.TotalPlaytime.Minutes.ToString().PadLeft(2, '0') + ":" + Game.TotalPlaytime.Seconds.ToString().PadLeft(2, '0'));
         Emulator.Print(5,  y + 2, Game.String("SessionTime", "StatusMenu"));
-        Emulator.Print(19, y + 3, Game.SessionPlaytime.Hours.ToString().PadLeft(2, '0') + ":" + Game.SessionPlaytime.Minutes.ToString().PadLeft(2, '0') + ":" + Game.SessionPlaytime.Seconds.ToString().PadLeft(2, '0'));
+        Emulator.Print(19, y + 3, ((int)Game.SessionPlaytime.TotalHours).ToString().PadLeft(2, '0') + ":" + Game.SessionPlaytime.Minutes.ToString().PadLeft(2, '0') + ":" + Game.SessionPlaytime.Seconds.ToString().PadLeft(2, '0'));
     }
     
     public enum Action
