@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using VisionRiders.OFE;
 using CalveVan.Characters;
 
 namespace CalveVan.BattleSystem
@@ -17,13 +18,34 @@ namespace CalveVan.BattleSystem
 
         public int HP { get; set; }
 
-        public int MaxHP { get { return Stats.MaxHP; } }
+        /// <summary>
+        /// The stats plus the buffs of this one's side in the battle under way; a debuff never
+        /// takes MaxHP below 1.
+        /// </summary>
+        public int MaxHP { get { return Mather.LargestOf(1, Stats.MaxHP + Boost.MaxHP); } }
 
-        public int STR { get { return Stats.STR; } }
+        public int STR { get { return Stats.STR + Boost.STR; } }
 
-        public int CON { get { return Stats.CON; } }
+        public int CON { get { return Stats.CON + Boost.CON; } }
 
-        public int SPD { get { return Stats.SPD; } }
+        public int SPD { get { return Stats.SPD + Boost.SPD; } }
+
+        /// <summary>
+        /// The sum of the buffs that the status effects on this one's side give; nothing outside
+        /// a battle.
+        /// </summary>
+        private Stats Boost
+        {
+            get
+            {
+                Stats boost = new Stats();
+                Battle battle = AppState.Current as Battle;
+                if (battle != null)
+                    foreach (StatusEffect effect in this is Character ? battle.PlayerEffects : battle.EnemyEffects)
+                        boost += effect.Buff;
+                return boost;
+            }
+        }
 
         public bool IsDefeated { get; set; }
 

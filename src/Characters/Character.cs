@@ -158,6 +158,7 @@ namespace CalveVan.Characters
             // 100 gives 1 + 100/75 = 2 STR.
             this.Stats.MaxHP = this.GrowthRates.MaxHP + 3;
             this.HP = this.Stats.MaxHP;
+            this.IsDefeated = false;
             this.Stats.STR = 1 + this.GrowthRates.STR / 75;
             this.Stats.CON = 1 + this.GrowthRates.CON / 75;
             this.Stats.SPD = 1 + this.GrowthRates.SPD / 75;
