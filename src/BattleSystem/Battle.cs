@@ -621,12 +621,12 @@ namespace CalveVan.BattleSystem
         }
 
         /// <summary>
-        /// Null, fallen and immune targets are passed over; a fallen member's worn items may
-        /// bring them back.
+        /// Empty slots (null or Character.None) and fallen targets are passed over; a fallen
+        /// member's worn items may bring them back.
         /// </summary>
         public void DealDamage(Combatant attacker, Combatant target, int damage, Element element)
         {
-            if (target == null || target.IsDefeated)
+            if (target == null || target == Character.None || target.IsDefeated)
                 return;
             if (damage <= 0)
             {

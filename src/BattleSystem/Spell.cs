@@ -1548,10 +1548,10 @@ namespace CalveVan.BattleSystem
 			new MethodCall(() => { if ( sapped > 0 )
 			{
 				Sound.Play( 39 );
-				// The total is split evenly across the remaining party members. If none remain
-				// this divides by zero. Note that heal is reduced in place by each cap, so a
-				// capped target lowers the heal for every target after it.
-				int heal = sapped / battle.PartyMembersLeft;
+				// The total is split evenly across the caster's remaining side, whom it heals.
+				// Note that heal is reduced in place by each cap, so a capped target lowers the
+				// heal for every target after it.
+				int heal = sapped / (caster is Enemy ? battle.EnemiesLeft : battle.PartyMembersLeft);
 				battle.Readout.LogBreak();
 				battle.Readout.Queue( Game.String("DissolveUse", "Magic").Replace("$AMOUNT$", heal.ToString()));
 				foreach ( Combatant target in getDefensiveTargets(battle, caster) )

@@ -163,6 +163,18 @@ namespace CalveVan.Tests {
 		}
 
 		[Fact]
+		public void AQueuedEnemyTurnGoesFirstAndASlimesDissolveCanEndTheGame() {
+			Character hero = newGame();
+			hero.Stats.STR = 99;
+			hero.Stats.SPD = 99;
+			hero.HP = 1;
+			Battle battle = fight(EnemyType.Slime);
+			battle.QueueEnemyAction(battle.EnemyParty[0], Spell.Get("Dissolve"));
+			choose(battle, attack);
+			Assert.NotNull(Play.Until<GameOver>(2000));
+		}
+
+		[Fact]
 		public void AMiniBossWonRunsItsWinScript() {
 			Character hero = newGame();
 			hero.Stats.STR = 99;
