@@ -77,7 +77,7 @@ namespace CalveVan {
 
 			ChestsOpened = new List<int>();
 			for (int i = 0; i < Chest.All.Length; i++)
-				if (Chest.All[i] != null && Chest.All[i].IsOpened)
+				if (Chest.HasBeenOpened(i))
 					ChestsOpened.Add(i);
 
 			Music = Audio.Music.TrackMostRecentlyPlayed;
