@@ -1,7 +1,6 @@
 using System;
 using CalveVan.BattleSystem;
 using CalveVan.Characters;
-using CalveVan.Extras;
 using CalveVan.Maps;
 using CalveVan.Scripting;
 using CalveVan.Title;
@@ -22,10 +21,7 @@ namespace CalveVan.Tests {
 
 		/// <summary>A new game's hero on a blank sector, with nothing left over from other tests.</summary>
 		static Character newGame() {
-			Script.Flush();
-			Battle.OnStart = null;
-			GameOver.RetreatScript = null;
-			Achievements.NotificationQueue.Clear();
+			Play.ClearLeftovers();
 			Game.Rewind(new SaveGame());
 			Game.RNG = new Random(1);
 			Party.Map = new CoordInt(0, 0);

@@ -14,7 +14,7 @@ namespace CalveVan.Tests {
 			SaveGame slot = new SaveGame();
 			Game.Rewind(slot);
 			Game.AreaMap.Set();
-			Script.Flush();
+			Play.ClearLeftovers();
 		}
 
 		/// <summary>Enters the town at the sector and opens its root menu.</summary>

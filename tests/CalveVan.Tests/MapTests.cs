@@ -1,7 +1,6 @@
 using CalveVan.Characters;
 using CalveVan.Items;
 using CalveVan.Maps;
-using CalveVan.Scripting;
 using VisionRiders.OFE;
 using VisionRiders.OFE.Graphics;
 using Xunit;
@@ -31,9 +30,7 @@ namespace CalveVan.Tests {
 			slot.Position = new CoordInt(tileX, tileY);
 			slot.Facing = 8;
 			slot.ChestsOpened.AddRange(chestsOpened);
-			// A scene or notice that another test left would hold the map's keys.
-			Script.Flush();
-			Extras.Achievements.NotificationQueue.Clear();
+			Play.ClearLeftovers();
 			Game.Begin(slot);
 			Play.Step(30);
 			return Map.World[x, y];

@@ -22,6 +22,17 @@ namespace CalveVan.Tests {
 			Screen.Started();
 		}
 
+		/// <summary>
+		/// Clears what another test left behind: a scene still playing or achievement notices,
+		/// which would hold the screen's keys, and the one-shot battle hooks.
+		/// </summary>
+		public static void ClearLeftovers() {
+			CalveVan.Scripting.Script.Flush();
+			CalveVan.Extras.Achievements.NotificationQueue.Clear();
+			CalveVan.BattleSystem.Battle.OnStart = null;
+			CalveVan.BattleSystem.GameOver.RetreatScript = null;
+		}
+
 		/// <summary>Runs updates.</summary>
 		public static void Step(int updates = 1) {
 			for (int i = 0; i < updates; i++)
