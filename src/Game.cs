@@ -97,6 +97,10 @@ namespace CalveVan {
 
 			Progress = 0;
 
+			Difficulty = Difficulty.Moderate;
+
+			GrowthSpeed = GrowthSpeed.Normal;
+
 
 			Party.Money = 0;
 

@@ -57,8 +57,6 @@ namespace CalveVan {
 			HotKey.Pause = Game.Settings.Pause;
 
 			Emulator.Init();
-			Emulator.SetShader(Game.Settings.Shader);
-			Emulator.Curvature = Game.Settings.ScreenCurvature;
 			Tiles = new Texture();
 			Tiles.LoadFromFile("Graphics//Tiles");
 			Emulator.MountTileSet(Tiles);
@@ -69,10 +67,7 @@ namespace CalveVan {
 
 			Sound.Init();
 			Music.Init();
-			Sound.IsEnabled = Game.Settings.SoundOn;
-			Sound.Volume = Game.Settings.SoundVolume;
-			Music.IsEnabled = Game.Settings.MusicOn;
-			Music.Volume = Game.Settings.MusicVolume;
+			Game.Settings.Apply();
 
 			Script.Init();
 			Switch.Init();

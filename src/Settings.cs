@@ -84,6 +84,21 @@ namespace CalveVan {
 
 
 		/// <summary>
+		/// Puts the screen, music and sound as the settings have them.
+		/// </summary>
+		public void Apply() {
+
+			Emulator.SetShader(Shader);
+			Emulator.Curvature = ScreenCurvature;
+			Sound.IsEnabled = SoundOn;
+			Sound.Volume = SoundVolume;
+			Music.IsEnabled = MusicOn;
+			Music.Volume = MusicVolume;
+
+		}
+
+
+		/// <summary>
 		/// Saves the settings where Destination now points, with the music, sound and shader as
 		/// they stand, and removes the copy from the other place.
 		/// </summary>

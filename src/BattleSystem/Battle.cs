@@ -48,7 +48,7 @@ namespace CalveVan.BattleSystem
         private const int bigHit = 999;     // damage of one hit that earns BigHit
 
         private bool isAmbush;
-        private Character[] party;          // the members, without the empty slots that Character.None holds
+        private Character[] party;          // the members, without the empty (null) slots
         private AppState returnTo;          // where the party goes back to
         private Outcome outcome;
         private int pause;
@@ -800,12 +800,12 @@ namespace CalveVan.BattleSystem
                 if (member.IsDefeated)
                     continue;
                 member.EXP += Experience;
-                while (member.EXP >= member.Next)
+                while (member.Level < Character.MaxLevel && member.EXP >= member.Next)
                 {
                     member.LevelUp();
                     Readout.Queue(line("LevelUp", member).Replace("$LEVEL$", member.Level.ToString()));
                 }
-                if (member.Level >= 99)
+                if (member.Level >= Character.MaxLevel)
                     Achievements.Max.Unlock();
                 foreach (SpellSlot slot in member.Magic)
                     if (slot.WasUsedThisBattle && slot.Spell.Upgrade != null)

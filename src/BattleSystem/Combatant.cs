@@ -34,7 +34,7 @@ namespace CalveVan.BattleSystem
         /// The sum of the buffs that the status effects on this one's side give; nothing outside
         /// a battle.
         /// </summary>
-        private Stats Boost
+        protected Stats Boost
         {
             get
             {

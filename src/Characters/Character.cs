@@ -435,7 +435,7 @@ namespace CalveVan.Characters
             get
             {
                 // Attack is capped at 255, but PredictAttackWith returns the uncapped value.
-                return Mather.SmallestOf(Character.MaximumPossibleStat, this.CalculateAttackPowerWith(this.Weapon.Item, this.Stats));
+                return Mather.SmallestOf(Character.MaximumPossibleStat, this.CalculateAttackPowerWith(this.Weapon.Item, this.Stats + this.Boost));
             }
         }
 

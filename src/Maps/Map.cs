@@ -184,7 +184,8 @@ namespace CalveVan.Maps
         }
 
         /// <summary>
-        /// A copy whose grids are its own, for the editor's copy and paste.
+        /// A copy whose grids are its own, for the editor's copy and paste; each chest cell gets a
+        /// chest of its own with the same money and item.
         /// </summary>
         public object Clone()
         {
@@ -193,6 +194,20 @@ namespace CalveVan.Maps
             copy.TileFlag = (Flag[,])TileFlag.Clone();
             copy.Treasure = (int[,])Treasure.Clone();
             copy.Warp = (CoordInt[])Warp.Clone();
+            for (int x = 0; x < 16; x++)
+            {
+                for (int y = 0; y < 14; y++)
+                {
+                    Chest chest = Chest.Get(Treasure[x, y]);
+                    Chest own = Layout[x, y] == 66 && chest != null ? Chest.GetNew() : null;
+                    if (own != null)
+                    {
+                        own.Loot = chest.Loot;
+                        own.Prize = chest.Prize;
+                        copy.Treasure[x, y] = own.Index;
+                    }
+                }
+            }
             return copy;
         }
     }

@@ -664,10 +664,10 @@ namespace CalveVan.Maps
                     {
                         Sound.Play(Sound.MenuMove);
                         // Right moves down a page of 7. With 20 items: from 19 it goes to 0, from
-                        // 15 (greater than 13) it goes to 19, and from 5 it goes to 12.
+                        // 13 (13 or more) it goes to 19, and from 5 it goes to 12.
                         if (this.selectedItem == this.itemCount - 1)
                             this.selectedItem = 0;
-                        else if (this.selectedItem > this.itemCount - 7)
+                        else if (this.selectedItem >= this.itemCount - 7)
                             this.selectedItem = this.itemCount - 1;
                         else
                             this.selectedItem += 7;

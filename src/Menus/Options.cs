@@ -309,6 +309,7 @@ namespace CalveVan.Menus
 		private void reset()
 		{
 			Game.Settings.Reinitialize("Settings");
+			Game.Settings.Apply();
 		}
 		#endregion
 
@@ -367,6 +368,7 @@ namespace CalveVan.Menus
 						(value) =>
 						{
 							Game.Settings.ScreenCurvature = value;
+							Emulator.Curvature = value;
 						});
 					Option.MakeEnumerator("Flash", 0, 1,
 						() =>
@@ -395,7 +397,6 @@ namespace CalveVan.Menus
 						{
 							Game.Settings.IsVsyncEnabled = Convert.ToBoolean(value);
 						});
-					// The resolution page takes the spacer's row, so the page fits its window.
 					Option.MakeCategory("Resolution");
 					Option.MakeCategory("Root");
 					break;

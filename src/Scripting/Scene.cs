@@ -1355,7 +1355,7 @@ namespace CalveVan.Scripting
                 Party.AddNote("Siege");
             });
             // The clan stats are reset every time the siege begins, so repeated attempts don't
-            // build on earlier changes. Above WellBalanced, each clan's STR is 5 lower. Example:
+            // build on earlier changes. Above Moderate, each clan's STR is 5 lower. Example:
             // Maltup has STR 25 instead of 30.
             Character.ClanMaltup.Stats.STR = 30;
             Character.ClanMaltup.Stats.SPD = 60;

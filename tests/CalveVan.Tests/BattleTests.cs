@@ -1,6 +1,7 @@
 using System;
 using CalveVan.BattleSystem;
 using CalveVan.Characters;
+using CalveVan.Extras;
 using CalveVan.Maps;
 using CalveVan.Scripting;
 using CalveVan.Title;
@@ -110,18 +111,32 @@ namespace CalveVan.Tests {
 			Character hero = newGame();
 			Battle battle = fight(EnemyType.Boss1);
 			battle.ApplyStatusEffectToEnemy(new StatusEffect("Sleep", false, StatusEffect.Type.Sleep, Element.None, 9));
+			int attack = hero.Attack;
 			battle.ApplyStatusEffectToPlayer(new StatusEffect("STRup", true, StatusEffect.Type.Fury, Element.None, 2) { Buff = new Stats { STR = 5 } });
-			Assert.Equal(hero.Stats.STR + 5, hero.STR);
+			Assert.Equal(attack + 5, hero.Attack);
 
 			choose(battle, defend);
 			choose(battle);
-			Assert.Equal(hero.Stats.STR + 5, hero.STR);
+			Assert.Equal(attack + 5, hero.Attack);
 			Assert.True(battle.PlayerHasEffectType(StatusEffect.Type.Fury));
 
 			choose(battle, defend);
 			choose(battle);
 			Assert.False(battle.PlayerHasEffectType(StatusEffect.Type.Fury));
-			Assert.Equal(hero.Stats.STR, hero.STR);
+			Assert.Equal(attack, hero.Attack);
+		}
+
+		[Fact]
+		public void LevelsStopAtTheCapWhichUnlocksMax() {
+			Character hero = newGame();
+			hero.Stats.STR = 99;
+			hero.Stats.SPD = 99;
+			hero.EXP = Character.EXPForLevel(Character.MaxLevel + 2);
+			Achievements.Max.isUnlocked = false;
+			choose(fight(EnemyType.Bushweed), attack);
+			Assert.NotNull(Play.Until<AreaMap>(2000));
+			Assert.Equal(Character.MaxLevel, hero.Level);
+			Assert.True(Achievements.Max.isUnlocked);
 		}
 
 		[Fact]

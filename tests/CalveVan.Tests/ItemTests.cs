@@ -81,6 +81,17 @@ namespace CalveVan.Tests {
 		}
 
 		[Fact]
+		public void RightFromTheSeventhLastItemGoesToTheLast() {
+			for (int i = 0; i < 13; i++)
+				Party.Inventory.AddNew(Item.Find("Heal1"));
+			Party.Inventory.AddNew(Item.Find("CopperSword"));
+			visit(9, 8);
+			// Shop, Sell; down to the eighth of fourteen, a page right, and the sword (45) is sold.
+			Play.Keys("Up", "Up", "Enter", "Down", "Enter", "Down", "Down", "Down", "Down", "Down", "Down", "Down", "Right", "Enter", "Enter");
+			Assert.Equal(45, Party.Money);
+		}
+
+		[Fact]
 		public void EquippingChangesTheStatsOnTheStatusPage() {
 			Party.Inventory.AddNew(Item.Find("Talisman"));
 			Party.Inventory.AddNew(Item.Find("StringNecklace"));

@@ -108,6 +108,22 @@ namespace CalveVan.Tests {
 		}
 
 		[Fact]
+		public void ASectorPastedInTheEditorHasChestsOfItsOwn() {
+			Chest chest = Chest.GetNew();
+			chest.Loot = 10;
+			chest.Prize = 1;
+			Map copied = begin(2, 2, 7, 6);
+			copied.Layout[7, 5] = 66;
+			copied.Treasure[7, 5] = chest.Index;
+			// Copy, one sector right, paste.
+			Play.Keys("E", "LeftControl+C", "D", "LeftControl+V", "Escape");
+			Chest pasted = Chest.Get(Map.World[3, 2].Treasure[7, 5]);
+			Assert.NotSame(chest, pasted);
+			Assert.Equal(10, pasted.Loot);
+			Assert.Equal(1, pasted.Prize);
+		}
+
+		[Fact]
 		public void ALocationTileEntersItsTown() {
 			begin(9, 8, 7, 6).TileFlag[7, 5] = Map.Flag.Location;
 			Play.Keys("hold Up 10");

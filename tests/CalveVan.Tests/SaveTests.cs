@@ -40,7 +40,10 @@ namespace CalveVan.Tests {
 		[Fact]
 		public void ANewGameIsNamedThenPlaysTheCrawlIntoTheOpening() {
 			emptySlot(1);
+			// Left by a game played earlier.
 			Game.Progress = 7;
+			Game.Difficulty = Difficulty.Hard;
+			Game.GrowthSpeed = GrowthSpeed.Low;
 			new SaveSelect().Set();
 			Play.Step(20);
 			Play.Keys("Enter");
@@ -60,6 +63,8 @@ namespace CalveVan.Tests {
 			Assert.NotNull(Play.Until<AreaMap>(1000));
 			Assert.True(Script.IsRunning);
 			Assert.Equal(1, Game.Progress);
+			Assert.Equal(Difficulty.Moderate, Game.Difficulty);
+			Assert.Equal(GrowthSpeed.Normal, Game.GrowthSpeed);
 			Assert.Equal(25, Party.Money);
 		}
 

@@ -1,4 +1,5 @@
 using CalveVan.Audio;
+using CalveVan.Emulation;
 using CalveVan.Menus;
 using CalveVan.Title;
 using VisionRiders.OFE;
@@ -32,11 +33,21 @@ namespace CalveVan.Tests {
 			Assert.IsType<SaveSelect>(AppState.Current);
 			Assert.False(Settings.Load().FlashEnabled);
 
+			// Music, its volume and the filter as the sound and graphics pages set them; then Reset, Yes, and out.
+			Music.Disable();
+			Music.Volume = 10;
+			Emulator.SetShader(Emulator.ShaderSetting.High);
 			Options.CreateForMainMenu();
 			Play.Step(10);
-			Play.Keys("Down", "Down", "Down", "Down", "Enter", "Down", "Enter");
-			Assert.True(Game.Settings.FlashEnabled);
-			Assert.True(Settings.Load().FlashEnabled);
+			Play.Keys("Down", "Down", "Down", "Down", "Enter", "Down", "Enter", "Backspace");
+			Assert.True(Music.IsEnabled);
+			Assert.Equal(15, Music.Volume);
+			Assert.Equal(Emulator.ShaderSetting.Off, Emulator.CurrentShader);
+			Settings kept = Settings.Load();
+			Assert.True(kept.FlashEnabled);
+			Assert.True(kept.MusicOn);
+			Assert.Equal(15, kept.MusicVolume);
+			Assert.Equal(Emulator.ShaderSetting.Off, kept.Shader);
 		}
 
 		[Fact]
@@ -53,8 +64,23 @@ namespace CalveVan.Tests {
 			Assert.Equal(new CoordInt(7, 0), Screen.Tile(16, 17));
 			Play.Keys("Right");
 			Assert.Equal(new CoordInt(1, 0), Screen.Tile(16, 17));
+			// A track played: the first Cancel stops it, the second leaves.
+			Play.Keys("Up", "Enter", "Backspace");
+			Assert.False(Music.IsPlaying);
+			Assert.IsType<SoundTest>(AppState.Current);
 			Play.Keys("Backspace");
 			Assert.IsType<TitleScreen>(AppState.Current);
+		}
+
+		[Fact]
+		public void ThePauseKeyPausesTheMusicAndResumesIt() {
+			Music.Play(3);
+			Play.Keys("Pause");
+			Assert.True(Music.IsPaused);
+			Assert.False(Music.IsPlaying);
+			Play.Keys("Pause");
+			Assert.False(Music.IsPaused);
+			Assert.True(Music.IsPlaying);
 		}
 
 		[Fact]

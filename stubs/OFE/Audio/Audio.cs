@@ -1,4 +1,5 @@
-// Stands in for the OFE engine's audio: sound effects and songs play nothing.
+// Stands in for the OFE engine's audio: sound effects play nothing, and a song is a silent track of
+// no length that loaded fine.
 using System;
 
 namespace VisionRiders.OFE.Audio {
@@ -29,13 +30,14 @@ namespace VisionRiders.OFE.Audio {
 
 		public float Volume { get; set; }
 
-		/// <summary>A song never counts as playing.</summary>
-		public bool IsPlayingOrQueued { get { return false; } }
+		bool isPlaying;
+
+		/// <summary>From Play or PlayFrom until Pause or Stop; a song that is not looped has ended at once.</summary>
+		public bool IsPlayingOrQueued { get { return isPlaying && IsLooped; } }
 
 		public bool IsLoaded { get { return true; } }
 
-		/// <summary>There is no music to load, and no song counts as playing.</summary>
-		public bool HadError { get { return true; } }
+		public bool HadError { get { return false; } }
 
 		public TimeSpan Location { get { return TimeSpan.Zero; } }
 
@@ -43,13 +45,13 @@ namespace VisionRiders.OFE.Audio {
 
 		public bool IsLooped { get; set; } = true;
 
-		public void Play() { }
+		public void Play() { isPlaying = true; }
 
-		public void PlayFrom(TimeSpan start) { }
+		public void PlayFrom(TimeSpan start) { isPlaying = true; }
 
-		public void Pause() { }
+		public void Pause() { isPlaying = false; }
 
-		public void Stop() { }
+		public void Stop() { isPlaying = false; }
 
 		public void Dispose() { }
 
