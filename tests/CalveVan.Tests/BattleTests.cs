@@ -1,7 +1,9 @@
 using System;
 using CalveVan.BattleSystem;
 using CalveVan.Characters;
+using CalveVan.Extras;
 using CalveVan.Maps;
+using CalveVan.Menus;
 using CalveVan.Scripting;
 using CalveVan.Title;
 using VisionRiders.OFE;
@@ -64,6 +66,33 @@ namespace CalveVan.Tests {
 			Assert.Equal(2, hero.Level);
 			Assert.Equal(EnemyType.Bushweed.Money, Party.Money);
 			Assert.Equal(victories + 1, Game.Records.Victories);
+		}
+
+		[Fact]
+		public void TheFirstVictoryIsNoticedOnTheMapSavedByTheMenuAndListedAfterAReload() {
+			Character hero = newGame();
+			hero.Stats.STR = 99;
+			hero.Stats.SPD = 99;
+			// Locked, in memory and in the file, beside a slot with a file of its own.
+			Achievements.Battle1.isUnlocked = false;
+			Game.SaveSlot = new SaveGame();
+			Game.SaveSlot.SaveToUser("Victory");
+			Achievements.Save();
+			choose(fight(EnemyType.Bushweed), attack);
+			Assert.NotNull(Play.Until<AreaMap>(2000));
+			Play.Step(5);
+			Assert.Empty(Achievements.NotificationQueue);
+			Assert.True(Script.IsRunning);
+
+			// Through the notice, then the menu's Save, two up from Status.
+			Play.Keys("Enter", "Enter", "Enter", "Enter", "Tab", "Up", "Up", "Enter");
+			// Forgotten in memory: the save slots read the file back.
+			Achievements.Battle1.isUnlocked = false;
+			new SaveSelect().Set();
+			Play.Step(20);
+			// The list, paged on to its 19th row, the first victory's: starred.
+			Play.Keys("Down", "Down", "Down", "Down", "Enter", "wait 10", "Right", "Right", "Right", "Right");
+			Assert.Equal(new CoordInt(12, 3), Screen.Tile(4, 7));
 		}
 
 		[Fact]

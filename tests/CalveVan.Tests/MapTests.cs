@@ -1,6 +1,7 @@
 using CalveVan.Characters;
 using CalveVan.Items;
 using CalveVan.Maps;
+using CalveVan.Scripting;
 using VisionRiders.OFE;
 using VisionRiders.OFE.Graphics;
 using Xunit;
@@ -105,6 +106,18 @@ namespace CalveVan.Tests {
 			Chest chest = Chest.Get(map.Treasure[8, 5]);
 			Assert.Equal(10, chest.Loot);
 			Assert.Equal(1, chest.Prize);
+		}
+
+		[Fact]
+		public void AScriptTileRunsItsSectorsScriptWhenSteppedOn() {
+			// Sector 4,12's script: the first visit to the magic caves throws 0x0004, talks and turns west.
+			begin(4, 12, 7, 6).TileFlag[7, 5] = Map.Flag.Script;
+			Play.Keys("hold Up 10");
+			Play.Step(20);
+			Assert.True(Switch.Check("0x0004"));
+			Play.Keys("Enter", "Enter", "Enter", "Enter");
+			Assert.Equal(new CoordInt(7, 5), Party.MapPosition);
+			Assert.Equal((int)Direction.West, Party.Facing);
 		}
 
 		[Fact]

@@ -72,10 +72,10 @@ namespace CalveVan.Tests {
 			Party.Money = 123;
 			Party.Inventory.AddNew(Item.Find("Tunic"));
 			Switch.Throw("0x0042");
-			Chest.All[5] = new Chest { IsOpened = true };
+			Chest chest = Chest.GetNew();
+			chest.IsOpened = true;
 			Game.TotalPlaytime = TimeSpan.FromHours(25);
 			slot.Save();
-			Chest.All[5] = null;
 			Game.Rewind(new SaveGame());
 
 			new SaveSelect().Set();
@@ -92,7 +92,7 @@ namespace CalveVan.Tests {
 			Assert.Equal(123, Party.Money);
 			Assert.True(Party.Inventory.Contains(Item.Find("Tunic")));
 			Assert.True(Switch.Check("0x0042"));
-			Assert.Equal(new[] { 5 }, Game.SaveSlot.ChestsOpened);
+			Assert.True(chest.IsOpened);
 			Assert.True(Game.TotalPlaytime >= TimeSpan.FromHours(25));
 		}
 

@@ -1,4 +1,5 @@
 using CalveVan.Audio;
+using CalveVan.Emulation;
 using CalveVan.Menus;
 using CalveVan.Title;
 using VisionRiders.OFE;
@@ -23,14 +24,37 @@ namespace CalveVan.Tests {
 		}
 
 		[Fact]
+		public void TheTitlesStartOpensTheSaveSlots() {
+			new TitleScreen().Set();
+			Play.Step(10);
+			Play.Keys("Enter");
+			Assert.IsType<SaveSelect>(AppState.Current);
+		}
+
+		[Fact]
+		public void F2LeavesAGameForTheTitle() {
+			Play.ClearLeftovers();
+			Game.Rewind(new SaveGame());
+			Game.AreaMap.Set();
+			Play.Step(30);
+			Play.Keys("Tab");
+			Assert.IsType<StatusMenu>(AppState.Current);
+			Play.Keys("F2");
+			Assert.IsType<TitleScreen>(AppState.Current);
+		}
+
+		[Fact]
 		public void AnOptionSurvivesAReloadAndResetRestoresIt() {
 			new SaveSelect().Set();
 			Options.CreateForMainMenu();
 			Play.Step(10);
-			// Graphics, then down to Flash and off; back out twice to accept.
-			Play.Keys("Down", "Enter", "Down", "Down", "Down", "Right", "Backspace", "Backspace");
+			// Graphics, the shader one step on, then down to Flash and off; back out twice to accept.
+			Play.Keys("Down", "Enter", "Down", "Right", "Down", "Down", "Right", "Backspace", "Backspace");
 			Assert.IsType<SaveSelect>(AppState.Current);
-			Assert.False(Settings.Load().FlashEnabled);
+			// The next start applies them: the emulator's shader, and the settings that Game.Flash reads.
+			Program.Start();
+			Assert.Equal(Emulator.ShaderSetting.Low, Emulator.CurrentShader);
+			Assert.False(Game.Settings.FlashEnabled);
 
 			Options.CreateForMainMenu();
 			Play.Step(10);
