@@ -45,13 +45,13 @@ namespace CalveVan.BattleSystem
                     Stats.SPD = Stats.SPD - 3;
                     break;
                 case Difficulty.Hard:
-                    Stats.MaxHP = Stats.MaxHP / 3 * 4;
+                    Stats.MaxHP = Stats.MaxHP * 4 / 3;
                     Stats.STR = Stats.STR + Stats.STR / 10;
                     // Speed at most doubles: 4 becomes 8, while 30 becomes 40.
                     Stats.SPD = Stats.SPD + Mather.SmallestOf(10, Stats.SPD);
                     break;
                 case Difficulty.VeryHard:
-                    Stats.MaxHP = Stats.MaxHP / 2 * 3;
+                    Stats.MaxHP = Stats.MaxHP * 3 / 2;
                     Stats.STR = Stats.STR + Mather.LargestOf(1, Stats.STR / 5);
                     Stats.SPD = Stats.SPD / 3 * 4;
                     break;

@@ -459,8 +459,8 @@ namespace CalveVan.BattleSystem
 		
 		/// <summary>
 		/// If the enemy has no buffs or no Poison, this casts the normal poison. Otherwise it
-		/// charges the Poison3 handle's cost and skips reapplying. Afterwards, with 50% odds, it
-		/// strips one random good effect from the target side.
+		/// only charges its cost and skips reapplying. Afterwards, with 50% odds, it strips one
+		/// random good effect from the target side.
 		/// </summary>
 		public static void UsePoison2( Battle battle, Combatant caster )
 		{
@@ -471,12 +471,12 @@ namespace CalveVan.BattleSystem
 			}
 			else
 			{
-				if ( !tryCast( "Poison3", "UseMagic", battle, caster ) )
+				if ( !tryCast( "Poison2", "UseMagic", battle, caster ) )
 					return;
 				Sound.Play( 21 );
 				Game.Flash( 1, 7, 1, 0.5f );
 			}								
-			if ( caster != null && caster != Character.None && battle.EnemyHasAnyBuffs() && Game.RNG.Next(2) == 0 )
+			if ( caster != null && caster != Character.None && (caster is Character ? battle.EnemyHasAnyBuffs() : battle.PlayerHasAnyBuffs()) && Game.RNG.Next(2) == 0 )
 			{
 				// A character caster picks from the enemy's effects. Any other caster picks from
 				// the player's effects.
@@ -495,8 +495,6 @@ namespace CalveVan.BattleSystem
 				}
 
 				new Halter();
-				// The guard tests EnemyHasAnyBuffs, but an enemy caster picks from PlayerEffects.
-				// If that list has no good effects, the random pick has nothing to choose from.
 				StatusEffect remove = goodEffects[Game.RNG.Next(0, goodEffects.Count)];
 				if (caster is Character)
 					new MethodCall(() => { battle.ClearStatusEffectFromEnemy(remove.Effect); });
@@ -1548,19 +1546,14 @@ namespace CalveVan.BattleSystem
 			new MethodCall(() => { if ( sapped > 0 )
 			{
 				Sound.Play( 39 );
-				// The total is split evenly across the caster's remaining side, whom it heals.
-				// Note that heal is reduced in place by each cap, so a capped target lowers the
-				// heal for every target after it.
+				// The total is split evenly across the caster's remaining side, whom it heals;
+				// each one's share is capped at its own MaxHP.
 				int heal = sapped / (caster is Enemy ? battle.EnemiesLeft : battle.PartyMembersLeft);
 				battle.Readout.LogBreak();
 				battle.Readout.Queue( Game.String("DissolveUse", "Magic").Replace("$AMOUNT$", heal.ToString()));
 				foreach ( Combatant target in getDefensiveTargets(battle, caster) )
 					if (target != null && !target.IsDefeated)
-					{
-						if ( heal + target.HP > target.MaxHP )
-							heal = target.MaxHP - target.HP;
-						target.HP += heal;
-					}
+						target.HP += Mather.SmallestOf(heal, target.MaxHP - target.HP);
 			} });
 			play();
 		}

@@ -364,6 +364,7 @@ namespace CalveVan.Items
 						battle.DealDamage (Party.Leader, z, dmg, Element.Light);
 					}
 				}
+				play ();
 			};
 
 			item = new Item(30, "WoodenSword");
@@ -2303,10 +2304,9 @@ namespace CalveVan.Items
 				// Integer division: level 10 gives 10/3*2 = 6.
 				se1.Buff.SPD = Party.Leader.Level / 3 * 2;
 				battle.ApplyStatusEffectToEnemy (se1);
-				// The first condition alone is true when Difficulty is 1 or below, so sleep is
-				// always applied there. Only higher difficulties reach the 40% roll. The middle
-				// term can never be the one that decides.
-				if ((int)Game.Difficulty <= 1 || ((int)Game.Difficulty <= 0 && (Game.RNG.Next (100) < 66)) || ((int)Game.Difficulty >= 1 && (Game.RNG.Next (100) < 40)))
+				// Sleep always takes below Moderate, two times in three on Moderate, and 40% of
+				// the time above it.
+				if ((int)Game.Difficulty <= -1 || ((int)Game.Difficulty <= 0 && (Game.RNG.Next (100) < 66)) || ((int)Game.Difficulty >= 1 && (Game.RNG.Next (100) < 40)))
 				{
 					StatusEffect se2 = new StatusEffect ("Sleep", false, StatusEffect.Type.Sleep, Element.Ailment, 3);
 					battle.ApplyStatusEffectToEnemy (se2);

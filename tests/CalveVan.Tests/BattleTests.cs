@@ -213,6 +213,40 @@ namespace CalveVan.Tests {
 			Assert.NotNull(Play.Until<GameOver>(2000));
 		}
 
+		/// <summary>A sturdy hero facing sleeping enemies that keep a buff, the first of them casting the spell.</summary>
+		static Battle enemyCasts(string spell, params EnemyType[] enemies) {
+			Character hero = newGame();
+			hero.Stats.MaxHP = hero.HP = 500;
+			Battle battle = fight(enemies);
+			battle.ApplyStatusEffectToEnemy(new StatusEffect("Sleep", false, StatusEffect.Type.Sleep, Element.None, 9));
+			battle.ApplyStatusEffectToEnemy(new StatusEffect("STRup", true, StatusEffect.Type.Fury, Element.None, 9));
+			battle.QueueEnemyAction(battle.EnemyParty[0], Spell.Get(spell));
+			return battle;
+		}
+
+		[Fact]
+		public void AnEnemysPoison2StripsNothingFromAPartyWithoutBuffs() {
+			Battle battle = enemyCasts("Poison2", EnemyType.Bushweed);
+			choose(battle, defend);
+			choose(battle);
+			Assert.True(battle.PlayerHasEffectType(StatusEffect.Type.Poison));
+			Assert.True(battle.EnemyHasEffectType(StatusEffect.Type.Fury));
+		}
+
+		[Fact]
+		public void DissolveHealsEachOfTheCastersSideItsWholeShare() {
+			Battle battle = enemyCasts("Dissolve", EnemyType.Slime, EnemyType.Slime);
+			Enemy caster = battle.EnemyParty[0], low = battle.EnemyParty[1];
+			caster.Stats.STR = 60;
+			low.Stats.MaxHP = 200;
+			low.HP = 1;
+			choose(battle, defend);
+			choose(battle);
+			// The caster, nearly whole, takes little; the other still gets half of what the hero lost.
+			Assert.Equal(caster.MaxHP, caster.HP);
+			Assert.Equal(1 + (500 - Character.Hero.HP) / 2, low.HP);
+		}
+
 		[Fact]
 		public void AMiniBossWonRunsItsWinScript() {
 			Character hero = newGame();
