@@ -389,7 +389,7 @@ namespace CalveVan {
 			if (Settings.ShakeEnabled) {
 
 				shakeViolence = violence;
-				// Shake is counted in logic updates (SetLPS) but flash in frames (SetFPS).
+				// Shake and flash are both counted in logic updates (SetLPS).
 				shakeForFrames = Mather.Floor(seconds * Core.SetLPS);
 
 			}
@@ -407,7 +407,7 @@ namespace CalveVan {
 
 				flashColor = new Color8(red, green, blue);
 
-				flashForFrames = Mather.Floor(seconds * Core.SetFPS);
+				flashForFrames = Mather.Floor(seconds * Core.SetLPS);
 
 			}
 

@@ -196,6 +196,7 @@ namespace CalveVan.Emulation
 					break;
 			}
 			CurrentShader = shader;
+			UpdateShaders();
 		}
 
 		/// <summary>
@@ -230,9 +231,7 @@ namespace CalveVan.Emulation
 				Stage.Default.Camera.Zoom = 0.95f;
 				ShaderHigh.PassCoord("InputSize", overscanTexture.Width, overscanTexture.Height);
 				// The width is derived from the current window height and the overscan aspect.
-				// Because Width and Height are integers here, 272 / 240 truncates to 1, so the
-				// width passed equals the height.
-				ShaderHigh.PassCoord("OutputSize", Display.ActualHeight * (overscanTexture.Width / overscanTexture.Height), Display.ActualHeight);
+				ShaderHigh.PassCoord("OutputSize", Display.ActualHeight * ((float)overscanTexture.Width / overscanTexture.Height), Display.ActualHeight);
 				ShaderHigh.PassCoord("TextureSize", overscanTexture.Width, overscanTexture.Height);
 				// Curvature indexes the table directly, so it must stay within 0 to 15. Lower
 				// table values give the stronger curve, while higher Curvature values pick smaller
@@ -245,7 +244,7 @@ namespace CalveVan.Emulation
 				// of 1.02.
 				Stage.Default.Camera.Zoom = 0.97f + Curvature * 0.005f;
 				ShaderLow.PassCoord("InputSize", overscanTexture.Width, overscanTexture.Height);
-				ShaderLow.PassCoord("OutputSize", Display.ActualHeight * (overscanTexture.Width / overscanTexture.Height), Display.ActualHeight);
+				ShaderLow.PassCoord("OutputSize", Display.ActualHeight * ((float)overscanTexture.Width / overscanTexture.Height), Display.ActualHeight);
 				ShaderLow.PassCoord("TextureSize", overscanTexture.Width, overscanTexture.Height);
 				ShaderLow.PassFloat("Curvature", 0.05f * Curvature);
 			}
@@ -299,11 +298,10 @@ namespace CalveVan.Emulation
 		}
 		public static void MountTileSet(Texture texture)
 		{
-			// The new texture replaces tileData, but the BG and sprite debug tables still point at
-			// the old one.
+			// The new texture replaces tileData everywhere, the BG and sprite debug tables too.
 			tileData = texture;
 			tileData.Smoothing = Texture.FilterMode.Linear;
-			tileMap.Texture = tileData;
+			tileMap.Texture = bgTable.Texture = spriteTable.Texture = tileData;
 			for (int a = 0; a < 64; a++)
 			{
 				Sprites[a].Texture = texture;
@@ -764,12 +762,17 @@ namespace CalveVan.Emulation
 			// Printing stops at the right edge of the map, but a newline resets x, so later lines
 			// still print. Characters with no mapping leave their cell untouched but still advance
 			// the cursor.
-			while (x < tileMap.Columns && i < length)
+			while (i < length)
 			{
 				if (text[i] == '\n')
 				{
 					x = startX;
 					y++;
+					i++;
+					continue;
+				}
+				if (x >= tileMap.Columns)
+				{
 					i++;
 					continue;
 				}
@@ -836,8 +839,8 @@ namespace CalveVan.Emulation
 				}
 				else if (text[i] == '<')
 				{
-					// '<' reuses the '>' tile flipped vertically.
-					Set(x, y, 11, 3, Flip.Vertical);
+					// '<' reuses the '>' tile mirrored left to right.
+					Set(x, y, 11, 3, Flip.Horizontal);
 				}
 				else if (text[i] == '>')
 				{

@@ -424,9 +424,9 @@ namespace CalveVan.Menus
 					break;
 				case "16-9":
 					this.backOutTo = "Resolution";
-					Option.MakeScript("640x460", 1, (menu) =>
+					Option.MakeScript("640x360", 1, (menu) =>
 					{
-						menu.setResolution(640, 460);
+						menu.setResolution(640, 360);
 					});
 					Option.MakeScript("1024x576", 1, (menu) =>
 					{
@@ -728,8 +728,7 @@ namespace CalveVan.Menus
 		private void setResolution(int width, int height)
 		{
 			// The aspect lock is lifted so the new size is not forced back to the old ratio, then
-			// locked again at 4:3 (1.33) afterwards. The lock is 4:3 even for 16:9 and 16:10
-			// presets.
+			// locked again at the new size's ratio afterwards.
 			Display.UnlockAspectRatio();
 			if (Display.IsFullScreen)
 			{
@@ -739,7 +738,7 @@ namespace CalveVan.Menus
 			{
 				Display.SetSize(width, height);
 			}
-			Display.LockAspectRatio(1.33f);
+			Display.LockAspectRatio((float)width / height);
 		}
 		public void ClearListed()
 		{

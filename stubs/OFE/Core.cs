@@ -12,8 +12,6 @@ namespace VisionRiders.OFE {
 		/// <summary>Logic updates a second.</summary>
 		public static int SetLPS { get { return 60; } }
 
-		public static int SetFPS { get { return 60; } }
-
 		public static string Title { get; set; } = "";
 
 		public static string Directory { get; set; } = AppContext.BaseDirectory;

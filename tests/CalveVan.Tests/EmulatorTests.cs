@@ -21,6 +21,26 @@ namespace CalveVan.Tests {
 			Assert.Equal(new CoordInt(11, 0), Screen.Tile(4, 3));
 			Assert.Equal(new CoordInt(9, 9), Screen.Tile(5, 3));
 			Assert.Equal(new CoordInt(10, 4), Screen.Tile(2, 4));
+
+			// '<' is '>' mirrored; a line cut off at the right edge still lets the next one print.
+			Emulator.Print(Emulator.Width - 2, 5, "<>AB\nC");
+			Assert.Equal(Flip.Horizontal, Screen.Cell(Emulator.Width - 2, 5).Flip);
+			Assert.Equal(Flip.None, Screen.Cell(Emulator.Width - 1, 5).Flip);
+			Assert.Equal(new CoordInt(3, 1), Screen.Tile(Emulator.Width - 2, 6));
+		}
+
+		[Fact]
+		public void ASwitchedShaderTakesItsZoomAtOnce() {
+			int curvature = Emulator.Curvature;
+			Emulator.Curvature = 10;
+			Emulator.SetShader(Emulator.ShaderSetting.High);
+			Emulator.ToggleFilters();
+			Assert.Equal(Emulator.ShaderSetting.Low, Emulator.CurrentShader);
+			Assert.Equal(0.97f + 10 * 0.005f, Stage.Default.Camera.Zoom);
+			Emulator.ToggleFilters();
+			Assert.Equal(Emulator.ShaderSetting.Off, Emulator.CurrentShader);
+			Assert.Equal(0.95f, Stage.Default.Camera.Zoom);
+			Emulator.Curvature = curvature;
 		}
 
 		[Fact]
