@@ -471,7 +471,7 @@ namespace CalveVan.Maps
                             Achievements.Step1000.Advance();
                             Achievements.Marathon.Advance();
                         }
-                        else if (Party.MapPosition.Y == 13)
+                        else if (Party.MapPosition.Y == 13 && Party.Map.Y < Map.World.GetLength(1) - 1)
                         {
                             EnterTile();  // The map wraps
                         }
@@ -505,7 +505,7 @@ namespace CalveVan.Maps
                             Achievements.Step1000.Advance();
                             Achievements.Marathon.Advance();
                         }
-                        else if (Party.MapPosition.Y == 0)
+                        else if (Party.MapPosition.Y == 0 && Party.Map.Y > 0)
                         {
                             EnterTile(); // The map wraps
                         }

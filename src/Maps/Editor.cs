@@ -314,6 +314,22 @@ namespace CalveVan.Maps
 					{
 						for (int col = 0; col < 16; col++)
 						{
+							// As with Space: a chest painted over gives up its chest, and each new
+							// chest tile gets one, or stays as it was when none is free.
+							if (map.Layout[col, row] == 66 && tile != 66)
+							{
+								Chest.All[map.Treasure[col, row]] = null;
+								map.Treasure[col, row] = 0;
+							}
+							else if (tile == 66 && map.Layout[col, row] != 66)
+							{
+								Chest tc = Chest.GetNew();
+								if (tc == null)
+								{
+									continue;
+								}
+								map.Treasure[col, row] = tc.Index;
+							}
 							Map.World[Party.Map.X, Party.Map.Y].Layout[col, row] = tile;
 						}
 					}

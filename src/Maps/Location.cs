@@ -3967,6 +3967,8 @@ namespace CalveVan.Maps
                 new Cue(6);
             }
 
+            Location.GetChiefBoost();
+
             root();
         }
 
@@ -4436,6 +4438,7 @@ namespace CalveVan.Maps
                     Game.AreaMap.RewindMusic();
                     Game.AreaMap.Set();
                 });
+                Script.Play();
                 return;
             }
 

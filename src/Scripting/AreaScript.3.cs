@@ -923,8 +923,7 @@ namespace CalveVan.Scripting
                         Game.AreaMap.ForceTop = false;
                     });
 
-                    // play is called before line "1-160" is queued, so that line waits for the
-                    // next play.
+                    // "1-160" is queued after play, and joins the scene that is already playing.
                     play(); line("1-160");
                 }
 
@@ -1354,6 +1353,7 @@ namespace CalveVan.Scripting
                         if (Party.Includes(Character.Rival))
                         {
                             Switch.Throw("0x0106");
+                            play();
                         }
                     }
 

@@ -120,15 +120,17 @@ namespace CalveVan.Scripting
 		}
 		/// <summary>
 		/// ResumeIn counts frames down; Next fires when it reads 1, so a value of 3 resumes on the
-		/// first frame plus two more. Zero means idle.
+		/// first frame plus two more. Zero means idle. A delay that the next direction sets is
+		/// left whole.
 		/// </summary>
 		public static void CheckForResume()
 		{
 			if (ResumeIn == 1)
 			{
+				ResumeIn = 0;
 				Script.Next();
 			}
-			if (ResumeIn > 0)
+			else if (ResumeIn > 0)
 			{
 				ResumeIn--;
 			}

@@ -125,6 +125,27 @@ namespace CalveVan.Tests {
 		}
 
 		[Fact]
+		public void RefillingASectorFreesItsChestsOrGivesEachChestTileOne() {
+			Chest chest = Chest.GetNew();
+			chest.Loot = 10;
+			Map map = begin(2, 2, 7, 6);
+			map.Layout[7, 5] = 66;
+			map.Treasure[7, 5] = chest.Index;
+			// The chest's tile, taken from under the cursor, over the whole sector.
+			Play.Keys("E", "Numpad8", "LeftAlt", "LeftControl+LeftShift+F");
+			Assert.Same(chest, Chest.Get(map.Treasure[7, 5]));
+			Chest other = Chest.Get(map.Treasure[0, 0]);
+			Assert.NotNull(other);
+			Assert.NotSame(chest, other);
+			Assert.NotSame(other, Chest.Get(map.Treasure[1, 0]));
+			// A floor over it all.
+			Play.Keys("Q", "LeftControl+LeftShift+F", "Escape");
+			Assert.Equal(65, map.Layout[7, 5]);
+			Assert.Null(Chest.Get(chest.Index));
+			Assert.Null(Chest.Get(other.Index));
+		}
+
+		[Fact]
 		public void AScriptTileRunsItsSectorsScriptWhenSteppedOn() {
 			// Sector 4,12's script: the first visit to the magic caves throws 0x0004, talks and turns west.
 			begin(4, 12, 7, 6).TileFlag[7, 5] = Map.Flag.Script;
@@ -137,12 +158,48 @@ namespace CalveVan.Tests {
 		}
 
 		[Fact]
+		public void AScenesLinesPlayWithTheRivalAndLeaveNothingQueued() {
+			// The lower rows of the final map room, first seen with the rival and without the ally.
+			begin(16, 19, 7, 12).TileFlag[7, 11] = Map.Flag.Script;
+			Party.Members[1] = Character.Rival;
+			Play.Keys("hold Up 10");
+			Play.Step(20);
+			Assert.True(Script.IsRunning);
+			Play.Keys("Enter", "Enter", "Enter");
+			Assert.False(Script.IsRunning);
+			Assert.Null(Script.Last);
+		}
+
+		[Fact]
+		public void AWaitRightAfterAnotherStillResumes() {
+			begin(1, 1, 7, 6);
+			bool done = false;
+			new Wait(2);
+			new Wait(0);
+			new MethodCall(() => done = true);
+			Script.Play();
+			Play.Step(10);
+			Assert.True(done);
+		}
+
+		[Fact]
 		public void ALocationTileEntersItsTown() {
 			begin(9, 8, 7, 6).TileFlag[7, 5] = Map.Flag.Location;
 			Play.Keys("hold Up 10");
 			Play.Step(20);
 			VisitLocation visit = Assert.IsType<VisitLocation>(AppState.Current);
 			Assert.Same(Location.Map[9, 8], visit.Location);
+		}
+
+		[Fact]
+		public void TheShamansHutSendsThePartyBackOnceItsBossIsBeaten() {
+			begin(3, 3, 7, 6).TileFlag[7, 5] = Map.Flag.Location;
+			Switch.Throw("0xC501");
+			Play.Keys("hold Up 10");
+			Play.Step(20);
+			Assert.IsType<VisitLocation>(AppState.Current);
+			Play.Keys("Enter", "Enter", "Enter");
+			Assert.Same(Game.AreaMap, AppState.Current);
 		}
 
 	}
