@@ -356,12 +356,12 @@ namespace CalveVan.Items
 			{
 				CalveVan.Audio.Sound.Play (69);
 				lineUse (slot.Item);
-				foreach (Enemy z in battle.EnemyParty)
+				foreach (Enemy enemy in battle.EnemyParty)
 				{
-					if (!z.IsDefeated)
+					if (!enemy.IsDefeated)
 					{
-						int dmg = battle.CalculateDamage (z, Party.Leader.Attack - 5, Party.Leader.Attack + 5, Element.Light);
-						battle.DealDamage (Party.Leader, z, dmg, Element.Light);
+						int dmg = battle.CalculateDamage (enemy, Party.Leader.Attack - 5, Party.Leader.Attack + 5, Element.Light);
+						battle.DealDamage (Party.Leader, enemy, dmg, Element.Light);
 					}
 				}
 				play ();
@@ -1196,14 +1196,14 @@ namespace CalveVan.Items
 			{
 				// 10% dirt roll with no effect, 10% heal of 1, 80% attack. The Halter pauses only
 				// after the attack.
-				int r = Game.RNG.Next (10);
+				int roll = Game.RNG.Next (10);
 
-				if (r == 0)
+				if (roll == 0)
 				{
 					new SFX (51);
 					line ("PetWeedgoraDirtRoll", "$NAME$", wearer.Name);
 				}
-				else if (r == 1)
+				else if (roll == 1)
 				{
 					new MethodCall (() =>
 					{
@@ -1525,14 +1525,14 @@ namespace CalveVan.Items
 				{
 					if (!e.IsDefeated)
 					{
-						int ec = 0;
+						int weaknessCount = 0;
 						string weaknessText = string.Empty;
-						// ec counts the listed weaknesses and is taken back down for elements
+						// weaknessCount counts the listed weaknesses, less those for elements
 						// without scan text. A value of 0 means "ScanNone" even when Weaknesses is
 						// not empty.
 						foreach (Element weakness in e.Weaknesses)
 						{
-							ec++;
+							weaknessCount++;
 							switch (weakness)
 							{
 							case Element.Fire:
@@ -1556,10 +1556,10 @@ namespace CalveVan.Items
 							case Element.Piercing:
 								{ weaknessText += sep + Game.String ("ScanPiercing", "Items"); break; }
 							default:
-								{ ec--; break; }
+								{ weaknessCount--; break; }
 							}
 						}
-						if (ec > 0)
+						if (weaknessCount > 0)
 							new Line (Game.String ("ScanWeak", "Items").Replace ("$ENEMY$", e.Name) + "\n" + weaknessText.Remove (0, sep.Length));
 						else
 							line ("ScanNone", "$ENEMY$", e.Name);
@@ -1948,11 +1948,11 @@ namespace CalveVan.Items
 				if (Party.Members [0] != null && !Party.Members [0].IsDefeated && Party.Members [1] != null && !Party.Members [1].IsDefeated && Party.Members [2] != null && !Party.Members [2].IsDefeated)
 				{
 					List<int> order = new List<int> {0,1,2};
-					int s1 = Game.RNG.Next (3);
-					order.RemoveAt (s1);
-					int s2 = order [Game.RNG.Next (2)];
+					int thrower = Game.RNG.Next (3);
+					order.RemoveAt (thrower);
+					int target = order [Game.RNG.Next (2)];
 					new SFX (54);
-					line ("SnowballUseB10", "$NAME1$", Party.Members [s1].Name, "$NAME2$", Party.Members [s2].Name);
+					line ("SnowballUseB10", "$NAME1$", Party.Members [thrower].Name, "$NAME2$", Party.Members [target].Name);
 					new SFX (67);
 					new MethodCall (() => { Game.Shake (1, 0.1f); });
 					line ("SnowballHit");
@@ -2300,16 +2300,16 @@ namespace CalveVan.Items
 				new SFX (21);
 				line ("SleepDustUse", "$NAME$", Party.Leader.Name);
 				line ("SleepDustDrowsy");
-				StatusEffect se1 = new StatusEffect ("SPDdown", false, StatusEffect.Type.Slow, Element.Ailment, Game.RNG.Next (5, 8));
+				StatusEffect slow = new StatusEffect ("SPDdown", false, StatusEffect.Type.Slow, Element.Ailment, Game.RNG.Next (5, 8));
 				// Integer division: level 10 gives 10/3*2 = 6.
-				se1.Buff.SPD = Party.Leader.Level / 3 * 2;
-				battle.ApplyStatusEffectToEnemy (se1);
+				slow.Buff.SPD = Party.Leader.Level / 3 * 2;
+				battle.ApplyStatusEffectToEnemy (slow);
 				// Sleep always takes below Moderate, two times in three on Moderate, and 40% of
 				// the time above it.
 				if ((int)Game.Difficulty <= -1 || ((int)Game.Difficulty <= 0 && (Game.RNG.Next (100) < 66)) || ((int)Game.Difficulty >= 1 && (Game.RNG.Next (100) < 40)))
 				{
-					StatusEffect se2 = new StatusEffect ("Sleep", false, StatusEffect.Type.Sleep, Element.Ailment, 3);
-					battle.ApplyStatusEffectToEnemy (se2);
+					StatusEffect sleep = new StatusEffect ("Sleep", false, StatusEffect.Type.Sleep, Element.Ailment, 3);
+					battle.ApplyStatusEffectToEnemy (sleep);
 				}
 
 				consume (slot, "UseUp");
@@ -2513,7 +2513,7 @@ namespace CalveVan.Items
 		/// </summary>
 		public static bool HealFor(int amount, bool canHealAll, ItemSlot slot)
 		{
-			string temp = string.Empty;
+			string lines = string.Empty;
 			int totalHealed = 0;
 
 			// Holding CheapHeal turns any heal into the 999 full-heal path, which skips the random
@@ -2542,9 +2542,9 @@ namespace CalveVan.Items
 						c.HP += thisAmt;
 						totalHealed += thisAmt;
 						if (c.HP == c.MaxHP)
-							temp += "\n" + Game.String ("HealFull", "Items").Replace ("$NAME$", c.Name);
+							lines += "\n" + Game.String ("HealFull", "Items").Replace ("$NAME$", c.Name);
 						else
-							temp += "\n" + Game.String ("Heal", "Items").Replace ("$NAME$", c.Name).Replace ("$AMOUNT$", thisAmt.ToString ());
+							lines += "\n" + Game.String ("Heal", "Items").Replace ("$NAME$", c.Name).Replace ("$AMOUNT$", thisAmt.ToString ());
 					}
 				}
 			}
@@ -2565,17 +2565,17 @@ namespace CalveVan.Items
 				{
 					if (slot != null)
 						new Line (Game.String ("Use", "Items").Replace ("$ITEM$", slot.Item.Name));
-					new Line (temp.TrimStart (new char[] { '\n' }));
+					new Line (lines.TrimStart (new char[] { '\n' }));
 				}
 				else
 				{
 					// On the map, the "Use" text and the per-member lines are joined into one
-					// Line. The leading "\n" of temp then acts as the separator, so it is only
+					// Line. The leading "\n" of lines then acts as the separator, so it is only
 					// trimmed when there is no slot text in front.
 					if (slot != null)
-						new Line (Game.String ("Use", "Items").Replace ("$ITEM$", slot.Item.Name) + temp); 
+						new Line (Game.String ("Use", "Items").Replace ("$ITEM$", slot.Item.Name) + lines); 
 					else
-						new Line (temp.TrimStart (new char[] { '\n' }));
+						new Line (lines.TrimStart (new char[] { '\n' }));
 				}
 				if (slot != null)
 				{
@@ -2596,7 +2596,7 @@ namespace CalveVan.Items
 		/// </summary>
 		public static void Revive(int toHP, ItemSlot slot, Battle battle = null)
 		{
-			string temp = string.Empty;
+			string lines = string.Empty;
 			bool revived = false;
 
 			foreach (Character c in Party.Members)
@@ -2610,7 +2610,7 @@ namespace CalveVan.Items
 					if (c.HP > c.MaxHP)
 						c.HP = c.MaxHP;
 					revived = true;
-					temp += "\n" + Game.String ("Revive", "Items").Replace ("$NAME$", c.Name);
+					lines += "\n" + Game.String ("Revive", "Items").Replace ("$NAME$", c.Name);
 				}
 			}
 
@@ -2622,10 +2622,10 @@ namespace CalveVan.Items
 					// This reads slot.Item in both branches, so a null slot throws
 					// NullReferenceException here. Revive needs a real slot, unlike HealFor.
 					new Line (Game.String ("LifeUse", "Items").Replace ("$ITEM$", slot.Item.Name));
-					new Line (temp.TrimStart (new char[] { '\n' }));
+					new Line (lines.TrimStart (new char[] { '\n' }));
 				}
 				else
-					new Line (Game.String ("LifeUse", "Items").Replace ("$ITEM$", slot.Item.Name) + temp);
+					new Line (Game.String ("LifeUse", "Items").Replace ("$ITEM$", slot.Item.Name) + lines);
 			}
 			else
 			{ 
@@ -2681,12 +2681,12 @@ namespace CalveVan.Items
 		{
 			if (replace.Length % 2 == 1)
 				throw new ArgumentException ("You must provide the replacement strings in pairs.");
-			string temp = Game.String (handle, "Items");
+			string text = Game.String (handle, "Items");
 			// The i + 1 < Length bound stays within the array even if the pair check above is
 			// removed.
 			for (int i = 0; i + 1 < replace.Length; i += 2)
-				temp = temp.Replace (replace [i], replace [i + 1]);
-			new Line (temp);
+				text = text.Replace (replace [i], replace [i + 1]);
+			new Line (text);
 		}
 
 		private static void lineUse(Item item)
@@ -2714,12 +2714,12 @@ namespace CalveVan.Items
 			if (item == None)
 				return string.Empty;
 			
-			string[] temp = new string[3];
+			string[] lines = new string[3];
 
 			// POW
 			if (item.Kind == Type.Weapon)
 			{
-				temp [0] = Game.String ("POW", "Stats") + " " + item.Power.ToString () + " - ";
+				lines [0] = Game.String ("POW", "Stats") + " " + item.Power.ToString () + " - ";
 				switch (item.WeaponType)
 				{
 				case WeaponClass.Standard:
@@ -2728,41 +2728,41 @@ namespace CalveVan.Items
 				// by element: Piercing if AttackElement is Piercing, otherwise STR-based.
 				default:
 					if (item.AttackElement == Element.Piercing)
-						temp [0] += Game.String ("Piercing", "Stats");
+						lines [0] += Game.String ("Piercing", "Stats");
 					else
-						temp [0] += Game.String ("STR-based", "Stats");
+						lines [0] += Game.String ("STR-based", "Stats");
 					break;
 				case WeaponClass.Agility:
-					temp [0] += Game.String ("AGL-based", "Stats");
+					lines [0] += Game.String ("AGL-based", "Stats");
 					break;
 				case WeaponClass.FixedDamage:
-					temp [0] += Game.String ("Fixed", "Stats");
+					lines [0] += Game.String ("Fixed", "Stats");
 					break;
 				}
 			}
 			else if (item.Kind == Type.Armor)
-				temp [0] = Game.String ("BLK", "Stats") + " " + item.Block;
+				lines [0] = Game.String ("BLK", "Stats") + " " + item.Block;
 			else if (item.Kind == Type.Accessory)
-				temp [0] = string.Empty;
+				lines [0] = string.Empty;
 			else
 			{
-				temp [0] = Game.String ("NA", "Stats");
-				return temp [0];
+				lines [0] = Game.String ("NA", "Stats");
+				return lines [0];
 			}
 
 			// MAX HP
-			temp [1] = Game.String ("MaxHP", "Stats") + item.StatBoost.MaxHP.ToString ().PadLeft (4);
+			lines [1] = Game.String ("MaxHP", "Stats") + item.StatBoost.MaxHP.ToString ().PadLeft (4);
 			// The crit text only appears for items with a positive CritChance, so most accessories
 			// and all armor show just Max HP.
 			if (item.CritChance > 0)
-				temp [1] += "   " + Game.String ("Crit", "Stats").Replace ("$CHANCE$", item.CritChance.ToString ());
+				lines [1] += "   " + Game.String ("Crit", "Stats").Replace ("$CHANCE$", item.CritChance.ToString ());
 
 			// STR, CON, SPD
-			temp [2] = Game.String ("STR", "Stats") + item.StatBoost.STR.ToString ().PadLeft (4) +
+			lines [2] = Game.String ("STR", "Stats") + item.StatBoost.STR.ToString ().PadLeft (4) +
 				"   " + Game.String ("CON", "Stats") + item.StatBoost.CON.ToString ().PadLeft (4) +
 				"   " + Game.String ("SPD", "Stats") + item.StatBoost.SPD.ToString ().PadLeft (4);
 
-			return temp [0] + "\n" + temp [1] + "\n" + temp [2];
+			return lines [0] + "\n" + lines [1] + "\n" + lines [2];
 		}
 	}
 }
