@@ -17,7 +17,7 @@ namespace CalveVan.Items
 		public enum Type { None = 99, Story = 98, Usable = 1, Consumable = 0, Throwable = 2, Weapon = 3, Armor = 4, Accessory = 5 }
 		public enum WeaponClass { Standard, Piercing, Agility, FixedDamage }
 		public enum ArmorClass { Light, Medium, Heavy }
-		private static int weighter;
+		private static int nextSortWeight;
 		public string Name;
 		public string Handle;
 		public string Description;
@@ -2485,10 +2485,10 @@ namespace CalveVan.Items
 			Handle = handle;
 			Name = Game.String (handle, "Items");
 			Description = Game.String (handle + "Desc", "Items");
-			// weighter is static and only ever increments, so a second call to Init keeps counting
+			// nextSortWeight is static and only ever increments, so a second Init keeps counting
 			// up from where the first left off.
-			SortWeight = weighter;
-			weighter++;
+			SortWeight = nextSortWeight;
+			nextSortWeight++;
 			AttackElement = Element.None;
 			// The element lists are created here, which is why Init can call Strengths.Add and
 			// Immunities.Add right after construction with no null check.
