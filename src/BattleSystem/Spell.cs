@@ -555,7 +555,7 @@ namespace CalveVan.BattleSystem
 			new Halter();
 			
 			string unhide = string.Empty;
-			bool   work	  = false;
+			bool   worked	  = false;
 			foreach (Enemy enemy in battle.EnemyParty)
 				if ( !enemy.IsDefeated && enemy.IsInvisible )
 				{
@@ -563,10 +563,10 @@ namespace CalveVan.BattleSystem
 					// real name.
 					enemy.Name = enemy.Type.Name;
 					unhide = unhide + "\n" + Game.String("VisibleWork", "Magic").Replace("$NAME$", enemy.Name);
-					work = true;
+					worked = true;
 				}
 
-			if ( !work )
+			if ( !worked )
 				line("VisibleDidntWork");
 			else
 			{
@@ -598,16 +598,16 @@ namespace CalveVan.BattleSystem
 			new Halter();
 
 			string unhide = string.Empty;
-			bool   work	  = false;
+			bool   worked	  = false;
 			foreach (Enemy enemy in battle.EnemyParty)
 				if ( !enemy.IsDefeated && enemy.IsInvisible )
 				{
 					enemy.Name = enemy.Type.Name;
 					unhide = unhide + "\n" + Game.String("VisibleWork", "Magic").Replace("$NAME$", enemy.Name);
-					work = true;
+					worked = true;
 				}
 
-			if ( !work )
+			if ( !worked )
 				line("VisibleDidntWork");
 			else
 			{
@@ -657,7 +657,7 @@ namespace CalveVan.BattleSystem
 			new Halter();
 
 			string unhide = string.Empty;
-			bool   work	  = false;
+			bool   worked	  = false;
 			// Besides revealing, Visible3 gives every visible living enemy that isn't Death-immune
 			// a chance to be killed outright.
 			foreach (Enemy enemy in battle.EnemyParty)
@@ -665,36 +665,36 @@ namespace CalveVan.BattleSystem
 				{
 					enemy.Name = enemy.Type.Name;
 					unhide = unhide + "\n" + Game.String("VisibleWork", "Magic").Replace("$NAME$", enemy.Name);
-					work = true;
+					worked = true;
 				}
 				else if ( !enemy.IsDefeated && !enemy.IsImmuneTo(Element.Death) )
 				{
-					int inverseChance = 0;
+					int chance = 0;
 					switch ( Game.Difficulty )
 					{
-						case Difficulty.Beginner:	inverseChance =  90;	break;
-						case Difficulty.Easy:		inverseChance =  66;	break;
-						case Difficulty.Moderate:	inverseChance =  50;	break;
-						case Difficulty.Hard:		inverseChance =  33;	break;
-						case Difficulty.VeryHard:	inverseChance =  20;	break;
+						case Difficulty.Beginner:	chance =  90;	break;
+						case Difficulty.Easy:		chance =  66;	break;
+						case Difficulty.Moderate:	chance =  50;	break;
+						case Difficulty.Hard:		chance =  33;	break;
+						case Difficulty.VeryHard:	chance =  20;	break;
 					}
 					if ( enemy.IsStrongAgainst(Element.Death) )
-						inverseChance = inverseChance / 2;
+						chance = chance / 2;
 					if ( enemy.IsWeakAgainst(Element.Death) )
-						inverseChance = inverseChance * 2;
+						chance = chance * 2;
 					// Next(100) ranges from 0 to 99 and the test is <=, so the success chance is
-					// (inverseChance + 1)%. For example, 50 gives 51%.
-					if ( Game.RNG.Next(100) <= inverseChance )
+					// (chance + 1)%. For example, 50 gives 51%.
+					if ( Game.RNG.Next(100) <= chance )
 					{
 						// HP is set to 0 immediately, but IsDefeated is set later by the scripted
 						// call. The loop below detects the kill through HP <= 0.
 						enemy.HP = 0;
 						++Game.Records.Kills;
-						work = true;
+						worked = true;
 					}
 				}
 
-			if ( !work )
+			if ( !worked )
 				line("VisibleDidntWork");
 			else
 			{
@@ -734,13 +734,13 @@ namespace CalveVan.BattleSystem
 			new SFX(44);
 			new Halter();
 			// Cleanse1 copies every player effect, good ones included, so it can remove a buff.
-			List<StatusEffect> badEffects = new List<StatusEffect>(battle.PlayerEffects.Count);
+			List<StatusEffect> effects = new List<StatusEffect>(battle.PlayerEffects.Count);
 			foreach (StatusEffect effect in battle.PlayerEffects)
-				badEffects.Add(effect);
+				effects.Add(effect);
 
-			if ( badEffects.Count > 0 )
+			if ( effects.Count > 0 )
 			{
-				StatusEffect remove = badEffects[Game.RNG.Next(0, badEffects.Count)];
+				StatusEffect remove = effects[Game.RNG.Next(0, effects.Count)];
 				new MethodCall(() => { battle.ClearStatusEffectFromPlayer(remove.Effect); });
 				line("CleanseUse", "$EFFECT$", remove.Name);
 			}
@@ -1387,18 +1387,18 @@ namespace CalveVan.BattleSystem
 				return;
 			
 			new Halter();
-			int inverseChance = 0;
+			int chance = 0;
 			switch ( Game.Difficulty )
 			{
-				case Difficulty.Beginner:	inverseChance =  2;		break;
-				case Difficulty.Easy:		inverseChance =  10;	break;
-				case Difficulty.Moderate:	inverseChance =  33;	break;
-				case Difficulty.Hard:		inverseChance =  50;	break;
-				case Difficulty.VeryHard:	inverseChance =  75;	break;
+				case Difficulty.Beginner:	chance =  2;		break;
+				case Difficulty.Easy:		chance =  10;	break;
+				case Difficulty.Moderate:	chance =  33;	break;
+				case Difficulty.Hard:		chance =  50;	break;
+				case Difficulty.VeryHard:	chance =  75;	break;
 			}
 			// The test here is strict, so 2 means a 2% chance. This differs from the <= test used
 			// in Visible3.
-			if ( Game.RNG.Next(100) < inverseChance )
+			if ( Game.RNG.Next(100) < chance )
 			{
 				List<Combatant> targets = new List<Combatant>(5);
 				foreach (Character member in Party.Members)
@@ -1430,17 +1430,17 @@ namespace CalveVan.BattleSystem
 				return;
 			
 			new Halter();
-			int inverseChance = 0;
+			int chance = 0;
 			switch ( Game.Difficulty )
 			{
 				// At Moderate and above the roll always succeeds.
-				case Difficulty.Beginner:	inverseChance =  25;	break;
-				case Difficulty.Easy:		inverseChance =  50;	break;
-				case Difficulty.Moderate:	inverseChance =  100;	break;
-				case Difficulty.Hard:		inverseChance =  100;	break;
-				case Difficulty.VeryHard:	inverseChance =  100;	break;
+				case Difficulty.Beginner:	chance =  25;	break;
+				case Difficulty.Easy:		chance =  50;	break;
+				case Difficulty.Moderate:	chance =  100;	break;
+				case Difficulty.Hard:		chance =  100;	break;
+				case Difficulty.VeryHard:	chance =  100;	break;
 			}
-			if ( Game.RNG.Next(100) < inverseChance )
+			if ( Game.RNG.Next(100) < chance )
 			{
 				List<Combatant> targets = new List<Combatant>(5);
 				foreach (Character member in Party.Members)
@@ -1847,18 +1847,18 @@ namespace CalveVan.BattleSystem
 						// the difficulty threshold. For example, on Hard a member at 40% goes to
 						// 0. Beginner always leaves 1.
 						float hpPercent = (float)member.HP / (float)member.MaxHP;
-						bool  truePercent = true;
+						bool  survives = true;
 						if ( Game.Difficulty != Difficulty.Beginner )
 							if ( Game.Difficulty == Difficulty.Easy && hpPercent < 0.25f )
-								truePercent = false;
+								survives = false;
 							else if ( Game.Difficulty == Difficulty.Moderate && hpPercent < 0.33f  )
-								truePercent = false;
+								survives = false;
 							else if ( Game.Difficulty == Difficulty.Hard && hpPercent < 0.50f  )
-								truePercent = false;
+								survives = false;
 							else if ( Game.Difficulty == Difficulty.VeryHard && hpPercent < 0.66f  )
-								truePercent = false;
+								survives = false;
 						
-						if ( !truePercent )
+						if ( !survives )
 							member.HP = 0;
 						else
 							member.HP = 1;
