@@ -1846,7 +1846,7 @@ namespace CalveVan.BattleSystem
 						// Each living member is left at 1 HP, or at 0 if their HP share is below
 						// the difficulty threshold. For example, on Hard a member at 40% goes to
 						// 0. Beginner always leaves 1.
-						float hpPercent = (float)member.HP / (float)member.MaxHP;
+						float hpPercent = (float)member.HP / member.MaxHP;
 						bool  survives = true;
 						if ( Game.Difficulty != Difficulty.Beginner )
 							if ( Game.Difficulty == Difficulty.Easy && hpPercent < 0.25f )
