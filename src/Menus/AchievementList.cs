@@ -53,7 +53,7 @@ namespace CalveVan.Menus
 			// down handle running off either end.
 			if (Controls.PressedUp)
 			{
-				Sound.Play(0);
+				Sound.Play(Sound.MenuMove);
 				cursorPosition--;
 				if (cursorPosition < 0)
 				{
@@ -63,7 +63,7 @@ namespace CalveVan.Menus
 			}
 			if (Controls.PressedDown)
 			{
-				Sound.Play(0);
+				Sound.Play(Sound.MenuMove);
 				cursorPosition++;
 				if (cursorPosition > 6)
 				{
@@ -75,7 +75,7 @@ namespace CalveVan.Menus
 			// wraps to the top.
 			if (Controls.PressedRight)
 			{
-				Sound.Play(0);
+				Sound.Play(Sound.MenuMove);
 				if (cursorPosition != 6)
 				{
 					cursorPosition = 6;
@@ -99,7 +99,7 @@ namespace CalveVan.Menus
 			}
 			else if (Controls.PressedLeft)
 			{
-				Sound.Play(0);
+				Sound.Play(Sound.MenuMove);
 				if (cursorPosition != 0)
 				{
 					cursorPosition = 0;
@@ -135,7 +135,7 @@ namespace CalveVan.Menus
 			}
 			if (Controls.PressedCancel)
 			{
-				Sound.Play(3);
+				Sound.Play(Sound.Cancel);
 				new SaveSelect().Set();
 			}
 		}

@@ -83,12 +83,12 @@ namespace CalveVan.Menus
 			if (Controls.PressedUp)
 			{
 				Selected--;
-				Audio.Sound.Play(0);
+				Audio.Sound.Play(Audio.Sound.MenuMove);
 			}
 			else if (Controls.PressedDown)
 			{
 				Selected++;
-				Audio.Sound.Play(0);
+				Audio.Sound.Play(Audio.Sound.MenuMove);
 			}
 			if (Selected < 0)
 			{

@@ -182,7 +182,7 @@ namespace CalveVan.Menus
 		{
 			if (Controls.PressedUp)
 			{
-				Sound.Play(0);
+				Sound.Play(Sound.MenuMove);
 				// The loop skips Note and Spacer rows and wraps at either end. Every menu built
 				// here has at least one selectable row, so the loop always ends.
 				do
@@ -196,7 +196,7 @@ namespace CalveVan.Menus
 			else
 			if (Controls.PressedDown)
 			{
-				Sound.Play(0);
+				Sound.Play(Sound.MenuMove);
 				do
 				{
 					this.cursor = Mather.Wrap(this.cursor + 1, 0, Listed.Count);
@@ -240,15 +240,15 @@ namespace CalveVan.Menus
 				switch (this.backOutTo)
 				{
 					case "Exit":
-						Sound.Play(3);
+						Sound.Play(Sound.Cancel);
 						this.accept();
 						break;
 					case null:
 					case "":
-						Sound.Play(2);
+						Sound.Play(Sound.MenuInvalid);
 						break;
 					default:
-						Sound.Play(3);
+						Sound.Play(Sound.Cancel);
 						this.MakeMenu(backOutTo);
 						break;
 				}
@@ -331,7 +331,7 @@ namespace CalveVan.Menus
 					Option.MakeCategory("CatInput");
 					Option.MakeSpacer();
 					Option.MakeCategory("Reset");
-					Option.MakeScript("Accept", 1, (menu) =>
+					Option.MakeScript("Accept", Sound.MenuSelect, (menu) =>
 					{
 						accept();
 					});
@@ -406,7 +406,7 @@ namespace CalveVan.Menus
 					Option.MakeCategory("16-9");
 					Option.MakeCategory("16-10");
 					Option.MakeCategory("4-3");
-					Option.MakeScript("AutoDetect", 1, (menu) =>
+					Option.MakeScript("AutoDetect", Sound.MenuSelect, (menu) =>
 					{
 						if (Display.IsFullScreen)
 						{
@@ -424,85 +424,85 @@ namespace CalveVan.Menus
 					break;
 				case "16-9":
 					this.backOutTo = "Resolution";
-					Option.MakeScript("640x360", 1, (menu) =>
+					Option.MakeScript("640x360", Sound.MenuSelect, (menu) =>
 					{
 						menu.setResolution(640, 360);
 					});
-					Option.MakeScript("1024x576", 1, (menu) =>
+					Option.MakeScript("1024x576", Sound.MenuSelect, (menu) =>
 					{
 						menu.setResolution(1024, 576);
 					});
-					Option.MakeScript("1280x720", 1, (menu) =>
+					Option.MakeScript("1280x720", Sound.MenuSelect, (menu) =>
 					{
 						menu.setResolution(1280, 720);
 					});
-					Option.MakeScript("1600x900", 1, (menu) =>
+					Option.MakeScript("1600x900", Sound.MenuSelect, (menu) =>
 					{
 						menu.setResolution(1600, 900);
 					});
-					Option.MakeScript("1920x1080", 1, (menu) =>
+					Option.MakeScript("1920x1080", Sound.MenuSelect, (menu) =>
 					{
 						menu.setResolution(1920, 1080);
 					});
-					Option.MakeScript("2560x1440", 1, (menu) =>
+					Option.MakeScript("2560x1440", Sound.MenuSelect, (menu) =>
 					{
 						menu.setResolution(2560, 1440);
 					});
 					break;
 				case "16-10":
 					this.backOutTo = "Resolution";
-					Option.MakeScript("320x200", 1, (menu) =>
+					Option.MakeScript("320x200", Sound.MenuSelect, (menu) =>
 					{
 						menu.setResolution(320, 200);
 					});
-					Option.MakeScript("640x400", 1, (menu) =>
+					Option.MakeScript("640x400", Sound.MenuSelect, (menu) =>
 					{
 						menu.setResolution(640, 400);
 					});
-					Option.MakeScript("768x480", 1, (menu) =>
+					Option.MakeScript("768x480", Sound.MenuSelect, (menu) =>
 					{
 						menu.setResolution(768, 480);
 					});
-					Option.MakeScript("1024x640", 1, (menu) =>
+					Option.MakeScript("1024x640", Sound.MenuSelect, (menu) =>
 					{
 						menu.setResolution(1024, 640);
 					});
-					Option.MakeScript("1280x800", 1, (menu) =>
+					Option.MakeScript("1280x800", Sound.MenuSelect, (menu) =>
 					{
 						menu.setResolution(1280, 800);
 					});
-					Option.MakeScript("1440x900", 1, (menu) =>
+					Option.MakeScript("1440x900", Sound.MenuSelect, (menu) =>
 					{
 						menu.setResolution(1440, 900);
 					});
-					Option.MakeScript("1680x1050", 1, (menu) =>
+					Option.MakeScript("1680x1050", Sound.MenuSelect, (menu) =>
 					{
 						menu.setResolution(1680, 1050);
 					});
 					break;
 				case "4-3":
 					this.backOutTo = "Resolution";
-					Option.MakeScript("320x240", 1, (menu) =>
+					Option.MakeScript("320x240", Sound.MenuSelect, (menu) =>
 					{
 						menu.setResolution(320, 240);
 					});
-					Option.MakeScript("640x480", 1, (menu) =>
+					Option.MakeScript("640x480", Sound.MenuSelect, (menu) =>
 					{
 						menu.setResolution(640, 480);
 					});
-					Option.MakeScript("800x600", 1, (menu) =>
+					Option.MakeScript("800x600", Sound.MenuSelect, (menu) =>
 					{
 						menu.setResolution(800, 600);
 					});
-					Option.MakeScript("1024x768", 1, (menu) =>
+					Option.MakeScript("1024x768", Sound.MenuSelect, (menu) =>
 					{
 						menu.setResolution(1024, 768);
 					});
-					Option.MakeScript("1280x960", 1, (menu) =>
+					Option.MakeScript("1280x960", Sound.MenuSelect, (menu) =>
 					{
 						menu.setResolution(1280, 960);
 					});
-					Option.MakeScript("1600x1200", 1, (menu) =>
+					Option.MakeScript("1600x1200", Sound.MenuSelect, (menu) =>
 					{
 						menu.setResolution(1600, 1200);
 					});
@@ -545,7 +545,7 @@ namespace CalveVan.Menus
 							{
 								Sound.IsEnabled = true;
 							}
-							Sound.Play(0);
+							Sound.Play(Sound.MenuMove);
 						}).SoundEffect = 255;
 					Option.MakeVolume("MusicVol",
 						() =>
@@ -696,11 +696,11 @@ namespace CalveVan.Menus
 					this.backOutTo = "Root";
 					Option.MakeNote("ResetSure");
 					Option.MakeSpacer();
-					Option.MakeScript("No", 3, (menu) =>
+					Option.MakeScript("No", Sound.Cancel, (menu) =>
 					{
 						MakeMenu("Root");
 					});
-					Option.MakeScript("Yes", 1, (menu) =>
+					Option.MakeScript("Yes", Sound.MenuSelect, (menu) =>
 					{
 						// The root menu is rebuilt before reset() runs, so the rows shown were
 						// created from the settings as they stood before the reset.
@@ -766,7 +766,7 @@ namespace CalveVan.Menus
 				this.Description = Game.String(handle + "Desc", header: "Options");
 				this.IsLocked    = false;
 				this.Kind        = kind;
-				this.SoundEffect = 1;
+				this.SoundEffect = Sound.MenuSelect;
 
 				// Constructing an Option has the side effect of adding it to the current menu.
 				Listed.Add(this);
@@ -788,7 +788,7 @@ namespace CalveVan.Menus
 			{
 				if (this.IsLocked)
 				{
-					Sound.Play(2);
+					Sound.Play(Sound.MenuInvalid);
 					return;
 				}
 
@@ -816,7 +816,7 @@ namespace CalveVan.Menus
 			{
 				if (this.IsLocked)
 				{
-					Sound.Play(2);
+					Sound.Play(Sound.MenuInvalid);
 					return;
 				}
 				if ((Kind == Type.Enumeration && !this.ButtonOnly) || Kind == Type.Volume)
@@ -833,7 +833,7 @@ namespace CalveVan.Menus
 						}
 						else
 						{
-							Sound.Play(2);
+							Sound.Play(Sound.MenuInvalid);
 							return;
 						}
 					}
@@ -847,7 +847,7 @@ namespace CalveVan.Menus
 			{
 				if (this.IsLocked)
 				{
-					Sound.Play(2);
+					Sound.Play(Sound.MenuInvalid);
 					return;
 				}
 				if ((Kind == Type.Enumeration && !this.ButtonOnly) || Kind == Type.Volume)
@@ -862,7 +862,7 @@ namespace CalveVan.Menus
 						}
 						else
 						{
-							Sound.Play(2);
+							Sound.Play(Sound.MenuInvalid);
 							return;
 						}
 					}
@@ -899,7 +899,7 @@ namespace CalveVan.Menus
 			{
 				return new Option(handle, Type.Enumeration)
 				{
-					SoundEffect = 0,
+					SoundEffect = Sound.MenuMove,
 					GetValue    = getValue,
 					SetValue    = setValue,
 					Minimum     = min,
@@ -936,7 +936,7 @@ namespace CalveVan.Menus
 					GetValue    = getValue,
 					SetValue    = setValue,
 					CanLoop     = false,
-					SoundEffect = 0
+					SoundEffect = Sound.MenuMove
 				};
 			}
 		}

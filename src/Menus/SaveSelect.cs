@@ -205,12 +205,12 @@ namespace CalveVan.Menus
             if (Controls.PressedUp)
             {
                 select--;
-                Sound.Play(0);
+                Sound.Play(Sound.MenuMove);
             }
             else if (Controls.PressedDown)
             {
                 select++;
-                Sound.Play(0);
+                Sound.Play(Sound.MenuMove);
             }
 
             else if (Controls.PressedSelect)
@@ -222,7 +222,7 @@ namespace CalveVan.Menus
                     case 2:
                         if (!eliminationMode)
                         {
-                            Sound.Play(1);
+                            Sound.Play(Sound.MenuSelect);
                             if (!(Slot[select].FileWasBad || Slot[select].Deleted))
                                 Game.Begin(Slot[select]);
                             else
@@ -232,7 +232,7 @@ namespace CalveVan.Menus
                         {
                             if (lastChance)
                             {
-                                Sound.Play(1);
+                                Sound.Play(Sound.MenuSelect);
                                 // At the last-chance prompt, select 1 is Yes and select 2 is No,
                                 // matching the rows printed at 12 and 15. Choosing No returns the
                                 // cursor to the slot that was about to be deleted.
@@ -275,7 +275,7 @@ namespace CalveVan.Menus
                             else if (!Slot[select].FileWasBad
                                      && !Slot[select].Deleted)
                             {
-                                Sound.Play(1);
+                                Sound.Play(Sound.MenuSelect);
                                 lastChance = true;
                                 // The chosen slot is remembered in deleteSlot because select is
                                 // reused for the Yes/No cursor. Starting at 2 puts the cursor on
@@ -286,12 +286,12 @@ namespace CalveVan.Menus
                                 this.draw();
                             }
                             else
-                                Sound.Play(2);
+                                Sound.Play(Sound.MenuInvalid);
                         }
 
                         break;
                     case 3:
-                        Sound.Play(1);
+                        Sound.Play(Sound.MenuSelect);
                         if (eliminationMode)
                         {
                             eliminationMode = false;
@@ -304,11 +304,11 @@ namespace CalveVan.Menus
                         }
                         break;
                     case 4:
-                        Sound.Play(1);
+                        Sound.Play(Sound.MenuSelect);
                         new AchievementList().Set();
                         return;
                     case 5:
-                        Sound.Play(1);
+                        Sound.Play(Sound.MenuSelect);
                         Options.CreateForMainMenu();
                         return;
                     case 6:
@@ -321,7 +321,7 @@ namespace CalveVan.Menus
             {
                 if (eliminationMode)
                 {
-                    Sound.Play(3);
+                    Sound.Play(Sound.Cancel);
                     if (lastChance)
                     {
                         select = deleteSlot;
