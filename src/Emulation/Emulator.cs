@@ -781,13 +781,13 @@ namespace CalveVan.Emulation
 					// Letters map by character code: the column is code % 16 and the row is code /
 					// 16 - 3. For example, 'A' (65) is column 1, row 1, and 'a' (97) is column 1,
 					// row 3.
-					Set(x, y, (((int)text[i]) % 16), (((int)(text[i])) / 16) - 3);
+					Set(x, y, (text[i] % 16), (text[i] / 16) - 3);
 				}
 				else if (Char.IsNumber(text[i]))
 				{
 					// Digits go on row 0, with column code % 16 + 1. For example, '0' (48) is
 					// column 1 and '9' is column 10.
-					Set(x, y, (((int)text[i]) % 16) + 1, 0);
+					Set(x, y, (text[i] % 16) + 1, 0);
 				}
 				else if (text[i] == ' ')
 				{
@@ -934,7 +934,7 @@ namespace CalveVan.Emulation
 		{
 			// The text length is already whole, so the ceiling changes nothing. The integer
 			// halving puts odd-length text one tile right of true centre.
-			int length = Mather.Ceiling((float)(text.Length));
+			int length = Mather.Ceiling(text.Length);
 			Print(x - (length / 2), y, text);
 		}
 		public enum ShaderSetting { Off, Low, High }

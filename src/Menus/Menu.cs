@@ -1,7 +1,6 @@
 using System;
 using CalveVan.Emulation;
 using CalveVan.Characters;
-using VisionRiders.OFE.Data;
 using VisionRiders.OFE.Graphics;
 
 namespace CalveVan.Menus
@@ -48,7 +47,7 @@ namespace CalveVan.Menus
 						printToScreen = Character.Boyfriend.Name;
 						break;
 					default:
-						printToScreen = ((DataTree)Program.Strings).Get(options[o], "Menu");
+						printToScreen = Program.Strings.Get(options[o], "Menu");
 						break;
 				}
 				Emulator.Print(x, y + o * 2, printToScreen);
