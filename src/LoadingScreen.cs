@@ -21,7 +21,7 @@ namespace CalveVan {
 		/// <summary>
 		/// The icon advances one cell every ten updates.
 		/// </summary>
-		const int framesPerUpdate = 10;
+		const int framesPerCell = 10;
 
 
 		static SpriteSource loadingIconSource;
@@ -97,7 +97,7 @@ namespace CalveVan {
 				loadingIcon.Position = new Coord(Stage.Default.TitleSafe.Right, Stage.Default.TitleSafe.Bottom);
 
 				frame++;
-				if (frame == framesPerUpdate) {
+				if (frame == framesPerCell) {
 					frame = 0;
 
 					loadingIcon.Cell.X++;

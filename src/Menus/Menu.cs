@@ -18,7 +18,7 @@ namespace CalveVan.Menus
 		public CoordInt Position;
 		public bool IsDisposed { get; private set; }
 
-		const int framesPerUpdate = 4;
+		const int framesPerBounce = 4;
 
 		public Menu(int x, int y, Action<string> callback, params string[] options)
 		{
@@ -130,7 +130,7 @@ namespace CalveVan.Menus
 			{
 				// Each step lasts four frames over a six-step cycle, giving offsets 0,1,2,1,0,0
 				// over 24 frames of Game.Timer.
-				switch (Game.Timer / framesPerUpdate % cursorBouncesPerAnimation)
+				switch (Game.Timer / framesPerBounce % cursorBouncesPerAnimation)
 				{
 					case 1:
 						return 1;
