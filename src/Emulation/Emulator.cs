@@ -302,7 +302,7 @@ namespace CalveVan.Emulation
 			tileData = texture;
 			tileData.Smoothing = Texture.FilterMode.Linear;
 			tileMap.Texture = bgTable.Texture = spriteTable.Texture = tileData;
-			for (int a = 0; a < 64; a++)
+			for (int a = 0; a < Sprites.Length; a++)
 			{
 				Sprites[a].Texture = texture;
 			}
