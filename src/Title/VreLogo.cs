@@ -39,7 +39,7 @@ namespace CalveVan.Title
 
       // Each step shows the next 24×4 tile block, e.g. step 3 reads from tile row 8 and draws it
       // at column 4, row 12.
-      Emulator.SetMap(4, 12, SpriteMap.FromRectangle(0, (step - 1) * framesPerStep, 24, 4));
+      Emulator.SetMap(4, 12, SpriteMap.FromRectangle(0, (step - 1) * 4, 24, 4));
     }
 
     public override void Update(float seconds)
@@ -69,7 +69,7 @@ namespace CalveVan.Title
       }
       // The hold lasts 120 updates (2 × 60). Select only counts before fading starts, so it cannot
       // restart the fade.
-      if ((step == totalSteps && timer == holdSeconds * 60) || (!isDone && Controls.PressedSelect))
+      if ((step == totalSteps && timer == holdSeconds * Core.SetLPS) || (!isDone && Controls.PressedSelect))
       {
         isDone = true;
         step--;
