@@ -1087,10 +1087,10 @@ namespace CalveVan.Menus
     private void makeEquipmentListFor(Item.Type itemType)
     {
       equipable = new List<ItemSlot>();
-      foreach (ItemSlot item in Party.Inventory.Contents)
+      foreach (ItemSlot slot in Party.Inventory.Contents)
       {
-        if (item.Item.Kind == itemType)
-          equipable.Add(item);
+        if (slot.Item.Kind == itemType)
+          equipable.Add(slot);
       }
     }
     
