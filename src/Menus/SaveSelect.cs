@@ -25,8 +25,8 @@ namespace CalveVan.Menus
             base.Setup();
             Extras.Achievements.Load();
 
-            Slot = new SaveGame[3];
-            for (int i = 0; i < 3; i++)
+            Slot = new SaveGame[NumSlots];
+            for (int i = 0; i < NumSlots; i++)
                 Slot[i] = new SaveGame();
 
             LoadSlot(0);
