@@ -321,10 +321,10 @@ namespace CalveVan {
 
 				// Offsets the rest position (512, 448) by a random amount from -violence to
 				// +violence; violence 3 gives 509 to 515.
-				int controlHorizontal = 512 + RNG.Next(shakeViolence * 2 + 1) - shakeViolence;
-				int controlVertical = 448 + RNG.Next(shakeViolence * 2 + 1) - shakeViolence;
+				int shiftX = 512 + RNG.Next(shakeViolence * 2 + 1) - shakeViolence;
+				int shiftY = 448 + RNG.Next(shakeViolence * 2 + 1) - shakeViolence;
 
-				Emulator.Shift(controlHorizontal, controlVertical);
+				Emulator.Shift(shiftX, shiftY);
 
 			}
 			else if (!(AppState.Current is Title.Crawl)) {
