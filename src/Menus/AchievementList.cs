@@ -141,11 +141,11 @@ namespace CalveVan.Menus
 		}
 		void drawInitial()
 		{
-			string s = Game.String("Title", "Achievements");
+			string title = Game.String("Title", "Achievements");
 			// Centres the title on a 32-column screen with a two-column border on each side: a
 			// 12-letter title gives a window starting at column 8 that is 16 wide.
-			Emulation.Emulator.Window(16 - s.Length/2 - 2, 2, s.Length + 4, 3);
-			Emulation.Emulator.Print(16 - s.Length/2, 3, s);
+			Emulation.Emulator.Window(16 - title.Length/2 - 2, 2, title.Length + 4, 3);
+			Emulation.Emulator.Print(16 - title.Length/2, 3, title);
 			drawUpdate();
 		}
 		void drawUpdate()
