@@ -1195,7 +1195,7 @@ namespace CalveVan.Scripting
 
 						// The battle is queued before the final play. Victory advances
 						// Game.Progress and throws 0xCF00, so this warrior won't appear again.
-						new ScriptedBattle(level: 14, isEscapable: false,
+						new ScriptedBattle(music: 14, isEscapable: false,
 							victoryDo: () =>
 							{
 								Game.Progress++;
@@ -1514,7 +1514,7 @@ namespace CalveVan.Scripting
 
 									line("NoLeave220");
 
-									new ScriptedBattle(level: 8, isEscapable: false,
+									new ScriptedBattle(music: 8, isEscapable: false,
 										victoryDo: Scene.BeatGuard,
 										defeatDo: Scene.LostToGuard, new EnemyType[]
 										{
@@ -1755,7 +1755,7 @@ namespace CalveVan.Scripting
 
 							line("Miniboss100");
 
-							new ScriptedBattle(level: 8, isEscapable: false,
+							new ScriptedBattle(music: 8, isEscapable: false,
 								victoryDo: () =>
 								{
 									Switch.Throw("0xC006");
@@ -1810,7 +1810,7 @@ namespace CalveVan.Scripting
 
 							line("Miniboss200");
 
-							new ScriptedBattle(level: 8, isEscapable: false,
+							new ScriptedBattle(music: 8, isEscapable: false,
 								victoryDo: () =>
 								{
 									Switch.Throw("0xC008");
@@ -1991,7 +1991,7 @@ namespace CalveVan.Scripting
 
 						line("Mini100");
 
-						new ScriptedBattle(level: 8, isEscapable: true,
+						new ScriptedBattle(music: 8, isEscapable: true,
 							victoryDo: () =>
 							{
 								parent = "Tunnel";
@@ -2067,7 +2067,7 @@ namespace CalveVan.Scripting
 						line("Mini620"); line("Mini630"); line("Mini640");
 						line("Mini645"); line("Mini650"); line("Mini660");
 
-						new ScriptedBattle(level: 8, isEscapable: false,
+						new ScriptedBattle(music: 8, isEscapable: false,
 							victoryDo: () =>
 							{
 								parent = "Tunnel";
@@ -2565,7 +2565,7 @@ namespace CalveVan.Scripting
 
 						line("Boss240"); line("Boss250");
 
-						new ScriptedBattle(level: 14, isEscapable: false,
+						new ScriptedBattle(music: 14, isEscapable: false,
 							victoryDo: () =>
 							{
 								parent = "Ship";
@@ -2786,7 +2786,7 @@ namespace CalveVan.Scripting
 						{
 							line("Mini200"); line("Mini210");
 						}
-						new ScriptedBattle(level: 8, isEscapable: false,
+						new ScriptedBattle(music: 8, isEscapable: false,
 							victoryDo: () =>
 							{
 								NPC.Clear(0);
@@ -2830,7 +2830,7 @@ namespace CalveVan.Scripting
 
 						line("Mini100"); line("Mini110");
 
-						new ScriptedBattle(level: 8, isEscapable: false,
+						new ScriptedBattle(music: 8, isEscapable: false,
 							victoryDo: () =>
 							{
 								// for some reason if I fire this beat beforehand, it crashes
@@ -3237,7 +3237,7 @@ namespace CalveVan.Scripting
 
 						line("Miniboss110");
 
-						new ScriptedBattle(level: 8, isEscapable: true,
+						new ScriptedBattle(music: 8, isEscapable: true,
 							victoryDo: () =>
 							{
 								parent = "Desert";
@@ -3466,7 +3466,7 @@ namespace CalveVan.Scripting
 						parent = "Fort";
 						line("Enter100"); line("Enter110");
 						line("Enter120");
-						new ScriptedBattle(level: 8, isEscapable: false,
+						new ScriptedBattle(music: 8, isEscapable: false,
 							victoryDo: () =>
 							{
 								parent = "Fort";
@@ -3589,7 +3589,7 @@ namespace CalveVan.Scripting
 						parent = "Fort";
 						line("Mini1-100");
 
-						new ScriptedBattle(level: 8, isEscapable: false,
+						new ScriptedBattle(music: 8, isEscapable: false,
 							victoryDo: () =>
 							{
 								Switch.Throw("0xC022");
@@ -3619,7 +3619,7 @@ namespace CalveVan.Scripting
 						parent = "Fort";
 
 						line("Mini2-100"); line("Mini2-110");
-						new ScriptedBattle(level: 8, isEscapable: false,
+						new ScriptedBattle(music: 8, isEscapable: false,
 							victoryDo: () =>
 							{
 								Switch.Throw("0xC023");
@@ -3654,7 +3654,7 @@ namespace CalveVan.Scripting
 						line("Mini3-120"); line("Mini3-130");
 						line("Mini3-140"); line("Mini3-150");
 						line("Mini3-160"); line("Mini3-170");
-						new ScriptedBattle(level: 8, isEscapable: false,
+						new ScriptedBattle(music: 8, isEscapable: false,
 							victoryDo: () =>
 							{
 								Switch.Throw("0xC024");
@@ -3722,7 +3722,7 @@ namespace CalveVan.Scripting
 						parent = "Fort";
 
 						line("Jail100"); line("Jail110");
-						new ScriptedBattle(level: 8, isEscapable: false,
+						new ScriptedBattle(music: 8, isEscapable: false,
 							victoryDo: () =>
 							{
 								Switch.Throw("0xC025");
@@ -3824,7 +3824,7 @@ namespace CalveVan.Scripting
 					{
 						parent = "Fort";
 						line("Mini6-100");
-						new ScriptedBattle(level: 8, isEscapable: false,
+						new ScriptedBattle(music: 8, isEscapable: false,
 							victoryDo: () =>
 							{
 								Switch.Throw("0xC027");
@@ -3855,7 +3855,7 @@ namespace CalveVan.Scripting
 					{
 						parent = "Fort";
 						line("Mini5-100"); line("Mini5-110"); line("Mini5-120");
-						new ScriptedBattle(level: 8, isEscapable: false,
+						new ScriptedBattle(music: 8, isEscapable: false,
 							victoryDo: () =>
 							{
 								Switch.Throw("0xC026");
@@ -3957,7 +3957,7 @@ namespace CalveVan.Scripting
 						line("Boss120"); line("Boss130"); line("Boss140");
 						line("Boss150"); line("Boss160"); line("Boss170");
 
-						new ScriptedBattle(level: 14, isEscapable: false,
+						new ScriptedBattle(music: 14, isEscapable: false,
 							victoryDo: () =>
 							{
 								Switch.Throw("0xCF08");
@@ -4826,7 +4826,7 @@ namespace CalveVan.Scripting
 
 						// This victory callback neither queues lines nor calls play. It only
 						// removes the trooper and throws 0x002D.
-						new ScriptedBattle(level: 14, isEscapable: false,
+						new ScriptedBattle(music: 14, isEscapable: false,
 							victoryDo: () =>
 							{
 								NPC.Clear(0);
@@ -5039,7 +5039,7 @@ namespace CalveVan.Scripting
 						line("CaveBanditA10"); line("CaveBanditA20");
 						line("CaveBanditA30");
 
-						new ScriptedBattle(level: 8, isEscapable: false,
+						new ScriptedBattle(music: 8, isEscapable: false,
 							victoryDo: () =>
 							{
 								Switch.Throw("0xC001");
@@ -5265,7 +5265,7 @@ namespace CalveVan.Scripting
 							line("Ship190"); line("Ship200");
 							line("Ship210");
 
-							new ScriptedBattle(level: 14, isEscapable: false,
+							new ScriptedBattle(music: 14, isEscapable: false,
 								victoryDo: () =>
 								{
 									line("Ship500"); line("Ship510"); line("Ship520");
@@ -5952,7 +5952,7 @@ namespace CalveVan.Scripting
 					line("Emperor160"); line("Emperor170");
 					line("Emperor180"); line("Emperor190");
 
-					new ScriptedBattle(level: 14, isEscapable: false,
+					new ScriptedBattle(music: 14, isEscapable: false,
 						victoryDo: () =>
 						{
 							parent = "Misc";

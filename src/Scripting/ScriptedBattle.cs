@@ -15,9 +15,9 @@ namespace CalveVan.Scripting
 		public Action OnWin;
 		public Action OnLoss;
 
-		public ScriptedBattle(int level, bool isEscapable, Action victoryDo, Action defeatDo, params EnemyType[] enemies)
+		public ScriptedBattle(int music, bool isEscapable, Action victoryDo, Action defeatDo, params EnemyType[] enemies)
 		{
-			Music = level;
+			Music = music;
 			CanEscape = isEscapable;
 			OnWin = victoryDo;
 			OnLoss = defeatDo;
