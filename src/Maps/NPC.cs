@@ -401,14 +401,14 @@ namespace CalveVan.Maps
         /// slot without disposing it, so that NPC's sprite stays until this one redraws or is
         /// cleared. If spriteSet is null, Update never draws this NPC.
         /// </summary>
-        public NPC(int npcID, int x, int y, Action script, SpriteMap[] spriteSet = null, bool isEnabled = true)
+        public NPC(int npcID, int x, int y, Action script, SpriteMap[] spriteSet = null, bool isAnimated = true)
         {
             this.Index = npcID;
             this.Position.X = x;
             this.Position.Y = y;
             this.Map = spriteSet;
             this.Script = script;
-            this.IsAnimated = isEnabled;
+            this.IsAnimated = isAnimated;
             this.IsCentered = false;
             // The constructor registers the NPC itself, so creating one is enough to make it drawn
             // and interactive.
@@ -443,20 +443,20 @@ namespace CalveVan.Maps
             }
             // Both frames alternate every 24 ticks: ticks 0–23 show frame 0, ticks 24–47 show
             // frame 1, and the cycle repeats.
-            int index = Game.Timer / 24 % 2;
+            int frame = Game.Timer / 24 % 2;
             // Looks are matched by reference to the shared static arrays. A copied array would
             // lose its special frame timing and offsets.
             if (Map == NPC.Spirit)
             {
                 // Spirit switches frames four times as fast as everyone else, every 6 ticks, so
                 // tick 6 already shows frame 1.
-                index = Game.Timer / 6 % 2;
+                frame = Game.Timer / 6 % 2;
             }
             // This check comes after the per-look timing, so a still NPC always shows frame 0,
             // even Spirit.
             if (!IsAnimated)
             {
-                index = 0;
+                frame = 0;
             }
             // Most looks are drawn 4 pixels above their tile. Chest, ChestOpened and Grave sit
             // flush on the tile, and Gate is raised 2 pixels.
@@ -489,7 +489,7 @@ namespace CalveVan.Maps
                 Emulator.ClearSprite(Sprite);
                 return;
             }
-            Emulator.SetSprite(Sprite, Map[index], Flip.None);
+            Emulator.SetSprite(Sprite, Map[frame], Flip.None);
             // Tiles are 16 pixels, so tile (3, 2) on a standing look with no centering lands at
             // pixel (48, 28).
             Emulator.MoveSprite(Sprite, Position.X * 16 + xOffset, Position.Y * 16 - yOffset);

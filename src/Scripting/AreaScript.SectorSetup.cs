@@ -41,9 +41,9 @@ namespace CalveVan.Scripting
 				}
 				else
 				{
-					// After the confrontation the Father is still placed, but disabled. His script
+					// After the confrontation the Father is still placed, but unanimated. His script
 					// starts the death scene.
-					new NPC(npcID: 0, x: 7, y: 4, script: null, spriteSet: NPC.Father, isEnabled: false);
+					new NPC(npcID: 0, x: 7, y: 4, script: null, spriteSet: NPC.Father, isAnimated: false);
 				}
 
 				NPC.SetScript(id: 0, script: () =>
@@ -615,7 +615,7 @@ namespace CalveVan.Scripting
 				else
 				{
 					new NPC(npcID: 0, x: 11, y: 3,
-					script: null, spriteSet: NPC.Sign, isEnabled: false);
+					script: null, spriteSet: NPC.Sign, isAnimated: false);
 					NPC.SetScript(id: 0, script: () =>
 					{
 						parent = "MagicCaves";
@@ -806,7 +806,7 @@ namespace CalveVan.Scripting
 			if (x == 12 && y == 3)
 			{
 				new NPC(npcID: 0, x: 4, y: 3, script: null,
-					spriteSet: NPC.Sign, isEnabled: false);
+					spriteSet: NPC.Sign, isAnimated: false);
 				NPC.SetScript(id: 0, script: () =>
 				{
 					parent = "MagicCaves";
@@ -1247,7 +1247,7 @@ namespace CalveVan.Scripting
 				}
 
 				new NPC(npcID: 3, x: 9, y: 11, script: null,
-					spriteSet: NPC.Sign, isEnabled: false);
+					spriteSet: NPC.Sign, isAnimated: false);
 				NPC.SetScript(id: 3, script: () =>
 				{
 					line("Sign10");
@@ -1257,7 +1257,7 @@ namespace CalveVan.Scripting
 				});
 
 				new NPC(npcID: 0, x: 10, y: 5,
-					script: null, spriteSet: NPC.Chest, isEnabled: false);
+					script: null, spriteSet: NPC.Chest, isAnimated: false);
 				NPC.SetScript(id: 0, script: () =>
 				{
 					// The chest's script differs by story stage: locked before 0x0014, it starts
@@ -2709,7 +2709,7 @@ namespace CalveVan.Scripting
 
 					new NPC(npcID: 1, x: 4, y: 6,
 						script: null, spriteSet: NPC.Dragonkin,
-						isEnabled: false);
+						isAnimated: false);
 					NPC.SetScript(id: 1, script: () =>
 					{
 						parent = "Pass";
