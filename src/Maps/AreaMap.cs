@@ -545,7 +545,7 @@ namespace CalveVan.Maps
                         if (CurrentEncounter != Encounter.Urgent)
                         {
                             ClearEncounters();
-                            Sound.Play(1);
+                            Sound.Play(Sound.MenuSelect);
                             Game.StatusMenu.Set();
                         }
                     }
@@ -851,13 +851,13 @@ namespace CalveVan.Maps
                 // difficulty is Beginner.
                 if (Game.RNG.Next(8) == 0 && !Party.AnyoneIsWearing(Item.Find("ThirdEye")) && Game.Difficulty != Difficulty.Beginner)  // If you have third eye, you only view encounters
                 {
-                    Sound.Play(6);
+                    Sound.Play(Sound.UrgentEncounter);
                     CurrentEncounter = Encounter.Urgent;
                     arrow = SpriteMap.Make(1, 1, new int[] {10, 3, 0}); // highlight
                 }
                 else
                 {
-                    Sound.Play(5);
+                    Sound.Play(Sound.Encounter);
                     CurrentEncounter = Encounter.Normal;
                 }
 
