@@ -256,7 +256,7 @@ namespace CalveVan.Maps
             {
                 AreaScript.TileActionFor(Party.Map.X, Party.Map.Y);
             }
-            else if (Party.MapPosition.X == 0 && Party.Facing == 4)
+            else if (Party.MapPosition.X == 0 && Party.Facing == (int)Direction.West)
             {
                 if (Party.Map.X > 0)
                 {
@@ -271,7 +271,7 @@ namespace CalveVan.Maps
                     ChangeMap();
                 }
             }
-            else if (Party.MapPosition.X == 15 && Party.Facing == 6)
+            else if (Party.MapPosition.X == 15 && Party.Facing == (int)Direction.East)
             {
                 // Walking right off column 15 of sector wrapAt wraps back to sector 0, mirroring
                 // the left-edge rule above.
@@ -288,14 +288,14 @@ namespace CalveVan.Maps
                     ChangeMap();
                 }
             }
-            else if (Party.MapPosition.Y == 0 && Party.Map.Y > 0 && Party.Facing == 8)
+            else if (Party.MapPosition.Y == 0 && Party.Map.Y > 0 && Party.Facing == (int)Direction.North)
             {
                 Party.Map.Y--;
                 Party.MapPosition.Y = 13;
                 ChangeMap();
             }
             else if (Party.MapPosition.Y == 13 && Party.Map.Y < Map.World.GetLength(1) - 1 
-                  && (Party.Facing == 2 || Tile.All[map.Layout[Party.MapPosition.X, Party.MapPosition.Y]].IsLadder))
+                  && (Party.Facing == (int)Direction.South || Tile.All[map.Layout[Party.MapPosition.X, Party.MapPosition.Y]].IsLadder))
             {
                 Party.Map.Y++;
                 Party.MapPosition.Y = 0;
@@ -460,7 +460,7 @@ namespace CalveVan.Maps
 
                     if (Controls.DownIsDown)
                     {
-                        Party.Facing = 2;
+                        Party.Facing = (int)Direction.South;
                         // A blocked step at the edge row hands off to EnterTile so the sector
                         // change happens without stepping onto a tile.
                         if (CanEnter(Party.MapPosition.X, Party.MapPosition.Y + 1))
@@ -479,7 +479,7 @@ namespace CalveVan.Maps
                     }
                     else if (Controls.RightIsDown)
                     {
-                        Party.Facing = 6;
+                        Party.Facing = (int)Direction.East;
                         if (CanEnter(Party.MapPosition.X + 1, Party.MapPosition.Y))
                         {
                             Party.MapPosition.X += 1;
@@ -496,7 +496,7 @@ namespace CalveVan.Maps
                     }
                     else if (Controls.UpIsDown)
                     {
-                        Party.Facing = 8;
+                        Party.Facing = (int)Direction.North;
                         if (CanEnter(Party.MapPosition.X, Party.MapPosition.Y - 1))
                         {
                             Party.MapPosition.Y -= 1;
@@ -513,7 +513,7 @@ namespace CalveVan.Maps
                     }
                     else if (Controls.LeftIsDown)
                     {
-                        Party.Facing = 4;                                                                      
+                        Party.Facing = (int)Direction.West;                                                                      
                         if (CanEnter(Party.MapPosition.X - 1, Party.MapPosition.Y))
                         {
                             Party.MapPosition.X -= 1;
@@ -532,7 +532,7 @@ namespace CalveVan.Maps
                     // Ladders always show the player facing up, even when climbing down.
                     if (Tile.All[map.Layout[Party.MapPosition.X, Party.MapPosition.Y]].IsLadder)
                     {
-                        Party.Facing = 8;
+                        Party.Facing = (int)Direction.North;
                     }
 
                     #endregion
@@ -570,19 +570,19 @@ namespace CalveVan.Maps
                         #region Interact With NPCs
                         switch (Party.Facing)
                         {
-                            case 2:
+                            case (int)Direction.South:
                                 InteractWith(Party.MapPosition.X, Party.MapPosition.Y + 1);
                                 break;
 
-                            case 8:
+                            case (int)Direction.North:
                                 InteractWith(Party.MapPosition.X, Party.MapPosition.Y - 1);
                                 break;
 
-                            case 4:
+                            case (int)Direction.West:
                                 InteractWith(Party.MapPosition.X - 1, Party.MapPosition.Y);
                                 break;
 
-                            case 6:
+                            case (int)Direction.East:
                                 InteractWith(Party.MapPosition.X + 1, Party.MapPosition.Y);
                                 break;
                         }
@@ -733,19 +733,19 @@ namespace CalveVan.Maps
             {
                 switch (Party.Facing)
                 {
-                    case 2: // Facing down
+                    case (int)Direction.South: // Facing down
                         Emulator.SetSprite(1, Party.Sprite[0, playerFrame], Flip.None);
                         break;
 
-                    case 6: // Facing right
+                    case (int)Direction.East: // Facing right
                         Emulator.SetSprite(1, Party.Sprite[1, playerFrame], Flip.None);
                         break;
 
-                    case 8: // Facing up
+                    case (int)Direction.North: // Facing up
                         Emulator.SetSprite(1, Party.Sprite[2, playerFrame], Flip.None);
                         break;
 
-                    case 4: // Facing left
+                    case (int)Direction.West: // Facing left
                         Emulator.SetSprite(1, Party.Sprite[1, playerFrame], Flip.Horizontal);
                         break;
                 } // Up/Down/Right/Left   
