@@ -113,9 +113,9 @@ namespace CalveVan.Maps
                 // If we came from the map, immediately returning to the map will have our blankTimer set to a non-zero value.
                 // If we change the map before exiting, it will prematurely zero-out that timer and we will see a glitchy 
                 // display for a frame. Hence, keep track of and restore the current value.
-                int t = blankTimer;
+                int keptBlankTimer = blankTimer;
                 ChangeMap();
-                blankTimer = t;
+                blankTimer = keptBlankTimer;
             }
 
             // Cleared only after ChangeMap so the map load above keeps the current music.
@@ -900,7 +900,7 @@ namespace CalveVan.Maps
             {
                 int groupNum = Game.RNG.Next(EnemyGroup.GroupSet[encounterSet].Count);
                 EnemyGroup group = EnemyGroup.GroupSet[encounterSet][groupNum];
-                Battle b = new Battle(isAmbush, group.Enemies);
+                Battle battle = new Battle(isAmbush, group.Enemies);
                 // Track 26 areas choose their own battle music: sector column 17, rows 13 to 17,
                 // and sector (18, 15) use 14; the rest use 8.
                 if (map.Music == 26) // areas with track 26 pick their own battle music
@@ -908,13 +908,13 @@ namespace CalveVan.Maps
                     if (Party.Map.X == 17 && Party.Map.Y >= 13 && Party.Map.Y <= 17
                         || (Party.Map.X == 18 && Party.Map.Y == 15))
                     {
-                        b.MusicTrack = 14;
+                        battle.MusicTrack = 14;
                     }
-                    else b.MusicTrack = 8;
+                    else battle.MusicTrack = 8;
                 }
 
                 Game.Records.Battles++;
-                b.Set();
+                battle.Set();
             }
         }
 
