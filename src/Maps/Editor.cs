@@ -389,7 +389,7 @@ namespace CalveVan.Maps
 						}
 						// Prize indexes wrap within the range given to Wrap, so stepping past
 						// either end comes back around instead of leaving the item table.
-						tc.Prize = Mather.Wrap(tc.Prize, 0, 256);
+						tc.Prize = Mather.Wrap(tc.Prize, 0, Item.MaxItems);
 					}
 					else if (Keyboard.Pressed(Key.LeftBracket))
 					{
@@ -402,7 +402,7 @@ namespace CalveVan.Maps
 						{
 							tc.Prize = tc.Prize - 10;
 						}
-						tc.Prize = Mather.Wrap(tc.Prize, 0, 256);
+						tc.Prize = Mather.Wrap(tc.Prize, 0, Item.MaxItems);
 					}
 				}
 
