@@ -229,26 +229,26 @@ namespace CalveVan.Maps
                     this.menu.Update();
             }
         }
-        private void callback(String thing)
+        private void callback(String option)
         {
             switch (this.IsDoing)
             {
                 case Action.AtClinic:
-                    switch (thing)
+                    switch (option)
                     {
                         case "Revive": Sound.Play(Sound.Heal); this.useClinic(); break;
                         case "Leave": Sound.Play(Sound.Cancel); Readout.LogBreak(); Readout.Queue(Program.Strings.Get("ClinicLeave", "Visit")); this.makeRootMenu(); break;
                     }
                     break;
                 case Action.AtTavern:
-                    switch (thing)
+                    switch (option)
                     {
                         case "Stay": this.stayAtTavern(); break;
                         case "Leave": Sound.Play(Sound.Cancel); Readout.LogBreak(); Readout.Queue(Program.Strings.Get("TavernLeave", "Visit")); this.makeRootMenu(); break;
                     }
                     break;
                 case Action.Deciding:
-                    switch (thing)
+                    switch (option)
                     {
                         // The menu is disposed before the location's script runs, so the script
                         // has the screen and input to itself.
@@ -270,7 +270,7 @@ namespace CalveVan.Maps
                     }
                     break;
                 case Action.Learning:
-                    switch (thing)
+                    switch (option)
                     {
                         case "RaiseHP": Sound.Play(); this.raiseHP(); break;
                         case "RaiseSTR": Sound.Play(); this.raiseSTR(); break;
@@ -283,7 +283,7 @@ namespace CalveVan.Maps
                 case Action.LearningSTR:
                 case Action.LearningRES:
                 case Action.LearningAGL:
-                    switch (thing)
+                    switch (option)
                     {
                         case "Hero": this.confirmRaise(Character.Hero); break;
                         case "Girl": this.confirmRaise(Character.Girl); break;
@@ -294,7 +294,7 @@ namespace CalveVan.Maps
                     }
                     break;
                 case Action.Shopping:
-                    switch (thing)
+                    switch (option)
                     {
                         case "Buy": Sound.Play(); this.lookAtWhatToBuy(); break;
                         case "Sell": Sound.Play(); this.lookAtWhatToSell(); break;
@@ -321,7 +321,7 @@ namespace CalveVan.Maps
                     }
                     break;
                 case Action.Buying:
-                    switch (thing)
+                    switch (option)
                     {
                         case "Buy": this.buySelected(); break;
                         // Closing the Buy/Cancel popup returns to browsing the list. The state
@@ -330,7 +330,7 @@ namespace CalveVan.Maps
                     }
                     break;
                 case Action.Selling:
-                    switch (thing)
+                    switch (option)
                     {
                         case "Sell": this.sellSelected(); break;
                         case "Cancel": Sound.Play(Sound.Cancel); this.menu.Dispose(); this.Readout.Clear(); this.draw(); break;
@@ -339,7 +339,7 @@ namespace CalveVan.Maps
                 case Action.WithChief:
                     if (!Script.IsRunning)
                     {
-                        switch (thing)
+                        switch (option)
                         {
                             case "Yes":
                                 {
@@ -364,7 +364,7 @@ namespace CalveVan.Maps
                     }
                     break;
                 case Action.Ferry:
-                    switch (thing)
+                    switch (option)
                     {
                         case "Yes": Sound.Play(); this.rideFerry(); break;
                         case "No":
@@ -376,7 +376,7 @@ namespace CalveVan.Maps
                     }
                     break;
                 case Action.Spaceship:
-                    switch (thing)
+                    switch (option)
                     {
                         case "Yes": Sound.Play(); this.liftOff(); break;
                         case "No":
@@ -964,14 +964,14 @@ namespace CalveVan.Maps
             // whether someone is down, and only Leave is offered.
             if (VisitLocation.TavernCost == 0)
             {
-                Boolean tired = false;
+                Boolean someoneIsDown = false;
                 foreach (Character c in Party.Members)
                     if (c != null && c.HP <= 0)
                     {
-                        tired = true;
+                        someoneIsDown = true;
                         break;
                     }
-                if (tired)
+                if (someoneIsDown)
                     this.Readout.Queue(Program.Strings.Get("TavernNeedClinic", "Visit"));
                 else
                     this.Readout.Queue(Program.Strings.Get("TavernNoNeed", "Visit"));
@@ -999,22 +999,22 @@ namespace CalveVan.Maps
         }
         private void stayAtTavern()
         {
-            Boolean tired;
+            Boolean someoneIsDown;
             Music.Play(13);
             Party.Money -= VisitLocation.TavernCost;
             foreach (Character c in Party.Members)
                 if (c != null && c.HP > 0)
                     c.HP = c.MaxHP;
             Party.Rest = Game.RNG.Next(15, 25);
-            tired = false;
+            someoneIsDown = false;
             this.Readout.LogBreak();
             foreach (Character c in Party.Members)
                 if (c != null && c.HP <= 0)
                 {
-                    tired = true;
+                    someoneIsDown = true;
                     break;
                 }
-            if (!tired)
+            if (!someoneIsDown)
                 this.Readout.Queue(Program.Strings.Get("TavernStay", "Visit"));
             else
                 this.Readout.Queue(Program.Strings.Get("TavernStayNeedClinic", "Visit"));
