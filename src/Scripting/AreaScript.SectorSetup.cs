@@ -4000,8 +4000,7 @@ namespace CalveVan.Scripting
 				else
 				if (!Switch.Check("0x00DF")) // passed Ashendralen's couch, but unresolved Ish
 				{
-					System.Action f = Scene.LockedGate;
-					new NPC(npcID: 0, x: 7, y: 5, f, spriteSet: NPC.Gate);
+					new NPC(npcID: 0, x: 7, y: 5, script: Scene.LockedGate, spriteSet: NPC.Gate);
 				}
 			}
 
