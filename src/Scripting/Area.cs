@@ -71,7 +71,7 @@ namespace CalveVan.Scripting
 			if (!Switch.Check(bossSwitch))
 			{
 				// Show the boss
-				NPC boss = new NPC(index, x, y, null, NPC.Spirit, true);
+				new NPC(index, x, y, null, NPC.Spirit, true);
 
 				// Script the boss
 				NPC.SetScript(index,
@@ -126,7 +126,7 @@ namespace CalveVan.Scripting
 			if (!Switch.Check(bossSwitch))
 			{
 				// Show the boss
-				NPC boss = new NPC(0, x, y, null, NPC.Chest, true);
+				new NPC(0, x, y, null, NPC.Chest, true);
 
 				// Script the boss
 				NPC.SetScript(0,
