@@ -1660,14 +1660,14 @@ namespace CalveVan.Maps
         /// <param name="location">The visit location, in this case Addit</param>
         public static void AdditFerry(VisitLocation location)
         {
-            // Costs 100 and runs additFerry when the ride is taken.
-            location.GoToFerry(Game.String("Ferry1", "Addit", "Visit"), 100, additFerry);
+            // Costs 100 and runs additTakeFerry when the ride is taken.
+            location.GoToFerry(Game.String("Ferry1", "Addit", "Visit"), 100, additTakeFerry);
         }
 
         /// <summary>
         /// The method that runs when the ferry is about to be taken.
         /// </summary>
-        private static void additFerry()
+        private static void additTakeFerry()
         {
             parent = "Addit";
             line("Boarding1");
