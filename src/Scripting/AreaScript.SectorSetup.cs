@@ -4574,8 +4574,7 @@ namespace CalveVan.Scripting
 					// line has shown.
 					new MethodCall(() =>
 					{
-						VisitLocation visit = new VisitLocation(Location.FinalShop);
-						visit.Enter();
+						new VisitLocation(Location.FinalShop).Enter();
 					});
 
 					play();
