@@ -1413,7 +1413,7 @@ namespace CalveVan.Maps
                     // The item is added at once when the news is opened, not when the line
                     // appears.
                     Party.Inventory.AddNew(Item.Find("Heal1"));
-                    new SFX(24);
+                    new SFX(Sound.Receive);
                     line("News3");
                 }
             }
@@ -1511,7 +1511,7 @@ namespace CalveVan.Maps
                     // Redraws the screen so the new money total shows.
                     VisitLocation.ForceDraw();
                 });
-                new SFX(24);
+                new SFX(Sound.Receive);
                 line("Prize140");
             }
             else
@@ -1606,7 +1606,7 @@ namespace CalveVan.Maps
                 {
                     line("ChiefX10");
                     line("ChiefX11");
-                    new SFX(24);
+                    new SFX(Sound.Receive);
                     Party.Inventory.AddNew(Item.Find("Life3"));
                     line("ChiefX12");
                 }
@@ -3737,7 +3737,7 @@ namespace CalveVan.Maps
             if (!Party.Inventory.Contains(Item.Find("Translator")))
             {
                 line("NoNews100");
-                new SFX(24);
+                new SFX(Sound.Receive);
                 line("NoNews110");
                 // Pays 1 coin on every visit without the Translator.
                 Party.GetMoney(1);
@@ -4240,7 +4240,7 @@ namespace CalveVan.Maps
                 line("News130");
                 line("News140");
                 line("News150");
-                new SFX(24);
+                new SFX(Sound.Receive);
                 line("News160");
             }
             else
@@ -4322,7 +4322,7 @@ namespace CalveVan.Maps
                 line("Note140");
                 line("Note150");
                 line("Note160");
-                new SFX(24);
+                new SFX(Sound.Receive);
                 line("Note170");
                 line("Note180");
                 line("Note190");
@@ -4514,7 +4514,7 @@ namespace CalveVan.Maps
                         line("News520");
                         line("News530");
 
-                        new SFX(24);
+                        new SFX(Sound.Receive);
                         line("News540");
                         // 0xC501 makes later entries take the short exit branch in
                         // ShamanHutWelcome.
@@ -5326,12 +5326,12 @@ namespace CalveVan.Maps
                 {
                     line("News200");
                     line("News210");
-                    new SFX(24);
+                    new SFX(Sound.Receive);
                     line("News220");
                     Party.Inventory.AddNew(Item.Find("AntiDark"));
                 }
                 line("News300");
-                new SFX(39);
+                new SFX(Sound.Heal);
                 
                 line("News310");
                 line("News320");
