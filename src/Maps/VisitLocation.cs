@@ -1313,8 +1313,8 @@ namespace CalveVan.Maps
                     Music.Stop();
                     Party.Map = this.ferryDestination[0];
                     Party.MapPosition = this.ferryDestination[1];
-                    // The party arrives facing direction 2, the same value leave() uses.
-                    Party.Facing = 2;
+                    // The party arrives facing south, the same way leave() turns it.
+                    Party.Facing = (int)Direction.South;
                     Game.AreaMap.RewindMusic();
                     Game.AreaMap.BlankFor(16);
                     Game.AreaMap.Set();
@@ -1343,7 +1343,7 @@ namespace CalveVan.Maps
                         Party.WarpTo(17, 22, 7, 10);
                         Game.AreaMap.RewindMusic();
                         Game.AreaMap.Set();
-                        Party.Facing = 8;
+                        Party.Facing = (int)Direction.North;
                     }
                     else
                     {
@@ -1362,9 +1362,9 @@ namespace CalveVan.Maps
             Emulator.ClearAllSprites();
             this.IsDoing = Action.Leaving;
             this.Readout.Close();
-            // The party is turned to face 2 on the way out unless the location says not to.
+            // The party is turned to face south on the way out unless the location says not to.
             if (!this.Location.DoNotReorient)
-                Party.Facing = 2;
+                Party.Facing = (int)Direction.South;
             // Runs after the state is Leaving, so Update waits for the readout to close before
             // returning to the map.
             if (this.Location.Leave != null)
