@@ -752,7 +752,7 @@ namespace CalveVan.Maps
             }
 
             // The bag holds 50 ordinary items. Special items don't count toward this limit.
-            if (Party.Inventory.CountWithoutSpecials >= 50)
+            if (Party.Inventory.IsFull)
             {
                 Sound.Play(Sound.MenuInvalid);
                 this.menu.Dispose();
