@@ -293,7 +293,7 @@ namespace CalveVan.Characters
         {
             // The base curve is level cubed + 5*(level-1) - level - 4; level 2 gives 8 + 5 - 2 - 4
             // = 7 and level 10 gives 1000 + 45 - 14 = 1031.
-            int exp = Mather.Floor(Mather.Pow((float)(level), 3) + (level - 1) * 5 - level - 4);
+            int exp = Mather.Floor(Mather.Pow(level, 3) + (level - 1) * 5 - level - 4);
             // Growth speed scales the base: half for High, double for Low, four times for
             // OldSchool.
             switch (Game.GrowthSpeed)
