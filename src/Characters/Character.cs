@@ -396,26 +396,26 @@ namespace CalveVan.Characters
             boost.MaxHP += Mather.LargestOf(0, this.GrowthRates.MaxHP + Game.RNG.Next(-1, 2));
             // The cap is checked against base HP, with equipment MaxHP bonuses taken out, so gear
             // doesn't count toward the 999 limit.
-            int totalMaxHP = this.Stats.MaxHP;
+            int baseMaxHP = this.Stats.MaxHP;
             if (this.Weapon.Item != null)
             {
-                totalMaxHP -= this.Weapon.Item.StatBoost.MaxHP;
+                baseMaxHP -= this.Weapon.Item.StatBoost.MaxHP;
             }
             if (this.Armor.Item != null)
             {
-                totalMaxHP -= this.Armor.Item.StatBoost.MaxHP;
+                baseMaxHP -= this.Armor.Item.StatBoost.MaxHP;
             }
             if (this.Accessory1.Item != null)
             {
-                totalMaxHP -= this.Accessory1.Item.StatBoost.MaxHP;
+                baseMaxHP -= this.Accessory1.Item.StatBoost.MaxHP;
             }
             if (this.Accessory2.Item != null)
             {
-                totalMaxHP -= this.Accessory2.Item.StatBoost.MaxHP;
+                baseMaxHP -= this.Accessory2.Item.StatBoost.MaxHP;
             }
-            if ((totalMaxHP + boost.MaxHP) > Character.MaximumPossibleHP)
+            if ((baseMaxHP + boost.MaxHP) > Character.MaximumPossibleHP)
             {
-                boost.MaxHP = Character.MaximumPossibleHP - totalMaxHP;
+                boost.MaxHP = Character.MaximumPossibleHP - baseMaxHP;
             }
             this.Stats.MaxHP += boost.MaxHP;
             this.Stats.STR += boost.STR;
