@@ -106,7 +106,7 @@ namespace CalveVan {
 
 			Party.Loot = 0;
 
-			Party.Facing = 8;
+			Party.Facing = (int)Direction.North;
 
 			Party.Members[0] = Character.Hero;
 			Party.Members[1] = null;
