@@ -93,7 +93,7 @@ namespace CalveVan {
 
 				// Origin equals the cell size, so the icon's bottom-right corner is pinned to the
 				// title-safe corner.
-				loadingIcon.Origin = new Coord(16, 17);
+				loadingIcon.Origin = loadingIconSource.CellSize;
 				loadingIcon.Position = new Coord(Stage.Default.TitleSafe.Right, Stage.Default.TitleSafe.Bottom);
 
 				frame++;
