@@ -10,7 +10,7 @@ namespace CalveVan.Audio
 	/// </summary>
 	public static class Music
 	{
-		private static string[] track;
+		private static string[] trackFiles;
 		private static Song song;
 		private static int volume;
 
@@ -24,40 +24,40 @@ namespace CalveVan.Audio
 
 			// Track numbers index this array, so the order is the numbering used by callers; the
 			// sound test wraps over 33 entries to match its length.
-			track = new string[33];
-			track[0] = "Opening";
-			track[1] = "Title";
-			track[2] = "Chief";
-			track[3] = "Overworld";
-			track[4] = "Battle";
-			track[5] = "Victory";
-			track[6] = "Town";
-			track[7] = "Dungeon1";
-			track[8] = "Miniboss";
-			track[9] = "Defeat";
-			track[10] = "Area";
-			track[11] = "Village";
-			track[12] = "Fanfare";
-			track[13] = "Rest";
-			track[14] = "Boss";
-			track[15] = "Soel";
-			track[16] = "Dungeon2";
-			track[17] = "Jazz";
-			track[18] = "Kyne";
-			track[19] = "Danger";
-			track[20] = "Sad";
-			track[21] = "Wind";
-			track[22] = "Dungeon3";
-			track[23] = "Preparations";
-			track[24] = "Siege";
-			track[25] = "Evil";
-			track[26] = "Last";
-			track[27] = "Penultimate";
-			track[28] = "FinalA";
-			track[29] = "FinalB";
-			track[30] = "Credits";
-			track[31] = "Ending";
-			track[32] = "Destruction";
+			trackFiles = new string[33];
+			trackFiles[0] = "Opening";
+			trackFiles[1] = "Title";
+			trackFiles[2] = "Chief";
+			trackFiles[3] = "Overworld";
+			trackFiles[4] = "Battle";
+			trackFiles[5] = "Victory";
+			trackFiles[6] = "Town";
+			trackFiles[7] = "Dungeon1";
+			trackFiles[8] = "Miniboss";
+			trackFiles[9] = "Defeat";
+			trackFiles[10] = "Area";
+			trackFiles[11] = "Village";
+			trackFiles[12] = "Fanfare";
+			trackFiles[13] = "Rest";
+			trackFiles[14] = "Boss";
+			trackFiles[15] = "Soel";
+			trackFiles[16] = "Dungeon2";
+			trackFiles[17] = "Jazz";
+			trackFiles[18] = "Kyne";
+			trackFiles[19] = "Danger";
+			trackFiles[20] = "Sad";
+			trackFiles[21] = "Wind";
+			trackFiles[22] = "Dungeon3";
+			trackFiles[23] = "Preparations";
+			trackFiles[24] = "Siege";
+			trackFiles[25] = "Evil";
+			trackFiles[26] = "Last";
+			trackFiles[27] = "Penultimate";
+			trackFiles[28] = "FinalA";
+			trackFiles[29] = "FinalB";
+			trackFiles[30] = "Credits";
+			trackFiles[31] = "Ending";
+			trackFiles[32] = "Destruction";
 		}
 
 
@@ -205,25 +205,25 @@ namespace CalveVan.Audio
 			TrackMostRecentlyPlayed = track;
 
 			// An out-of-range number, such as -1, clears TrackPlaying and plays nothing.
-			if (track >= 0 && track < Music.track.Length)
+			if (track >= 0 && track < trackFiles.Length)
 			{
 				TrackPlaying = track;
 
 				// When disabled, TrackPlaying is still recorded so Enable can start this track
 				// later.
-				if (!string.IsNullOrEmpty(Music.track[track]) && IsEnabled == true)
+				if (!string.IsNullOrEmpty(trackFiles[track]) && IsEnabled == true)
 				{
 					if (song != null)
 						song.Dispose();
 
-					song = new Song(Path.Combine("Music", Music.track[track]));
+					song = new Song(Path.Combine("Music", trackFiles[track]));
 					song.PlayFrom(startFrom);
 					// The same (value + 1)/16 mapping as the Volume setter.
 					song.Volume = (Volume + 1) * 0.0625f;
 
 					// Loop points are matched by file name, in seconds; several names here are
 					// absent from the track list and are never reached.
-					switch (Music.track[track])
+					switch (trackFiles[track])
 					{
 						case "Battle": song.LoopPoint = TimeSpan.FromSeconds(0.33); break;
 						case "Boss": song.LoopPoint = TimeSpan.FromSeconds(5.18); break;

@@ -21,7 +21,7 @@ namespace CalveVan.Audio
 		public static bool IsEnabled;
 		public static int Volume;
 
-		private static SFX[] effect;
+		private static SFX[] effects;
 
 
 		public static void Init()
@@ -31,7 +31,7 @@ namespace CalveVan.Audio
 
 			// Effect files are named by two-digit number, so index 5 loads "Sound//05"; the sound
 			// test wraps over this same count of 77.
-			effect = new SFX[77];
+			effects = new SFX[77];
 			load(00, "00");
 			load(01, "01");
 			load(02, "02");
@@ -114,7 +114,7 @@ namespace CalveVan.Audio
 
 		private static void load(int index, string file)
 		{
-			effect[index] = new SFX(Soundscape.Default, "Sound//" + file);
+			effects[index] = new SFX(Soundscape.Default, "Sound//" + file);
 		}
 
 
@@ -137,14 +137,14 @@ namespace CalveVan.Audio
 		{
 			// Effects stay silent while the party is deaf; out-of-range numbers are ignored
 			// instead of throwing.
-			if (IsEnabled == true && Characters.Party.IsDeaf == false && effect >= 0 && effect < Sound.effect.Length)
+			if (IsEnabled == true && Characters.Party.IsDeaf == false && effect >= 0 && effect < effects.Length)
 			{
-				if (Sound.effect[effect] != null)
+				if (effects[effect] != null)
 				{
 					// Scales 0 to 15 onto 1/16 to 1 times the per-call volume, so Volume 7 at 0.5
 					// gives 8 × 0.5 / 16 = 0.25.
-					Sound.effect[effect].Volume = (Volume + 1) * volume * (1f / 16f);
-					Sound.effect[effect].Play();
+					effects[effect].Volume = (Volume + 1) * volume * (1f / 16f);
+					effects[effect].Play();
 				}
 			}
 		}
@@ -153,13 +153,13 @@ namespace CalveVan.Audio
 		public static void Stop(int effect)
 		{
 			// Unlike Play, this does not check the range or null first.
-			Sound.effect[effect].Stop();
+			effects[effect].Stop();
 		}
 
 
 		public static bool IsPlaying(int effect)
 		{
-			if (Sound.effect[effect] != null && Sound.effect[effect].IsPlayingOrQueued)
+			if (effects[effect] != null && effects[effect].IsPlayingOrQueued)
 				return true;
 
 			return false;
