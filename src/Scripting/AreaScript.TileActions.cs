@@ -321,7 +321,7 @@ namespace CalveVan.Scripting
                             };
                         // The callback runs after the battle. It sets the switch, adds a note and
                         // plays its own lines with Script.Play.
-                        new ScriptedBattle((int)Direction.North, false, () =>
+                        new ScriptedBattle(8, false, () =>
                             {
                                 Switch.Throw("0xC002");
                                 Party.AddNote("Probe");
@@ -866,9 +866,9 @@ namespace CalveVan.Scripting
                     Party.Map.X = screenX;
                     Party.Map.Y = screenY;
 
-                    // Clears the screen, passing north, after Party.Map is switched by hand rather
+                    // Blanks the screen for 8 frames, after Party.Map is switched by hand rather
                     // than through WarpTo.
-                    Game.AreaMap.BlankFor((int)Direction.North);
+                    Game.AreaMap.BlankFor(8);
                 }
             }
 
