@@ -125,7 +125,7 @@ namespace CalveVan.Scripting
 						new MethodCall(() =>
 						{
 							Game.AreaMap.ForceTop = true;
-							Party.Facing = 2;
+							Party.Facing = (int)Direction.South;
 						});
 						line("Chief140");
 						new MethodCall(() => { Game.AreaMap.ForceTop = false; });
@@ -134,12 +134,12 @@ namespace CalveVan.Scripting
 						new MethodCall(() =>
 						{
 							// Turns the party to face the speaker based on which column it stands
-							// in. Column 6 faces 6 and column 8 faces 4. Any other column faces 8.
+							// in. Column 6 faces east, column 8 west and any other column north.
 							switch(Party.MapPosition.X)
 							{
-								case 6: Party.Facing = 6; break;
-								case 8: Party.Facing = 4; break;
-								default: Party.Facing = 8; break;
+								case 6: Party.Facing = (int)Direction.East; break;
+								case 8: Party.Facing = (int)Direction.West; break;
+								default: Party.Facing = (int)Direction.North; break;
 							}
 						});
 						line("Chief180"); line("Chief190");
@@ -1186,11 +1186,11 @@ namespace CalveVan.Scripting
 						new SFX(32);
 						new MethodCall(() =>
 						{
-							Party.Facing = 2; // north
+							Party.Facing = (int)Direction.South;
 							NPC.Clear(0);
 						});
 						line("Boss110");
-						new MethodCall(() => Party.Facing = 8); // south
+						new MethodCall(() => Party.Facing = (int)Direction.North);
 						line("Boss120");
 
 						// The battle is queued before the final play. Victory advances
@@ -1289,7 +1289,7 @@ namespace CalveVan.Scripting
 						});
 
 						line("Begin40");
-						new MethodCall(() => Party.Facing = 4);
+						new MethodCall(() => Party.Facing = (int)Direction.West);
 						line("Begin50"); line("Begin60");
 
 						line("Begin70");
@@ -1312,7 +1312,7 @@ namespace CalveVan.Scripting
 							Party.ReturnToTile = new CoordInt(4, 4);
 							Game.AreaMap.BlankFor(60);
 							Game.AreaMap.Readout.Clear();
-							Party.Facing = 2; // north
+							Party.Facing = (int)Direction.South;
 						});
 
 						new Cue(-1);
@@ -1326,7 +1326,7 @@ namespace CalveVan.Scripting
 
 						new MethodCall(() =>
 						{
-							Party.Facing = 2; // north
+							Party.Facing = (int)Direction.South;
 							Party.WarpTo(x: 22, y: 14, tX: 11, tY: 2);
 						});
 					}
@@ -2173,7 +2173,7 @@ namespace CalveVan.Scripting
 					Party.RemoveNote("TunnelExit");
 					Party.AddNote("NeedShip");
 
-					Party.Facing = 2; // north
+					Party.Facing = (int)Direction.South;
 
 					line("Next100"); line("Next110");
 					line("Next120");
@@ -2409,7 +2409,7 @@ namespace CalveVan.Scripting
 						line("Father200"); line("Father210");
 						line("Father220"); line("Father230");
 						line("Father240");
-						new MethodCall(() => Party.Facing = 2);
+						new MethodCall(() => Party.Facing = (int)Direction.South);
 						line("Father250");
 						new Cue(12);
 
@@ -2548,7 +2548,7 @@ namespace CalveVan.Scripting
 
 						line("Boss140");
 
-						new MethodCall(() => Party.Facing = 2);
+						new MethodCall(() => Party.Facing = (int)Direction.South);
 
 						line("Boss150"); line("Boss160"); line("Boss170");
 						line("Boss180"); line("Boss190"); line("Boss200");
@@ -2561,7 +2561,7 @@ namespace CalveVan.Scripting
 
 						line("Boss230");
 
-						new MethodCall(() => Party.Facing = 8);
+						new MethodCall(() => Party.Facing = (int)Direction.North);
 
 						line("Boss240"); line("Boss250");
 
@@ -2602,7 +2602,7 @@ namespace CalveVan.Scripting
 								line("End110"); line("End120");
 								new MethodCall(() => NPC.Clear(2));
 								line("End130");
-								new MethodCall(() => Party.Facing = 2);
+								new MethodCall(() => Party.Facing = (int)Direction.South);
 								line("End140"); line("End150");
 								new Cue(16);
 
@@ -2690,7 +2690,7 @@ namespace CalveVan.Scripting
 								new MethodCall(() =>
 								{
 									Party.WarpTo(x: 14, y: 10, tX: 0, tY: 6);
-									Party.Facing = 6;
+									Party.Facing = (int)Direction.East;
 								});
 
 								line("DragonA270");
