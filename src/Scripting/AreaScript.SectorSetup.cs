@@ -1125,7 +1125,7 @@ namespace CalveVan.Scripting
 						line("Lost140"); line("Lost150"); line("Lost160");
 						line("Lost170"); line("Lost180");
 
-						new SFX(24);
+						new SFX(Sound.Receive);
 						line("Lost190"); line("Lost200");
 						line("Lost210");
 
@@ -1609,7 +1609,7 @@ namespace CalveVan.Scripting
 						if (healthRestored > 0)
 						{
 							// SFX and explanation
-							new SFX(39);
+							new SFX(Sound.Heal);
 							new MethodCall(() => Game.Flash(7, 7, 3, 0.5f));
 							line("OldManHeal");
 						}
@@ -1619,7 +1619,7 @@ namespace CalveVan.Scripting
 						if (Party.Inventory.NumberOf(Item.Find("Heal1")) == 0 &&
 							Switch.Check("0x0038"))
 						{
-							new SFX(24);
+							new SFX(Sound.Receive);
 							line("OldManHerb");
 							Party.Inventory.AddNew(Item.Find("Heal1"));
 						}
@@ -2110,7 +2110,7 @@ namespace CalveVan.Scripting
 
 							line("Glasses200"); line("Glasses210");
 							line("Glasses220");
-							new SFX(24);
+							new SFX(Sound.Receive);
 							Party.GetMoney(5);
 							line("Glasses230"); line("Glasses240");
 							new MethodCall(() => NPC.Clear(0));
@@ -2293,7 +2293,7 @@ namespace CalveVan.Scripting
 						else
 						if (!Switch.CheckAndThrow("0x0064"))
 						{
-							new SFX(24); line("Fisherman210");
+							new SFX(Sound.Receive); line("Fisherman210");
 							Party.Inventory.AddNew(Item.Find("Aspis"));
 						}
 					}
@@ -2915,7 +2915,7 @@ namespace CalveVan.Scripting
 						Party.Inventory.AddNew(Item.Find("Voucher"));
 						line("Voucher100"); line("Voucher110"); line("Voucher120");
 						line("Voucher130"); line("Voucher140"); line("Voucher150");
-						new SFX(24);
+						new SFX(Sound.Receive);
 						line("Voucher160");
 					}
 					else
@@ -3211,7 +3211,7 @@ namespace CalveVan.Scripting
 							line("Grunt100"); line("Grunt110");
 							line("Grunt120"); line("Grunt130");
 							line("Grunt140"); line("Grunt150");
-							new SFX(24); line("Grunt160"); line("Grunt170");
+							new SFX(Sound.Receive); line("Grunt160"); line("Grunt170");
 							line("Grunt180"); line("Grunt190");
 							line("Grunt200");
 							new MethodCall(() => NPC.Clear(0));
@@ -3568,7 +3568,7 @@ namespace CalveVan.Scripting
 						parent = "Fort";
 						line("Pool200");
 						line("Pool210");
-						new SFX(24);
+						new SFX(Sound.Receive);
 						line("Pool220");
 						Party.Inventory.AddNew(Item.Find("Charm"));
 						NPC.Clear(0);
@@ -3750,7 +3750,7 @@ namespace CalveVan.Scripting
 								});
 
 								line("Jail200"); line("Jail210"); line("Jail220");
-								new SFX(24);
+								new SFX(Sound.Receive);
 								Party.Inventory.AddNew(Item.Find("SetArmor"));
 								line("Jail230"); line("Jail240");
 								new MethodCall(() =>
@@ -3893,7 +3893,7 @@ namespace CalveVan.Scripting
 					{
 						line("Hide100"); line("Hide110"); line("Hide120");
 						line("Hide130"); line("Hide140"); line("Hide150");
-						new SFX(24);
+						new SFX(Sound.Receive);
 						Party.Inventory.AddNew(Item.Find("SMG"));
 						line("Hide160");
 
@@ -3931,7 +3931,7 @@ namespace CalveVan.Scripting
 						parent = "Fort";
 
 						line("Dirt100");
-						new SFX(24);
+						new SFX(Sound.Receive);
 						line("Dirt110"); line("Dirt120"); line("Dirt130");
 						NPC.Clear(1);
 						Party.Inventory.AddNew(Item.Find("WoodenSword"));
@@ -4158,7 +4158,7 @@ namespace CalveVan.Scripting
 							Party.Inventory.AddNew(Item.Find("AmuletRebirth"));
 							line("Reward100"); line("Reward110"); line("Reward120");
 							line("Reward130");
-							new SFX(24);
+							new SFX(Sound.Receive);
 							line("Reward140"); line("Reward150"); line("Reward160");
 						}
 						else
@@ -4447,7 +4447,7 @@ namespace CalveVan.Scripting
 						if (!Switch.CheckAndThrow("0x00F2"))
 						{
 							line("Gone110");
-							new SFX(24);
+							new SFX(Sound.Receive);
 							Party.Inventory.AddNew(
 								Item.Find("RestoreStaff"));
 							line("Gone120");
@@ -4489,7 +4489,7 @@ namespace CalveVan.Scripting
 
 					if (healed)
 					{
-						line("Heal100"); new SFX(24);
+						line("Heal100"); new SFX(Sound.Receive);
 						line("Heal110");
 					}
 					line("Heal120");
@@ -4896,7 +4896,7 @@ namespace CalveVan.Scripting
 
 						if (!Switch.CheckAndThrow("0x0054"))
 						{
-							line("TombB120"); new SFX(24);
+							line("TombB120"); new SFX(Sound.Receive);
 							Party.Inventory.AddNew(Item.Find("SoulGem"));
 							line("TombB130");
 						}
@@ -5212,7 +5212,7 @@ namespace CalveVan.Scripting
 							line("Beach110"); line("Beach120");
 							line("Beach140"); line("Beach150");
 							line("Beach160");
-							new SFX(24);
+							new SFX(Sound.Receive);
 							line("Beach165"); line("Beach170");
 							new MethodCall(() => NPC.Clear(0));
 						}
@@ -5338,7 +5338,7 @@ namespace CalveVan.Scripting
 						line("SnowBury130");
 						line("SnowBury140");
 						line("SnowBury150");
-						new SFX(24); line("SnowBury160");
+						new SFX(Sound.Receive); line("SnowBury160");
 
 						play();
 					});
@@ -5361,7 +5361,7 @@ namespace CalveVan.Scripting
 
 						Party.Inventory.AddNew(Item.Find("TokenCON"));
 
-						new SFX(24);
+						new SFX(Sound.Receive);
 						line("Oasis140");
 					}
 
@@ -5389,7 +5389,7 @@ namespace CalveVan.Scripting
 							line("LookAlike110"); line("LookAlike120");
 							line("LookAlike130"); line("LookAlike140");
 							line("LookAlike150"); line("LookAlike160");
-							new SFX(24);
+							new SFX(Sound.Receive);
 							Party.Inventory.AddNew(Item.Find("OreX1"));
 							line("LookAlike170");
 							if (Party.Includes(Character.Ally))
@@ -5411,7 +5411,7 @@ namespace CalveVan.Scripting
 							line("LookAlike400"); line("LookAlike410");
 							line("LookAlike420"); line("LookAlike430");
 							line("LookAlike440"); line("LookAlike450");
-							new SFX(24);
+							new SFX(Sound.Receive);
 							Party.Inventory.AddNew(Item.Find("Ore5"));
 							Party.Inventory.AddNew(Item.Find("TokenHP"));
 							Party.Inventory.AddNew(Item.Find("TokenHP"));
@@ -5443,7 +5443,7 @@ namespace CalveVan.Scripting
 					if (!Party.Inventory.Contains(Item.Find("Ore3")))
 					{
 						Party.Inventory.AddNew(Item.Find("Ore3"));
-						new SFX(24);
+						new SFX(Sound.Receive);
 						line("Ore100"); line("Ore110");
 
 						play();
@@ -5641,7 +5641,7 @@ namespace CalveVan.Scripting
 						line("GuideI100"); line("GuideI110");
 						line("GuideI120"); line("GuideI130"); line("GuideI140");
 						line("GuideI150");
-						new SFX(24);
+						new SFX(Sound.Receive);
 						line("GuideI160"); line("GuideI170"); line("GuideI180");
 
 						Party.Inventory.AddNew(Item.Find("HealAll"));
@@ -5720,7 +5720,7 @@ namespace CalveVan.Scripting
 						if (!Switch.CheckAndThrow("0x00CC"))
 						{
 							line("Rally230"); line("Rally240");
-							new SFX(24);
+							new SFX(Sound.Receive);
 							Party.Money += 5000;
 							line("Rally250");
 						}
@@ -5965,7 +5965,7 @@ namespace CalveVan.Scripting
 							});
 
 							line("Emperor520"); line("Emperor530");
-							line("Emperor540"); new SFX(24);
+							line("Emperor540"); new SFX(Sound.Receive);
 							line("Emperor550");
 
 							play();
