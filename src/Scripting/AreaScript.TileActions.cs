@@ -748,8 +748,8 @@ namespace CalveVan.Scripting
                         Party.DesertPosition.Y = 7;
                     }
 
-                    int mapX = Party.DesertPosition.X;
-                    int mapY = Party.DesertPosition.Y;
+                    int cellX = Party.DesertPosition.X;
+                    int cellY = Party.DesertPosition.Y;
 
                     int screenX = 0;
                     int screenY = 0;
@@ -757,21 +757,21 @@ namespace CalveVan.Scripting
                     // Each desert cell is mapped to one of the 19..23 by 10..13 screens. Order
                     // matters: the specific 3,8 and 6,8 cases must come before the general row 8
                     // case, and 1,0 and 3,0 before the general row 0 case.
-                    if (mapX == 3 && mapY == 8)
+                    if (cellX == 3 && cellY == 8)
                     {
                         screenX = 21;
                         screenY = 13;
                     }
-                    else if (mapX == 6 && mapY == 8)
+                    else if (cellX == 6 && cellY == 8)
                     {
                         screenX = 19;
                         screenY = 10;
                     }
-                    else if (mapY == 8)
+                    else if (cellY == 8)
                     {
                         // Row 8 alternates by column parity: even columns show screen 20,13 and
                         // odd ones 19,13.
-                        if (mapX % 2 == 0)
+                        if (cellX % 2 == 0)
                         {
                             screenX = 20;
                         }
@@ -782,21 +782,21 @@ namespace CalveVan.Scripting
 
                         screenY = 13;
                     }
-                    else if (mapX == 1 && mapY == 0)
+                    else if (cellX == 1 && cellY == 0)
                     {
                         screenX = 21;
                         screenY = 10;
                     }
-                    else if (mapX == 3 && mapY == 0)
+                    else if (cellX == 3 && cellY == 0)
                     {
                         screenX = 23;
                         screenY = 10;
                     }
-                    else if (mapY == 0)
+                    else if (cellY == 0)
                     {
                         // Row 0 alternates the same way: even columns show 20,10 and odd ones
                         // 22,10.
-                        if (mapX % 2 == 0)
+                        if (cellX % 2 == 0)
                         {
                             screenX = 20;
                         }
@@ -807,52 +807,52 @@ namespace CalveVan.Scripting
 
                         screenY = 10;
                     }
-                    else if (mapX == 3 && mapY == 5)
+                    else if (cellX == 3 && cellY == 5)
                     {
                         screenX = 21;
                         screenY = 12;
                     }
-                    else if (mapX == 1 && mapY == 5)
+                    else if (cellX == 1 && cellY == 5)
                     {
                         screenX = 22;
                         screenY = 12;
                     }
-                    else if (mapX == 2 && mapY == 2)
+                    else if (cellX == 2 && cellY == 2)
                     {
                         screenX = 19;
                         screenY = 12;
                     }
-                    else if (mapX == 6 && mapY == 4)
+                    else if (cellX == 6 && cellY == 4)
                     {
                         screenX = 23;
                         screenY = 12;
                     }
-                    else if (mapX == 3 && mapY == 3)
+                    else if (cellX == 3 && cellY == 3)
                     {
                         screenX = 20;
                         screenY = 12;
                     }
-                    else if (mapX == 5 && mapY == 3)
+                    else if (cellX == 5 && cellY == 3)
                     {
                         screenX = 19;
                         screenY = 11;
                     }
-                    else if (mapX == 0 && mapY == 2)
+                    else if (cellX == 0 && cellY == 2)
                     {
                         screenX = 20;
                         screenY = 11;
                     }
-                    else if (mapX == 1 && mapY == 7)
+                    else if (cellX == 1 && cellY == 7)
                     {
                         screenX = 23;
                         screenY = 11;
                     }
-                    else if (mapX == 5 && mapY == 1)
+                    else if (cellX == 5 && cellY == 1)
                     {
                         screenX = 22;
                         screenY = 11;
                     }
-                    else if (mapX == 4 && mapY == 6)
+                    else if (cellX == 4 && cellY == 6)
                     {
                         screenX = 21;
                         screenY = 11;
