@@ -59,15 +59,15 @@ namespace CalveVan.Menus
 		#region Static Instancing
 		public static Options CreateForMainMenu()
 		{
-			var option = new Options(false);
-			option.Set();
-			return option;
+			var menu = new Options(false);
+			menu.Set();
+			return menu;
 		}
 		public static Options CreateInGame()
 		{
-			var option = new Options(true);
-			option.Set();
-			return option;
+			var menu = new Options(true);
+			menu.Set();
+			return menu;
 		}
 		#endregion
 
