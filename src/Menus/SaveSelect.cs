@@ -125,8 +125,7 @@ namespace CalveVan.Menus
         {
             Emulator.Clear(0, 0);
 
-            SpriteMap cursor = Menu.Pointer;
-            Emulator.SetSprite(0, cursor, Flip.None);
+            Emulator.SetSprite(0, Menu.Pointer, Flip.None);
 
             if (!eliminationMode)
                 Emulator.PrintCenter(15, 3, Program.Strings.Get("Header", "SaveSelect"));
