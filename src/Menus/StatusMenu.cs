@@ -459,12 +459,9 @@ namespace CalveVan.Menus
       Emulator.ClearSprite(0);
       
       Character character = Party.Members[displayedCharacter];
-      string hp;
-      
-      string name = character.Name;
       
       Emulator.Window(7,  1, 18, 5);
-        Emulator.Print( 11, 2, name + "\n " + Game.String("Level", "Stats") + " " + character.Level + "\n " + character.Title);
+        Emulator.Print( 11, 2, character.Name + "\n " + Game.String("Level", "Stats") + " " + character.Level + "\n " + character.Title);
       
       if (character.Magic.Count > 0)
       {
@@ -489,9 +486,8 @@ namespace CalveVan.Menus
         }
       }
       
-      hp = character.HP.ToString().PadLeft(4);
       Emulator.Window(1, 5, 18, 4);
-        Emulator.Print(   2, 6, Game.String("HP", "Stats") + hp + " /" + character.MaxHP.ToString().PadLeft(4) );
+        Emulator.Print(   2, 6, Game.String("HP", "Stats") + character.HP.ToString().PadLeft(4) + " /" + character.MaxHP.ToString().PadLeft(4) );
       
       Stats.DrawHealthBar(2, 7, 16, character.HP, character.MaxHP);
       
