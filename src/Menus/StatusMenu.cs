@@ -554,14 +554,14 @@ namespace CalveVan.Menus
           // press will apply.
           if (selectedIndex < Party.Inventory.Count)
           {
-            List<string> menu = new List<string>(8);
+            List<string> options = new List<string>(8);
             if (selectedSlot != null && selectedSlot.Item.FieldUse != null)
-              menu.Add("Use");
-            menu.Add("Cancel");
-            menu.Add("Drop");
+              options.Add("Use");
+            options.Add("Cancel");
+            options.Add("Drop");
             
-            Emulator.Window(21, 4 + (selectedIndex - startInventoryAt) * 2, 10, (menu.Count * 2) + 1);
-            Menu = new Menu(22, 5 + (selectedIndex - startInventoryAt) * 2, onSelect, menu.ToArray());
+            Emulator.Window(21, 4 + (selectedIndex - startInventoryAt) * 2, 10, (options.Count * 2) + 1);
+            Menu = new Menu(22, 5 + (selectedIndex - startInventoryAt) * 2, onSelect, options.ToArray());
             return;
           }
           else
