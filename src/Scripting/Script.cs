@@ -96,9 +96,9 @@ namespace CalveVan.Scripting
 		/// </summary>
 		public static void Add(params IDirection[] directions)
 		{
-			foreach (IDirection i in directions)
+			foreach (IDirection direction in directions)
 			{
-				script.Add(i);
+				script.Add(direction);
 			}
 		}
 		/// <summary>
@@ -109,9 +109,9 @@ namespace CalveVan.Scripting
 		{
 			if (script.Count > 0)
 			{
-				var nextScript = script[0];
+				var nextDirection = script[0];
 				script.RemoveAt(0);
-				nextScript.Perform();
+				nextDirection.Perform();
 			}
 			else
 			{
