@@ -615,7 +615,7 @@ namespace CalveVan.Scripting
             line("Finale280");
             // Queued before the move to (8,9), so the party is only repositioned once the battle
             // returns.
-            new ScriptedBattle(14, false, new Action(dungeonBossPart2), null, EnemyType.Scout.Invariable(), EnemyType.Scout.Invariable(), EnemyType.Boss2a, EnemyType.Scout.Invariable(), EnemyType.Scout.Invariable());
+            new ScriptedBattle(14, false, dungeonBossPart2, null, EnemyType.Scout.Invariable(), EnemyType.Scout.Invariable(), EnemyType.Boss2a, EnemyType.Scout.Invariable(), EnemyType.Scout.Invariable());
             new MethodCall(delegate
             {
                 Party.MapPosition.X = 8;
@@ -658,7 +658,7 @@ namespace CalveVan.Scripting
             line("Finale500");
             line("Finale510");
             line("Finale520");
-            new ScriptedBattle(19, false, new Action(dungeonBossPart3), null, EnemyType.Boss2);
+            new ScriptedBattle(19, false, dungeonBossPart3, null, EnemyType.Boss2);
             play();
         }
 
@@ -790,7 +790,7 @@ namespace CalveVan.Scripting
             line("Trap130");
             line("Trap140");
             face(8);
-            new ScriptedBattle(8, false, new Action(moreReunion), null, EnemyType.Recon.Invariable(), EnemyType.Recon.Invariable());
+            new ScriptedBattle(8, false, moreReunion, null, EnemyType.Recon.Invariable(), EnemyType.Recon.Invariable());
             play();
         }
 
@@ -898,7 +898,7 @@ namespace CalveVan.Scripting
             line("Boss130");
             line("Boss140");
             line("Boss150");
-            new ScriptedBattle(14, false, new Action(tunnelBossFinish), null, EnemyType.Boss3a, EnemyType.Boss3b, EnemyType.Boss3c);
+            new ScriptedBattle(14, false, tunnelBossFinish, null, EnemyType.Boss3a, EnemyType.Boss3b, EnemyType.Boss3c);
             play();
         }
 
@@ -984,7 +984,7 @@ namespace CalveVan.Scripting
             line("Soldier120");
             line("Soldier130");
             line("Soldier140");
-            new ScriptedBattle(8, false, new Action(afterBattleOnTheBoat), null, EnemyType.Grunt.Invariable(), EnemyType.Grunt.Invariable());
+            new ScriptedBattle(8, false, afterBattleOnTheBoat, null, EnemyType.Grunt.Invariable(), EnemyType.Grunt.Invariable());
             play();
         }
 
@@ -1067,7 +1067,7 @@ namespace CalveVan.Scripting
                 line("Boss120");
                 // Both Dragonkin get extra health, while the boss in the middle slot uses its base
                 // stats.
-                new ScriptedBattle(14, false, new Action(mountainPassBossWin), null, EnemyType.DragonKin.WithExtraHealth(2), EnemyType.Boss5, EnemyType.DragonKin.WithExtraHealth(2));
+                new ScriptedBattle(14, false, mountainPassBossWin, null, EnemyType.DragonKin.WithExtraHealth(2), EnemyType.Boss5, EnemyType.DragonKin.WithExtraHealth(2));
             }
             play();
         }
@@ -1204,7 +1204,7 @@ namespace CalveVan.Scripting
                 Party.Members[1] = Character.Girl;
                 Party.Members[2] = Character.Ally;
             };
-            new ScriptedBattle(14, false, new Action(beatFrigidNorthBoss), null, EnemyType.Boss6);
+            new ScriptedBattle(14, false, beatFrigidNorthBoss, null, EnemyType.Boss6);
             play();
         }
 
@@ -1520,7 +1520,7 @@ namespace CalveVan.Scripting
             // again from its start.
             GameOver.RetreatScript = failSiege;
             shieldWall();
-            new ScriptedBattle(24, false, new Action(SiegeSecondWave), null, EnemyType.Scout.WithExtraHealth(15), EnemyType.Scout.WithExtraHealth(15), EnemyType.Scout.WithExtraHealth(15), EnemyType.Scout.WithExtraHealth(15), EnemyType.Scout.WithExtraHealth(15));
+            new ScriptedBattle(24, false, SiegeSecondWave, null, EnemyType.Scout.WithExtraHealth(15), EnemyType.Scout.WithExtraHealth(15), EnemyType.Scout.WithExtraHealth(15), EnemyType.Scout.WithExtraHealth(15), EnemyType.Scout.WithExtraHealth(15));
             play();
         }
 
@@ -1543,7 +1543,7 @@ namespace CalveVan.Scripting
             {
                 Game.StatusMenu.OnExit = delegate
                 {
-                    new ScriptedBattle(24, false, new Action(SiegeThirdWave), null, EnemyType.Warrior.WithExtraHealth(4), EnemyType.Warrior.WithExtraHealth(4), EnemyType.Warrior.WithExtraHealth(4), EnemyType.Warrior.WithExtraHealth(4), EnemyType.Warrior.WithExtraHealth(4));
+                    new ScriptedBattle(24, false, SiegeThirdWave, null, EnemyType.Warrior.WithExtraHealth(4), EnemyType.Warrior.WithExtraHealth(4), EnemyType.Warrior.WithExtraHealth(4), EnemyType.Warrior.WithExtraHealth(4), EnemyType.Warrior.WithExtraHealth(4));
                     play();
                 };
                 Game.StatusMenu.Set();
@@ -1572,7 +1572,7 @@ namespace CalveVan.Scripting
             {
                 Game.StatusMenu.OnExit = delegate
                 {
-                    new ScriptedBattle(24, false, new Action(SiegeFourthWave), null, EnemyType.Warrior.WithExtraHealth(4), EnemyType.Warrior.WithExtraHealth(4), EnemyType.Elite.WithExtraHealth(2), EnemyType.Warrior.WithExtraHealth(4), EnemyType.Warrior.WithExtraHealth(4));
+                    new ScriptedBattle(24, false, SiegeFourthWave, null, EnemyType.Warrior.WithExtraHealth(4), EnemyType.Warrior.WithExtraHealth(4), EnemyType.Elite.WithExtraHealth(2), EnemyType.Warrior.WithExtraHealth(4), EnemyType.Warrior.WithExtraHealth(4));
                     play();
                 };
                 Game.StatusMenu.Set();
@@ -1600,7 +1600,7 @@ namespace CalveVan.Scripting
             {
                 Game.StatusMenu.OnExit = delegate
                 {
-                    new ScriptedBattle(24, false, new Action(SiegeFifthWave), null, EnemyType.WarTomte.WithExtraHealth(2), EnemyType.Warrior.WithExtraHealth(4), EnemyType.Elite.WithExtraHealth(2), EnemyType.Warrior.WithExtraHealth(4), EnemyType.WarTomte.WithExtraHealth(2));
+                    new ScriptedBattle(24, false, SiegeFifthWave, null, EnemyType.WarTomte.WithExtraHealth(2), EnemyType.Warrior.WithExtraHealth(4), EnemyType.Elite.WithExtraHealth(2), EnemyType.Warrior.WithExtraHealth(4), EnemyType.WarTomte.WithExtraHealth(2));
                     play();
                 };
                 Game.StatusMenu.Set();
@@ -1623,7 +1623,7 @@ namespace CalveVan.Scripting
             {
                 Game.StatusMenu.OnExit = delegate
                 {
-                    new ScriptedBattle(24, false, new Action(SiegeSixthWave), null, EnemyType.WarTomte.WithExtraHealth(2), EnemyType.Goop.WithExtraHealth(2), EnemyType.Elite.WithExtraHealth(2), EnemyType.Goop.WithExtraHealth(2), EnemyType.WarTomte.WithExtraHealth(2));
+                    new ScriptedBattle(24, false, SiegeSixthWave, null, EnemyType.WarTomte.WithExtraHealth(2), EnemyType.Goop.WithExtraHealth(2), EnemyType.Elite.WithExtraHealth(2), EnemyType.Goop.WithExtraHealth(2), EnemyType.WarTomte.WithExtraHealth(2));
                     play();
                 };
                 Game.StatusMenu.Set();
@@ -1650,7 +1650,7 @@ namespace CalveVan.Scripting
             {
                 Game.StatusMenu.OnExit = delegate
                 {
-                    new ScriptedBattle(24, false, new Action(SiegeSeventhWave), null, EnemyType.Elite.WithExtraHealth(2), EnemyType.WarTomte.WithExtraHealth(2), EnemyType.Elite.WithExtraHealth(2), EnemyType.WarTomte.WithExtraHealth(2), EnemyType.Elite.WithExtraHealth(2));
+                    new ScriptedBattle(24, false, SiegeSeventhWave, null, EnemyType.Elite.WithExtraHealth(2), EnemyType.WarTomte.WithExtraHealth(2), EnemyType.Elite.WithExtraHealth(2), EnemyType.WarTomte.WithExtraHealth(2), EnemyType.Elite.WithExtraHealth(2));
                     play();
                 };
                 Game.StatusMenu.Set();
@@ -1677,7 +1677,7 @@ namespace CalveVan.Scripting
             {
                 Game.StatusMenu.OnExit = delegate
                 {
-                    new ScriptedBattle(24, false, new Action(SiegeEighthWave), null, EnemyType.Elite.WithExtraHealth(2), EnemyType.Elite.WithExtraHealth(2), EnemyType.Elite.WithExtraHealth(2), EnemyType.Elite.WithExtraHealth(2), EnemyType.Elite.WithExtraHealth(2));
+                    new ScriptedBattle(24, false, SiegeEighthWave, null, EnemyType.Elite.WithExtraHealth(2), EnemyType.Elite.WithExtraHealth(2), EnemyType.Elite.WithExtraHealth(2), EnemyType.Elite.WithExtraHealth(2), EnemyType.Elite.WithExtraHealth(2));
                     play();
                 };
                 Game.StatusMenu.Set();
@@ -1752,7 +1752,7 @@ namespace CalveVan.Scripting
                     line("Charge130");
                     line("Charge140");
                     GameOver.RetreatScript = failSiege;
-                    new ScriptedBattle(14, false, new Action(SiegeEnd), null, EnemyType.Warrior.WithExtraHealth(4), EnemyType.Elite.WithExtraHealth(2), EnemyType.Boss7, EnemyType.Elite.WithExtraHealth(2), EnemyType.Warrior.WithExtraHealth(4));
+                    new ScriptedBattle(14, false, SiegeEnd, null, EnemyType.Warrior.WithExtraHealth(4), EnemyType.Elite.WithExtraHealth(2), EnemyType.Boss7, EnemyType.Elite.WithExtraHealth(2), EnemyType.Warrior.WithExtraHealth(4));
                     play();
                 };
                 Game.StatusMenu.Set();
@@ -1896,7 +1896,7 @@ namespace CalveVan.Scripting
             });
             line("Necru460");
             line("Necru470");
-            new ScriptedBattle(14, false, new Action(desertPostConfrontation), null, EnemyType.Trooper.WithExtraHealth(2), EnemyType.Trooper.WithExtraHealth(2), EnemyType.Boss8, EnemyType.Trooper.WithExtraHealth(2), EnemyType.Trooper.WithExtraHealth(2));
+            new ScriptedBattle(14, false, desertPostConfrontation, null, EnemyType.Trooper.WithExtraHealth(2), EnemyType.Trooper.WithExtraHealth(2), EnemyType.Boss8, EnemyType.Trooper.WithExtraHealth(2), EnemyType.Trooper.WithExtraHealth(2));
             play();
         }
 
@@ -1939,7 +1939,7 @@ namespace CalveVan.Scripting
             line("Boss160");
             line("Boss170");
             line("Boss180");
-            new ScriptedBattle(14, false, new Action(bridgeBossDefeated), null, EnemyType.Boss9);
+            new ScriptedBattle(14, false, bridgeBossDefeated, null, EnemyType.Boss9);
             play();
         }
 
@@ -2300,7 +2300,7 @@ namespace CalveVan.Scripting
             line("End250");
             line("End260");
             line("End270");
-            new ScriptedBattle(14, false, new Action(grottoBossDefeated), null, EnemyType.HonorGuard.Invariable(), EnemyType.Boss11, EnemyType.HonorGuard.Invariable());
+            new ScriptedBattle(14, false, grottoBossDefeated, null, EnemyType.HonorGuard.Invariable(), EnemyType.Boss11, EnemyType.HonorGuard.Invariable());
             play();
         }
 
@@ -2549,7 +2549,7 @@ namespace CalveVan.Scripting
             Character.Rival.EXP = Character.EXPForLevel(level) + Game.RNG.Next(2000);
             // If the party retreats, Ally takes slot 2 back from Rival.
             GameOver.RetreatScript = () => Party.Members[2] = Character.Ally;
-            new ScriptedBattle(27, false, new Action(penultimateBossVictory), null, EnemyType.Boss12a, EnemyType.Boss12a, EnemyType.Boss12, EnemyType.Boss12a, EnemyType.Boss12a);
+            new ScriptedBattle(27, false, penultimateBossVictory, null, EnemyType.Boss12a, EnemyType.Boss12a, EnemyType.Boss12, EnemyType.Boss12a, EnemyType.Boss12a);
             play();
         }
 
@@ -2734,7 +2734,7 @@ namespace CalveVan.Scripting
             line("Zombie130");
             // The same aftermath runs for both outcomes of the battle, so the story goes on
             // whether this fight is won or lost.
-            new ScriptedBattle(19, false, new Action(zombieNecruAftermath), new Action(zombieNecruAftermath), EnemyType.Boss12x);
+            new ScriptedBattle(19, false, zombieNecruAftermath, zombieNecruAftermath, EnemyType.Boss12x);
             play();
         }
 
@@ -2832,7 +2832,7 @@ namespace CalveVan.Scripting
                 line("Final160b");
             }
             line("Final170");
-            new ScriptedBattle(28, false, new Action(Ending), null, EnemyType.FinalC, EnemyType.FinalD, EnemyType.FinalA, EnemyType.FinalE, EnemyType.FinalF);
+            new ScriptedBattle(28, false, Ending, null, EnemyType.FinalC, EnemyType.FinalD, EnemyType.FinalA, EnemyType.FinalE, EnemyType.FinalF);
             play();
         }
 
