@@ -85,7 +85,7 @@ namespace CalveVan.Scripting
             line("110");
             line("120");
             line("130");
-            new SFX(24);
+            new SFX(Sound.Receive);
             line("140");
             line("150");
             line("160");
@@ -226,7 +226,7 @@ namespace CalveVan.Scripting
                 Party.Facing = 4;
             });
             line("Revenge500");
-            new SFX(24);
+            new SFX(Sound.Receive);
             // Runs at once, not when the SFX plays, so the gem is already in the inventory before
             // the scene starts.
             Party.Inventory.AddNew(Item.Find("SoulGem"));
@@ -263,7 +263,7 @@ namespace CalveVan.Scripting
                 // many times as the player wants.
                 new MethodCall(() => new NPC(7, 4, 9, RivalSwap, NPC.Ally, true));
                 line("SwitchA130");
-                new SFX(24);
+                new SFX(Sound.Receive);
                 line("SwitchA140");
             }
             else
@@ -277,7 +277,7 @@ namespace CalveVan.Scripting
                 line("SwitchB120");
                 new MethodCall(() => new NPC(7, 4, 9, RivalSwap, NPC.Rival, true));
                 line("SwitchB130");
-                new SFX(24);
+                new SFX(Sound.Receive);
                 line("SwitchB140");
             }
             play();
@@ -372,11 +372,11 @@ namespace CalveVan.Scripting
                 {
                     line("Journal620b");
                 }
-                new SFX(24);
+                new SFX(Sound.Receive);
                 // Both items are added when the script is built, before any of the lines play.
                 Party.Inventory.AddNew(Item.Find("SoulGem"));
                 line("Journal630");
-                new SFX(24);
+                new SFX(Sound.Receive);
                 Party.Inventory.AddNew(Item.Find("MotherSword"));
                 line("Journal640");
             }
@@ -762,7 +762,7 @@ namespace CalveVan.Scripting
             line("Death240");
             line("Death250");
             line("Death260");
-            new SFX(24);
+            new SFX(Sound.Receive);
             line("Death270");
             line("Death272");
             line("Death274");
@@ -1082,7 +1082,7 @@ namespace CalveVan.Scripting
             parent = "Pass";
             line("Win100");
             line("Win110");
-            new SFX(24);
+            new SFX(Sound.Receive);
             line("Win120");
             line("Win130");
             line("Win140");
@@ -1263,7 +1263,7 @@ namespace CalveVan.Scripting
             line("News150");
             line("News160");
             line("News163");
-            new SFX(24);
+            new SFX(Sound.Receive);
             Party.Inventory.AddNew(Item.Find("Missiles"));
             line("News166");
             new Cue(18);
@@ -2700,7 +2700,7 @@ namespace CalveVan.Scripting
             });
             line("After490");
             line("After500");
-            new SFX(24);
+            new SFX(Sound.Receive);
             line("After510");
             line("After520");
             new MethodCall(delegate
@@ -2758,7 +2758,7 @@ namespace CalveVan.Scripting
                 new NPC(2, 7, 5, null, NPC.Rival, true);
             });
             line("Return130");
-            new SFX(24);
+            new SFX(Sound.Receive);
             new MethodCall(delegate
             {
                 if (Party.MapPosition.X == 7)
