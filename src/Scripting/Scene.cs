@@ -168,22 +168,22 @@ namespace CalveVan.Scripting
             new SFX(7);
             // The NPC is placed on the party's own tile, so the party steps one tile aside to keep
             // them from overlapping. The step and new facing depend on the current facing: facing
-            // 2 or 6 steps X-1 and then faces 6; facing 4 or 8 steps Y+1 and then faces 8. Any
-            // other facing leaves the party where it is.
+            // south or east steps X-1 and then faces east; facing west or north steps Y+1 and then
+            // faces north. Any other facing leaves the party where it is.
             new MethodCall(() =>
             {
                 new NPC(1, Party.MapPosition.X, Party.MapPosition.Y, null, NPC.Girl, true);
                 switch (Party.Facing)
                 {
-                    case 2:
-                    case 6:
+                    case (int)Direction.South:
+                    case (int)Direction.East:
                         Party.MapPosition.X--;
-                        Party.Facing = 6;
+                        Party.Facing = (int)Direction.East;
                         break;
-                    case 4:
-                    case 8:
+                    case (int)Direction.West:
+                    case (int)Direction.North:
                         Party.MapPosition.Y++;
-                        Party.Facing = 8;
+                        Party.Facing = (int)Direction.North;
                         break;
                 }
             });
@@ -223,7 +223,7 @@ namespace CalveVan.Scripting
             new MethodCall(() =>
             {
                 NPC.Clear(0);
-                Party.Facing = 4;
+                Party.Facing = (int)Direction.West;
             });
             line("Revenge500");
             new SFX(Sound.Receive);
@@ -235,7 +235,7 @@ namespace CalveVan.Scripting
             new MethodCall(() =>
             {
                 NPC.Clear(1);
-                Party.Facing = 2;
+                Party.Facing = (int)Direction.South;
             });
             play();
         }
@@ -532,10 +532,11 @@ namespace CalveVan.Scripting
             {
                 Party.MapPosition.X = 9;
                 Party.MapPosition.Y = 5;
-                Party.Facing = 8;
+                Party.Facing = (int)Direction.North;
             });
-            // Queued after the repositioning call, so the party is standing at (9,5) facing 8 when
-            // the battle starts. The callback runs after the battle as a second scene of its own.
+            // Queued after the repositioning call, so the party is standing at (9,5) facing north
+            // when the battle starts. The callback runs after the battle as a second scene of its
+            // own.
             new ScriptedBattle(8, false, delegate
             {
                 NPC.Clear(1);
@@ -570,7 +571,7 @@ namespace CalveVan.Scripting
                 line("Ally420");
                 new MethodCall(delegate
                 {
-                    Party.Facing = 2;
+                    Party.Facing = (int)Direction.South;
                 });
                 line("Ally430");
                 line("Ally440");
@@ -736,13 +737,13 @@ namespace CalveVan.Scripting
             line("Death120");
             new MethodCall(delegate
             {
-                Party.Facing = 4;
+                Party.Facing = (int)Direction.West;
             });
             line("Death130");
             line("Death140");
             new MethodCall(delegate
             {
-                Party.Facing = 8;
+                Party.Facing = (int)Direction.North;
             });
             line("Death150");
             line("Death160");
@@ -757,7 +758,7 @@ namespace CalveVan.Scripting
             line("Death230");
             new MethodCall(delegate
             {
-                Party.Facing = 4;
+                Party.Facing = (int)Direction.West;
             });
             line("Death240");
             line("Death250");
@@ -770,7 +771,7 @@ namespace CalveVan.Scripting
             new MethodCall(delegate
             {
                 Party.MapPosition.Y++;
-                Party.Facing = 2;
+                Party.Facing = (int)Direction.South;
             });
             line("Death280");
             line("Death290");
@@ -786,10 +787,10 @@ namespace CalveVan.Scripting
             line("Trap100");
             line("Trap110");
             line("Trap120");
-            face(6);
+            face((int)Direction.East);
             line("Trap130");
             line("Trap140");
-            face(8);
+            face((int)Direction.North);
             new ScriptedBattle(8, false, moreReunion, null, EnemyType.Recon.Invariable(), EnemyType.Recon.Invariable());
             play();
         }
@@ -825,7 +826,7 @@ namespace CalveVan.Scripting
             line("Reunion280");
             new Cue(255);
             line("Reunion290");
-            face(6);
+            face((int)Direction.East);
             line("Reunion300");
             line("Reunion310");
             line("Reunion320");
@@ -881,7 +882,7 @@ namespace CalveVan.Scripting
             new Cue(12);
             new MethodCall(() => Game.AreaMap.SetMusic(7));
             line("Reunion700");
-            face(2);
+            face((int)Direction.South);
             line("Reunion710");
             line("Reunion720");
             line("Reunion730");
@@ -929,7 +930,7 @@ namespace CalveVan.Scripting
         /// </summary>
         public static void TalkingOnTheBoat()
         {
-            Party.Facing = 2;
+            Party.Facing = (int)Direction.South;
             Game.AreaMap.Set();
             Party.WarpTo(0, 18, 7, 9);
             new NPC(0, 6, 9, null, NPC.Girl, true);
@@ -960,7 +961,7 @@ namespace CalveVan.Scripting
             new MethodCall(() => Game.Shake(4, 0.5f));
             line("Convo260");
             new Cue(19);
-            new MethodCall(() => Party.Facing = 6);
+            new MethodCall(() => Party.Facing = (int)Direction.East);
             line("Convo270");
             line("Convo280");
             line("Convo290");
@@ -1016,7 +1017,7 @@ namespace CalveVan.Scripting
             line("Victory130");
             new MethodCall(delegate
             {
-                Party.Facing = 4;
+                Party.Facing = (int)Direction.West;
             });
             line("Victory140");
             line("Victory150");
@@ -1025,7 +1026,7 @@ namespace CalveVan.Scripting
             // map.
             new MethodCall(delegate
             {
-                Party.Facing = 2;
+                Party.Facing = (int)Direction.South;
                 Party.WarpTo(4, 7, 8, 3);
                 play();
             });
@@ -1124,7 +1125,7 @@ namespace CalveVan.Scripting
             new MethodCall(delegate
             {
                 Party.WarpTo(12, 14, 3, 8);
-                Party.Facing = 6;
+                Party.Facing = (int)Direction.East;
                 Game.AreaMap.BlankFor(300);
                 new NPC(5, 4, 7, null, NPC.Girl, true);
                 new NPC(6, 5, 7, null, NPC.Ally, true);
@@ -1273,7 +1274,7 @@ namespace CalveVan.Scripting
             line("News170");
             new MethodCall(delegate
             {
-                Party.Facing = 4;
+                Party.Facing = (int)Direction.West;
                 if (Party.MapPosition.Y == 6)
                 {
                     new NPC(2, 7, 7, null, NPC.Girl, true);
@@ -1312,7 +1313,7 @@ namespace CalveVan.Scripting
             line("News340");
             new MethodCall(delegate
             {
-                Party.Facing = 6;
+                Party.Facing = (int)Direction.East;
                 NPC.Clear(2);
             });
             line("News350");
@@ -1349,7 +1350,7 @@ namespace CalveVan.Scripting
                 Switch.Throw("0x009A");
                 Party.WarpTo(5, 12, 7, 4);
                 Game.AreaMap.DisplayParty = true;
-                Party.Facing = 2;
+                Party.Facing = (int)Direction.South;
                 Game.AreaMap.BlankFor(30);
                 Party.RemoveNote("SiegeBegin");
                 Party.AddNote("Siege");
@@ -1769,7 +1770,7 @@ namespace CalveVan.Scripting
             Switch.Throw("0x009B");
             Switch.Unthrow("0x009A");
             Party.MapPosition.X = 8;
-            Party.Facing = 2;
+            Party.Facing = (int)Direction.South;
             GameOver.RetreatScript = null;
             Game.AreaMap.Set();
             Party.RemoveNote("NewChief");
@@ -1859,7 +1860,7 @@ namespace CalveVan.Scripting
             line("Necru390");
             new MethodCall(delegate
             {
-                Party.Facing = 2;
+                Party.Facing = (int)Direction.South;
                 new NPC(1, 6, 5, null, NPC.Trooper, true);
                 new NPC(2, 8, 5, null, NPC.Trooper, true);
                 new NPC(3, 6, 8, null, NPC.Trooper, true);
@@ -1870,18 +1871,18 @@ namespace CalveVan.Scripting
             line("Necru410");
             new MethodCall(delegate
             {
-                // The party turns toward the center based on its column: x=6 faces 6, x=8 faces 4,
-                // and any other column faces 8.
+                // The party turns toward the center based on its column: x=6 faces east, x=8 faces
+                // west, and any other column faces north.
                 switch (Party.MapPosition.X)
                 {
                     case 6:
-                        Party.Facing = 6;
+                        Party.Facing = (int)Direction.East;
                         return;
                     case 8:
-                        Party.Facing = 4;
+                        Party.Facing = (int)Direction.West;
                         return;
                     default:
-                        Party.Facing = 8;
+                        Party.Facing = (int)Direction.North;
                         return;
                 }
             });
@@ -1891,7 +1892,7 @@ namespace CalveVan.Scripting
             line("Necru450");
             new MethodCall(delegate
             {
-                Party.Facing = 2;
+                Party.Facing = (int)Direction.South;
                 NPC.Clear(0);
             });
             line("Necru460");
@@ -1976,7 +1977,7 @@ namespace CalveVan.Scripting
             new MethodCall(delegate
             {
                 Party.WarpTo(0, 23, 3, 10);
-                Party.Facing = 8;
+                Party.Facing = (int)Direction.North;
             });
             line("Cross110");
             play();
@@ -1990,7 +1991,7 @@ namespace CalveVan.Scripting
             new MethodCall(delegate
             {
                 Party.WarpTo(23, 23, 8, 11);
-                Party.Facing = 8;
+                Party.Facing = (int)Direction.North;
             });
             line("Cross110");
             play();
@@ -2013,7 +2014,7 @@ namespace CalveVan.Scripting
             {
                 Party.WarpTo(14, 12, 7, 6);
                 Game.AreaMap.BlankFor(30);
-                Party.Facing = 2;
+                Party.Facing = (int)Direction.South;
                 NPC.Clear(2);
             });
             new Cue(255);
@@ -2021,7 +2022,7 @@ namespace CalveVan.Scripting
             new MethodCall(delegate
             {
                 new NPC(2, 7, 4, null, NPC.Retainer, true);
-                Party.Facing = 8;
+                Party.Facing = (int)Direction.North;
                 Switch.Throw("0x00CB");
             });
             line("Fall110");
@@ -2036,7 +2037,7 @@ namespace CalveVan.Scripting
             new MethodCall(delegate
             {
                 Game.AreaMap.ForceTop = true;
-                Party.Facing = 2;
+                Party.Facing = (int)Direction.South;
                 NPC.Clear(0);
                 NPC.Clear(1);
                 new NPC(4, 6, 12, null, NPC.Warrior, true);
@@ -2086,7 +2087,7 @@ namespace CalveVan.Scripting
                 NPC.Clear(11);
             });
             line("Fall245");
-            new MethodCall(() => Party.Facing = 8);
+            new MethodCall(() => Party.Facing = (int)Direction.North);
             line("Fall270");
             line("Fall280");
             line("Fall290");
@@ -2126,7 +2127,7 @@ namespace CalveVan.Scripting
             new MethodCall(delegate
             {
                 NPC.Clear(3);
-                Party.Facing = 2;
+                Party.Facing = (int)Direction.South;
             });
             line("Fall640");
             line("Fall650");
@@ -2181,7 +2182,7 @@ namespace CalveVan.Scripting
             Switch.Throw("0x00D3");
             new SFX(27);
             new Cue(255);
-            new MethodCall(() => Party.Facing = 4);
+            new MethodCall(() => Party.Facing = (int)Direction.West);
             line("King510");
             play();
         }
@@ -2226,7 +2227,7 @@ namespace CalveVan.Scripting
                 line("Talk320");
                 line("Talk350");
                 new Cue(23);
-                new MethodCall(() => Party.Facing = 2);
+                new MethodCall(() => Party.Facing = (int)Direction.South);
                 line("Talk360");
                 line("Talk370");
                 line("Talk380");
@@ -2237,13 +2238,13 @@ namespace CalveVan.Scripting
                     switch (Party.MapPosition.X)
                     {
                         case 6:
-                            Party.Facing = 6;
+                            Party.Facing = (int)Direction.East;
                             return;
                         case 9:
-                            Party.Facing = 4;
+                            Party.Facing = (int)Direction.West;
                             return;
                         default:
-                            Party.Facing = 8;
+                            Party.Facing = (int)Direction.North;
                             return;
                     }
                 });
@@ -2273,7 +2274,7 @@ namespace CalveVan.Scripting
         public static void GrottoBoss()
         {
             parent = "Grotto";
-            Party.Facing = 2;
+            Party.Facing = (int)Direction.South;
             line("End100");
             line("End110");
             line("End120");
@@ -2287,7 +2288,7 @@ namespace CalveVan.Scripting
             });
             line("End130");
             new Cue(19);
-            new MethodCall(() => Party.Facing = 8);
+            new MethodCall(() => Party.Facing = (int)Direction.North);
             line("End140");
             line("End150");
             line("End170");
@@ -2348,7 +2349,7 @@ namespace CalveVan.Scripting
             line("Win280");
             line("Win290");
             line("Win330");
-            new MethodCall(() => Party.Facing = 2);
+            new MethodCall(() => Party.Facing = (int)Direction.South);
             line("Win340");
             line("Win350");
             line("Win360");
@@ -2367,7 +2368,7 @@ namespace CalveVan.Scripting
             {
                 Party.WarpTo(13, 18, 7, 9);
                 Game.AreaMap.BlankFor(30);
-                Party.Facing = 2;
+                Party.Facing = (int)Direction.South;
                 new NPC(0, 8, 11, null, NPC.Ally, true);
                 new NPC(1, 6, 9, null, NPC.Girl, true);
                 new NPC(2, 5, 5, null, NPC.Dragonkin, true);
@@ -2388,18 +2389,18 @@ namespace CalveVan.Scripting
             new MethodCall(delegate
             {
                 Game.AreaMap.ForceBottom = false;
-                Party.Facing = 8;
+                Party.Facing = (int)Direction.North;
             });
             line("Travel140");
             line("Travel150");
-            new MethodCall(() => Party.Facing = 2);
+            new MethodCall(() => Party.Facing = (int)Direction.South);
             line("Travel160");
             line("Travel170");
             new SFX(7);
             new MethodCall(delegate
             {
                 Party.WarpTo(18, 22, 7, 11);
-                Party.Facing = 8;
+                Party.Facing = (int)Direction.North;
                 Game.AreaMap.Readout.SnapClosed();
                 Game.AreaMap.BlankFor(30);
                 new NPC(0, 9, 11, null, NPC.Ally, true);
@@ -2463,11 +2464,11 @@ namespace CalveVan.Scripting
             {
                 if (Party.MapPosition.X < 7)
                 {
-                    Party.Facing = 6;
+                    Party.Facing = (int)Direction.East;
                 }
                 else
                 {
-                    Party.Facing = 4;
+                    Party.Facing = (int)Direction.West;
                 }
             });
             line("Confront120");
@@ -2591,7 +2592,7 @@ namespace CalveVan.Scripting
             });
             new Cue(255);
             line("After100");
-            new MethodCall(() => Party.Facing = 8);
+            new MethodCall(() => Party.Facing = (int)Direction.North);
             line("After110");
             new SFX(12);
             new MethodCall(delegate
@@ -2599,10 +2600,10 @@ namespace CalveVan.Scripting
                 NPC.Blink(4);
                 if (Party.MapPosition.X < 7)
                 {
-                    Party.Facing = 6;
+                    Party.Facing = (int)Direction.East;
                     return;
                 }
-                Party.Facing = 4;
+                Party.Facing = (int)Direction.West;
             });
             line("After120");
             line("After130");
@@ -2638,7 +2639,7 @@ namespace CalveVan.Scripting
             line("After230");
             line("After240");
             line("After250");
-            new MethodCall(() => Party.Facing = 8);
+            new MethodCall(() => Party.Facing = (int)Direction.North);
             new SFX(27);
             new Cue(255);
             line("After260");
@@ -2647,20 +2648,20 @@ namespace CalveVan.Scripting
             {
                 if (Party.MapPosition.X < 7)
                 {
-                    Party.Facing = 4;
+                    Party.Facing = (int)Direction.West;
                     return;
                 }
-                Party.Facing = 6;
+                Party.Facing = (int)Direction.East;
             });
             line("After270");
             line("After280");
             new MethodCall(() => NPC.StopBlinking(7));
             line("After300");
             line("After320");
-            new MethodCall(() => Party.Facing = 8);
+            new MethodCall(() => Party.Facing = (int)Direction.North);
             line("After330");
             line("After340");
-            new MethodCall(() => Party.Facing = 2);
+            new MethodCall(() => Party.Facing = (int)Direction.South);
             line("After350");
             line("After360");
             line("After370");
@@ -2693,10 +2694,10 @@ namespace CalveVan.Scripting
             {
                 if (Party.MapPosition.X < 7)
                 {
-                    Party.Facing = 4;
+                    Party.Facing = (int)Direction.West;
                     return;
                 }
-                Party.Facing = 6;
+                Party.Facing = (int)Direction.East;
             });
             line("After490");
             line("After500");
@@ -2707,10 +2708,10 @@ namespace CalveVan.Scripting
             {
                 if (Party.MapPosition.X < 7)
                 {
-                    Party.Facing = 6;
+                    Party.Facing = (int)Direction.East;
                     return;
                 }
-                Party.Facing = 4;
+                Party.Facing = (int)Direction.West;
             });
             line("After530");
             play();
@@ -2763,10 +2764,10 @@ namespace CalveVan.Scripting
             {
                 if (Party.MapPosition.X == 7)
                 {
-                    Party.Facing = 6;
+                    Party.Facing = (int)Direction.East;
                     return;
                 }
-                Party.Facing = 4;
+                Party.Facing = (int)Direction.West;
             });
             GiveUpItems(Character.Rival);
             line("Return140");
@@ -2792,7 +2793,7 @@ namespace CalveVan.Scripting
             new MethodCall(delegate
             {
                 Game.AreaMap.RewindMusic();
-                Party.Facing = 2;
+                Party.Facing = (int)Direction.South;
             });
             line("Return220");
             line("Return230");
@@ -2867,7 +2868,7 @@ namespace CalveVan.Scripting
             Party.Map.Y = 8;
             Party.MapPosition.X = 7;
             Party.MapPosition.Y = 8;
-            Party.Facing = 2;
+            Party.Facing = (int)Direction.South;
             Music.SetButDontPlay(3);
             Game.SaveSlot.Save();
             Game.AreaMap.SetMusic(255);
@@ -2876,7 +2877,7 @@ namespace CalveVan.Scripting
             Party.Map.Y = 13;
             Party.MapPosition.X = 7;
             Party.MapPosition.Y = 6;
-            Party.Facing = 8;
+            Party.Facing = (int)Direction.North;
             // When Rival is still in the party, the ending scene is skipped and the credits start
             // straight away.
             if (!Party.Includes(Character.Rival))
@@ -2905,7 +2906,7 @@ namespace CalveVan.Scripting
                     new NPC(3, 8, 9, null, NPC.Trooper, true);
                 });
                 line("Trap100");
-                new MethodCall(() => Party.Facing = 2);
+                new MethodCall(() => Party.Facing = (int)Direction.South);
                 line("Trap120");
                 line("Trap130");
                 line("Trap140");
@@ -3038,7 +3039,7 @@ namespace CalveVan.Scripting
                 {
                     Game.AreaMap.IsMusicLocked = false;
                     Party.WarpTo(15, 16, 5, 7);
-                    Party.Facing = 8;
+                    Party.Facing = (int)Direction.North;
                     Game.AreaMap.BlankFor(30);
                     Game.AreaMap.SetMusic(255);
                 });
@@ -3049,7 +3050,7 @@ namespace CalveVan.Scripting
                 line("Grave140");
                 new MethodCall(() => new NPC(12, 3, 6, null, NPC.Girl, true));
                 line("Grave150");
-                new MethodCall(() => Party.Facing = 4);
+                new MethodCall(() => Party.Facing = (int)Direction.West);
                 line("Grave160");
                 line("Grave170");
                 line("Grave180");
@@ -3057,7 +3058,7 @@ namespace CalveVan.Scripting
                 new Cue(12);
                 new MethodCall(() => NPC.Clear(12));
                 line("Grave200");
-                new MethodCall(() => Party.Facing = 2);
+                new MethodCall(() => Party.Facing = (int)Direction.South);
                 line("Grave210");
                 new MethodCall(delegate
                 {
