@@ -1335,7 +1335,7 @@ namespace CalveVan.Maps
                     // Blanks the area map for 16 before it is shown.
                     Game.AreaMap.BlankFor(16);
                     Game.AreaMap.Set();
-                    Party.Facing = 8;
+                    Party.Facing = (int)Direction.North;
                 });
                 Script.Play();
                 return;
@@ -1451,7 +1451,7 @@ namespace CalveVan.Maps
                 Party.MapPosition = new CoordInt(7, 12);
                 Game.AreaMap.BlankFor(8);
                 Game.AreaMap.Set();
-                Party.Facing = 8;
+                Party.Facing = (int)Direction.North;
             });
             Script.Play();
         }
@@ -1673,7 +1673,7 @@ namespace CalveVan.Maps
             line("Boarding1");
             // The ticket given here is what SubtaFerry checks to allow a free return ride.
             Party.Inventory.AddNew(Item.Find("FerryTicket"));
-            Party.Facing = 2;
+            Party.Facing = (int)Direction.South;
             stopMusic();
             // The map reset and the warp wait until the boarding line has been shown.
             new MethodCall(() =>
@@ -1766,7 +1766,7 @@ namespace CalveVan.Maps
                 Party.Inventory.DropAll(Item.Find("FerryTicket"));
                 Game.AreaMap.Set();
                 Party.WarpTo(11, 8, 7, 5);
-                Party.Facing = 2;
+                Party.Facing = (int)Direction.South;
             });
             Script.Play();
         }
@@ -2431,7 +2431,7 @@ namespace CalveVan.Maps
             // Steps the party one cell south and faces it south (2), off the square it entered
             // from.
             Party.MapPosition.Y++;
-            Party.Facing = 2;
+            Party.Facing = (int)Direction.South;
         }
 
         /// <summary>
@@ -2624,7 +2624,7 @@ namespace CalveVan.Maps
                     {
                         Game.AreaMap.RewindMusic();
                         Game.AreaMap.Set();
-                        Party.Facing = 2;
+                        Party.Facing = (int)Direction.South;
                     });
                     Script.Play();
                     return;
@@ -2638,7 +2638,7 @@ namespace CalveVan.Maps
                     {
                         Game.AreaMap.RewindMusic();
                         Game.AreaMap.Set();
-                        Party.Facing = 2;
+                        Party.Facing = (int)Direction.South;
                     });
                     Script.Play();
                     return;
@@ -3157,7 +3157,7 @@ namespace CalveVan.Maps
         /// </summary>
         public static void PierLeave()
         {
-            Party.Facing = 2;
+            Party.Facing = (int)Direction.South;
             // Faces the party south (2) and moves it one cell south, as the other shop Leave
             // handlers do.
             Party.MapPosition.Y++;
@@ -3647,7 +3647,7 @@ namespace CalveVan.Maps
                 {
                     Game.AreaMap.RewindMusic();
                     Game.AreaMap.Set();
-                    Party.Facing = 2;
+                    Party.Facing = (int)Direction.South;
                 });
                 Script.Play();
                 return;
@@ -3788,7 +3788,7 @@ namespace CalveVan.Maps
         public static void ToolShopLeave()
         {
             Party.MapPosition.Y++;
-            Party.Facing = 2;
+            Party.Facing = (int)Direction.South;
         }
 
         /// <summary>
@@ -4522,7 +4522,7 @@ namespace CalveVan.Maps
                         Party.Inventory.AddNew(Item.Find("FreeDie"));
                         new MethodCall(() =>
                         {
-                            Party.Facing = 2;
+                            Party.Facing = (int)Direction.South;
                             Game.AreaMap.RewindMusic();
                             Game.AreaMap.Set(); 
                             Game.AreaMap.DisplayParty = true;
@@ -5360,7 +5360,7 @@ namespace CalveVan.Maps
         public static void HiddenOasisLeave()
         {
             Party.MapPosition.Y++;
-            Party.Facing = 2;
+            Party.Facing = (int)Direction.South;
         }
 
         public static void HiddenOasisNews()
@@ -5411,7 +5411,7 @@ namespace CalveVan.Maps
         public static void SetLeave()
         {
             Party.MapPosition.Y++;
-            Party.Facing = 2;
+            Party.Facing = (int)Direction.South;
         }
 
         public static void SetChief()
@@ -5433,7 +5433,7 @@ namespace CalveVan.Maps
                 Party.MapPosition = new CoordInt(7, 12);
                 Game.AreaMap.BlankFor(8);
                 Game.AreaMap.Set();
-                Party.Facing = 8;
+                Party.Facing = (int)Direction.North;
             });
             Script.Play();
         }
@@ -5701,7 +5701,7 @@ namespace CalveVan.Maps
             stopMusic();
             new MethodCall(() =>
             {
-                Party.Facing = 2;
+                Party.Facing = (int)Direction.South;
                 Game.AreaMap.Set();
                 // Lands the party at cell (12, 6) of map (10, 4).
                 Party.WarpTo(10, 4, 12, 6);
@@ -5847,7 +5847,7 @@ namespace CalveVan.Maps
                     new MethodCall(() =>
                     {
                         Game.AreaMap.Set();
-                        Party.Facing = 2;
+                        Party.Facing = (int)Direction.South;
                         // Next(4) gives 0 to 3, so one of the four dream cells is always chosen.
                         switch (Game.RNG.Next(4))
                         {
@@ -6171,7 +6171,7 @@ namespace CalveVan.Maps
                     }
                     Party.Rest = Game.RNG.Next(15, 25);
                     Game.AreaMap.Set();
-                    Party.Facing = 2;
+                    Party.Facing = (int)Direction.South;
                     // Lands the party at cell (11, 4) of map (6, 6) after the blank screen.
                     Party.WarpTo(6, 6, 11, 4);
                     Game.AreaMap.BlankFor(320);
