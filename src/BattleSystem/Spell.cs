@@ -830,7 +830,7 @@ namespace CalveVan.BattleSystem
 				if ( totalHeal == 0 )
 					battle.Readout.Queue(Game.String("SacrificeNoUse", "Magic"));
 				else
-					Sound.Play(39);
+					Sound.Play(Sound.Heal);
 			});
 			new Halter();
 			play();
@@ -865,7 +865,7 @@ namespace CalveVan.BattleSystem
 				if ( totalHeal == 0 )
 					battle.Readout.Queue(Game.String("SacrificeNoUse", "Magic"));
 				else
-					Sound.Play(39);
+					Sound.Play(Sound.Heal);
 			});
 			new Halter();
 			play();
@@ -909,7 +909,7 @@ namespace CalveVan.BattleSystem
 				if ( anyRevived )
 					Sound.Play(55);
 				else if ( anyHealed )
-					Sound.Play(39);
+					Sound.Play(Sound.Heal);
 
 				battle.Readout.LogBreak();
 				// A revival alone always implies a heal, because defeated members have HP below
@@ -1354,7 +1354,7 @@ namespace CalveVan.BattleSystem
 			if ( !tryCast( "CounterItem", "UseAbility", battle, caster ) )
 				return;
 
-			Sound.Play(39);
+			Sound.Play(Sound.Heal);
 			new Halter();
 			new MethodCall(() =>
 			{
@@ -1545,7 +1545,7 @@ namespace CalveVan.BattleSystem
 			new Halter();
 			new MethodCall(() => { if ( sapped > 0 )
 			{
-				Sound.Play( 39 );
+				Sound.Play( Sound.Heal );
 				// The total is split evenly across the caster's remaining side, whom it heals;
 				// each one's share is capped at its own MaxHP.
 				int heal = sapped / (caster is Enemy ? battle.EnemiesLeft : battle.PartyMembersLeft);
@@ -1563,7 +1563,7 @@ namespace CalveVan.BattleSystem
 			if ( !tryCast( "FirstAid", "UseAbility", battle, caster ) )
 				return;
 
-			Sound.Play(39);
+			Sound.Play(Sound.Heal);
 			string output = string.Empty;
 			foreach (Enemy enemy in battle.EnemyParty)
 				if ( !enemy.IsDefeated )
@@ -1749,7 +1749,7 @@ namespace CalveVan.BattleSystem
 		{
 			new SFX(32);
 			line("MedicArrives");
-			new SFX(39);
+			new SFX(Sound.Heal);
 			new MethodCall(() =>
 			{
 				battle.Readout.LogBreak();
@@ -1807,7 +1807,7 @@ namespace CalveVan.BattleSystem
 
 		public static void UseMercHeal(Battle battle, Combatant caster)
 		{
-			new SFX(39);
+			new SFX(Sound.Heal);
 			line("MercHealUse10", "$NAME$", caster.Name);
 			line("MercHealUse20", "$NAME$", caster.Name);
 			// Each use fully heals the caster. The counter picks the next taunt, and NoDefend
@@ -1912,7 +1912,7 @@ namespace CalveVan.BattleSystem
 			if ( !tryCast( "Photosynth", "UseAbility", battle, caster, Get("Photosynth").Cost ) )
 				return;
 
-			Sound.Play(39);
+			Sound.Play(Sound.Heal);
 			// Heals a tenth of MaxHP, with a minimum of 1, capped at MaxHP after the addition.
 			int heal = caster.MaxHP / 10;
 			if ( heal < 1 )
@@ -2169,7 +2169,7 @@ namespace CalveVan.BattleSystem
 			if ( !tryCast( "Repair", "UseAbility", battle, caster ) )
 				return;
 
-			Sound.Play(39);
+			Sound.Play(Sound.Heal);
 			string output = string.Empty;
 			foreach (Enemy enemy in battle.EnemyParty)
 				if ( !enemy.IsDefeated )
@@ -2195,7 +2195,7 @@ namespace CalveVan.BattleSystem
 				caster.HP = caster.MaxHP;
 			new SFX(36);
 			line("RepairSelfUse10", "$NAME$", caster.Name);
-			new SFX(39);
+			new SFX(Sound.Heal);
 			line("RepairSelfUse20", "$NAME$", caster.Name);
 			play();
 		}
@@ -2532,7 +2532,7 @@ namespace CalveVan.BattleSystem
 
 		public static void UseOmnisHeal(Battle battle, Combatant caster)
 		{
-			new SFX(39);
+			new SFX(Sound.Heal);
 			line("OmnisHealUse10");
 			int heal = 0;
 			switch ( Game.Difficulty )
