@@ -554,7 +554,6 @@ namespace CalveVan.BattleSystem
 			new SFX(58);
 			new Halter();
 			
-			string unhide = string.Empty;
 			bool   worked	  = false;
 			foreach (Enemy enemy in battle.EnemyParty)
 				if ( !enemy.IsDefeated && enemy.IsInvisible )
@@ -562,7 +561,6 @@ namespace CalveVan.BattleSystem
 					// The name is restored right away, so the lines queued below already show the
 					// real name.
 					enemy.Name = enemy.Type.Name;
-					unhide = unhide + "\n" + Game.String("VisibleWork", "Magic").Replace("$NAME$", enemy.Name);
 					worked = true;
 				}
 
@@ -597,13 +595,11 @@ namespace CalveVan.BattleSystem
 			new SFX(58);
 			new Halter();
 
-			string unhide = string.Empty;
 			bool   worked	  = false;
 			foreach (Enemy enemy in battle.EnemyParty)
 				if ( !enemy.IsDefeated && enemy.IsInvisible )
 				{
 					enemy.Name = enemy.Type.Name;
-					unhide = unhide + "\n" + Game.String("VisibleWork", "Magic").Replace("$NAME$", enemy.Name);
 					worked = true;
 				}
 
@@ -656,7 +652,6 @@ namespace CalveVan.BattleSystem
 			new SFX(58);
 			new Halter();
 
-			string unhide = string.Empty;
 			bool   worked	  = false;
 			// Besides revealing, Visible3 gives every visible living enemy that isn't Death-immune
 			// a chance to be killed outright.
@@ -664,7 +659,6 @@ namespace CalveVan.BattleSystem
 				if ( !enemy.IsDefeated && enemy.IsInvisible )
 				{
 					enemy.Name = enemy.Type.Name;
-					unhide = unhide + "\n" + Game.String("VisibleWork", "Magic").Replace("$NAME$", enemy.Name);
 					worked = true;
 				}
 				else if ( !enemy.IsDefeated && !enemy.IsImmuneTo(Element.Death) )
