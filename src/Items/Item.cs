@@ -581,7 +581,7 @@ namespace CalveVan.Items
 				lineUseEquipment (slot.Item);
 				if (Game.RNG.Next (3) == 0)
 				{
-					new SFX (39);
+					new SFX (CalveVan.Audio.Sound.Heal);
 					new MethodCall (() =>
 					{
 						Spell.UsePhotosynthesis (battle, Party.Leader);
@@ -867,7 +867,7 @@ namespace CalveVan.Items
 						if (Party.NeedsHealing)
 						{
 							line ("FathersPendantInvoke");
-							new SFX (39);
+							new SFX (CalveVan.Audio.Sound.Heal);
 							new MethodCall (() =>
 							{
 								HealFor (wearer.MaxHP / 5, null);
@@ -1248,12 +1248,12 @@ namespace CalveVan.Items
 				Item.All [151].FieldUse = (ItemSlot slot) =>
 				{
 					if (HealFor (50, true, slot))
-						CalveVan.Audio.Sound.Play (39);
+						CalveVan.Audio.Sound.Play (CalveVan.Audio.Sound.Heal);
 				};
 				Item.All [151].BattleUse = (slot, battle) =>
 				{
 					if (HealFor (50, true, slot))
-						CalveVan.Audio.Sound.Play (39);
+						CalveVan.Audio.Sound.Play (CalveVan.Audio.Sound.Heal);
 				};
 			Item.All [152] = new Item (152, "Heal2");
 				Item.All [152].Kind = Type.Consumable;
@@ -1262,12 +1262,12 @@ namespace CalveVan.Items
 				Item.All [152].FieldUse = (ItemSlot slot) =>
 				{
 					if (HealFor (150, true, slot))
-						CalveVan.Audio.Sound.Play (39);
+						CalveVan.Audio.Sound.Play (CalveVan.Audio.Sound.Heal);
 				};
 				Item.All [152].BattleUse = (slot, battle) =>
 				{
 					if (HealFor (150, true, slot))
-						CalveVan.Audio.Sound.Play (39);
+						CalveVan.Audio.Sound.Play (CalveVan.Audio.Sound.Heal);
 				};
 			Item.All [153] = new Item (153, "Heal3");
 				Item.All [153].Kind = Type.Consumable;
@@ -1276,12 +1276,12 @@ namespace CalveVan.Items
 				Item.All [153].FieldUse = (ItemSlot slot) =>
 				{
 					if (HealFor (400, true, slot))
-						CalveVan.Audio.Sound.Play (39);
+						CalveVan.Audio.Sound.Play (CalveVan.Audio.Sound.Heal);
 				};
 				Item.All [153].BattleUse = (slot, battle) =>
 				{
 					if (HealFor (400, true, slot))
-						CalveVan.Audio.Sound.Play (39);
+						CalveVan.Audio.Sound.Play (CalveVan.Audio.Sound.Heal);
 				};
 			Item.All [154] = new Item (154, "Heal4");
 				Item.All [154].Kind = Type.Consumable;
@@ -1290,12 +1290,12 @@ namespace CalveVan.Items
 				Item.All [154].FieldUse = (ItemSlot slot) =>
 				{
 					if (HealFor (999, slot))
-						CalveVan.Audio.Sound.Play (39);
+						CalveVan.Audio.Sound.Play (CalveVan.Audio.Sound.Heal);
 				};
 				Item.All [154].BattleUse = (slot, battle) =>
 				{
 					if (HealFor (999, slot))
-						CalveVan.Audio.Sound.Play (39);
+						CalveVan.Audio.Sound.Play (CalveVan.Audio.Sound.Heal);
 				};
 			Item.All [155] = new Item (155, "Life1");
 				Item.All [155].Kind = Type.Consumable;
@@ -1324,7 +1324,7 @@ namespace CalveVan.Items
 			item.Price = 10000;
 			item.FieldUse = (ItemSlot slot) =>
 			{
-				new SFX (39);
+				new SFX (CalveVan.Audio.Sound.Heal);
 				line ("Use", "$ITEM$", slot.Item.Name);
 				// Only members 0 to 2 are checked. A defeated member usually has HP below MaxHP,
 				// which lets the item revive them even though only HP is tested.
@@ -1356,7 +1356,7 @@ namespace CalveVan.Items
 			};
 			item.BattleUse = (slot, battle) =>
 			{
-				new SFX(39);
+				new SFX(CalveVan.Audio.Sound.Heal);
 				line("Use", "$ITEM$", slot.Item.Name);
 				// In battle, any ailment on the player also lets the item work when everyone is at
 				// full HP. This branch also counts revived members back into PartyMembersLeft,
