@@ -1491,7 +1491,7 @@ namespace CalveVan.Items
 					{
 						CalveVan.Audio.Sound.Play (16);
 						Party.WarpTo (Party.ReturnToSector.X, Party.ReturnToSector.Y, Party.ReturnToTile.X, Party.ReturnToTile.Y);
-						Party.Facing = 2;
+						Party.Facing = (int)Direction.South;
 						Game.AreaMap.BlankFor (16);
 						Game.AreaMap.Set ();
 						// The music only changes when the target map's track is different, so the
