@@ -1667,7 +1667,7 @@ namespace CalveVan.Items
 				// Folds the sector and tile into one number: map X + map Y*24 + tile X + tile
 				// Y*16. The general fallbacks below test it for divisibility, so the result
 				// depends on position only.
-				int inventoryRoll = Party.Map.X + Party.Map.Y * 24 + (Party.MapPosition.X + Party.MapPosition.Y * 16);
+				int positionRoll = Party.Map.X + Party.Map.Y * 24 + (Party.MapPosition.X + Party.MapPosition.Y * 16);
 				int mx = Party.Map.X;
 				int my = Party.Map.Y;
 				int x = Party.MapPosition.X;
@@ -1733,19 +1733,19 @@ namespace CalveVan.Items
 					dig (Item.Find ("Ore6"), "0xB06E");
 
 				// General fallback
-				else if (inventoryRoll % All.Length == 0 && !Party.Inventory.IsFull)
+				else if (positionRoll % All.Length == 0 && !Party.Inventory.IsFull)
 				{
-					Item get;
+					Item found;
 					if (Game.RNG.Next (5) != 0)
-						get = Find ("Heal2");
+						found = Find ("Heal2");
 					else
-						get = Find ("Heal3");
+						found = Find ("Heal3");
 					line ("DowsingRodWork");
 					new SFX (24);
-					line ("DowsingRodItem", "$ITEM$", get.Name);
-					Party.Inventory.AddNew (get);
+					line ("DowsingRodItem", "$ITEM$", found.Name);
+					Party.Inventory.AddNew (found);
 				}
-				else if (inventoryRoll % 5 == 0)
+				else if (positionRoll % 5 == 0)
 				{
 					int amount;
 					if (Game.RNG.Next (20) != 0)
