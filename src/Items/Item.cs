@@ -1803,7 +1803,7 @@ namespace CalveVan.Items
 			
 
 			//THROWABLES
-			All[181] = item = new Item (181, "ThrowingStars");
+			item = new Item (181, "ThrowingStars");
 			item.Kind = Type.Throwable;
 			item.TotalUses = 10;
 			item.Price = 20;
