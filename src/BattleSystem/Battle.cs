@@ -599,15 +599,15 @@ namespace CalveVan.BattleSystem
         }
 
         /// <summary>
-        /// A roll from potency to evading less the target's defense (half of it against magic),
+        /// A roll from potency to maximum less the target's defense (half of it against magic),
         /// doubled on a weakness and halved on a strength, when defending, and against magic under
         /// AntiMagic. It is at least 1, 0 when the target is immune, and negative when it absorbs.
         /// </summary>
-        public int CalculateDamage(Combatant target, int potency, int evading, Element element, bool isMagic = false)
+        public int CalculateDamage(Combatant target, int potency, int maximum, Element element, bool isMagic = false)
         {
             if (target == null || target.IsImmuneTo(element))
                 return 0;
-            int damage = Game.RNG.Next(potency, Mather.LargestOf(potency, evading) + 1) - (isMagic ? target.Defense / 2 : target.Defense);
+            int damage = Game.RNG.Next(potency, Mather.LargestOf(potency, maximum) + 1) - (isMagic ? target.Defense / 2 : target.Defense);
             if (target.IsWeakAgainst(element))
                 damage *= 2;
             if (target.IsStrongAgainst(element))

@@ -2837,22 +2837,22 @@ namespace CalveVan.BattleSystem
 				force += force / 2;
 			
 			int potency = 0;
-			int evading = 0;
+			int maximum = 0;
 			switch ( powerLevel )
 			{
-				// Worked example with force 40: tier 1 gives potency 44 and evading 62, tier 2
+				// Worked example with force 40: tier 1 gives potency 44 and maximum 62, tier 2
 				// gives 60 and 93, tier 3 gives 80 and 120, and tier 4 gives 160 and 200. Any
 				// other tier leaves both at 0.
-				case 1:	potency = force + force / 10;			evading = force + force / 2 + 2;		break;
-				case 2:	potency = force + force / 2;			evading = force * 2 + force / 3;		break;
-				case 3:	potency = force * 2;					evading = force * 3;					break;
-				case 4:	potency = force * 4;					evading = force * 5;					break;
+				case 1:	potency = force + force / 10;			maximum = force + force / 2 + 2;		break;
+				case 2:	potency = force + force / 2;			maximum = force * 2 + force / 3;		break;
+				case 3:	potency = force * 2;					maximum = force * 3;					break;
+				case 4:	potency = force * 4;					maximum = force * 5;					break;
 			}
 
 			foreach (Combatant target in getOffensiveTargets(battle, caster))
 				if (target != null && !target.IsDefeated)
 				{
-					int damage = battle.CalculateDamage(target, potency, evading, element, true);
+					int damage = battle.CalculateDamage(target, potency, maximum, element, true);
 					battle.DealDamage(caster, target, damage, element);
 				}
 		}
